@@ -1,0 +1,70 @@
+using Microsoft.Extensions.DependencyInjection;
+using CYVITIX.Service.Datastore.Postgres.Repositories;
+using CYVITIX.Service.Datastore.Postgres.Services;
+using CYVITIX.Service.Datastore.Postgres.Services.BookmarkFlow;
+using CYVITIX.Service.Datastore.Postgres.Services.CallLog;
+
+namespace CYVITIX.Service.Datastore.Postgres.Extensions
+{
+    /// <summary>
+    /// DI registration helpers for CYVITIX data services and repositories.
+    /// </summary>
+    public static class ServiceCollectionExtensions
+    {
+        /// <summary>
+        /// Registers the v2 repositories and the MediaAsset service.
+        /// </summary>
+        public static IServiceCollection AddEntityV2Repositories(this IServiceCollection services)
+        {
+            // Register V2 repositories
+            services.AddScoped(typeof(IEntityV2Repository<>), typeof(EntityV2Repository<>));
+            // Open generic registrations resolve any closed repository type per scope.
+            services.AddScoped(typeof(IEntityIdentityRepository<>), typeof(EntityIdentityRepository<>));
+
+            // Register MediaAsset service
+            services.AddScoped<IMediaAssetService, MediaAssetService>();
+
+
+            return services;
+        }
+
+        /// <summary>
+        /// Registers CallActivity services together with the v2 repositories.
+        /// </summary>
+        public static IServiceCollection AddCallActivityServices(this IServiceCollection services)
+        {
+            // V2 Repositories
+            AddEntityV2Repositories(services);
+            // Register CallActivity service
+            services.AddScoped<ICallActivityService, CallActivityService>();
+            return services;
+        }
+
+        /// <summary>
+        /// Registers BookmarkFlow services together with the v2 repositories.
+        /// </summary>
+        public static IServiceCollection AddBookmarkFlowServices(this IServiceCollection services)
+        {
+            AddEntityV2Repositories(services);
+            services.AddScoped<IBookmarkActionService, BookmarkActionService>();
+            services.AddScoped<IBookmarkEventService, BookmarkEventService>();
+            return services;
+        }
+
+        /// <summary>
+        /// Registers all CYVITIX data services and the v2 repositories.
+        /// </summary>
+        public static IServiceCollection AddAllCyvitixDataServices(this IServiceCollection services)
+        {
+
+            // Register new services and repositories
+            AddEntityV2Repositories(services);
+            // Register Call Activity services
+            AddCallActivityServices(services);
+            // Register BookmarkFlow services
+            AddBookmarkFlowServices(services);
+
+            return services;
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using CYVITIX.Service.Datastore.Postgres.DomainModels;
+using CYVITIX.Service.Datastore.Postgres.Models.Tenant;
+namespace CYVITIX.Service.Datastore.Postgres.Mappers
+{
+    public static class TenantPhoneNumberMapping
+    {
+        public static PhoneNumberUsage ToModel(this TenantPhoneNumber tenantPhoneNumber)
+        {
+            return new PhoneNumberUsage()
+            {
+                AllocationType = tenantPhoneNumber.AllocationType,
+                IsUsed = tenantPhoneNumber.IsUsed.Value,
+                PhoneNumber = tenantPhoneNumber.PhoneNumber,
+                UsedById = tenantPhoneNumber.UsedById,
+                UsedByType = tenantPhoneNumber.UsedByType.ToString(),
+            };
+        }
+
+    }
+}

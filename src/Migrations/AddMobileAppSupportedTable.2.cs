@@ -1,0 +1,17 @@
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#region
+
+using CYVITIX.Service.Datastore.Postgres.Context;
+
+#endregion
+
+namespace CYVITIX.Service.Datastore.Postgres.Migrations
+{
+    [DbContext(typeof(CyvitixDbContext))]
+    [Migration("20251204190356_AddMobileAppSupportedTable")]
+    public partial class AddMobileAppSupportedTable : Migration
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Metadata;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
+using CYVITIX.Service.Datastore.Postgres;
+
+#nullable disable
+
+namespace CYVITIX.Service.Datastore.Postgres.Migrations
+{
+    public partial class CallVideoDetails : Migration
+    {
+    }
+}

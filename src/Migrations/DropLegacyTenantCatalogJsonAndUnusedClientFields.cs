@@ -1,0 +1,158 @@
+using System;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
+using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
+using CYVITIX.Service.Datastore.Postgres;
+
+#nullable disable
+
+namespace CYVITIX.Service.Datastore.Postgres.Migrations
+{
+    /// <inheritdoc />
+    [DbContext(typeof(CyvitixDbContext))]
+    [Migration("20260813200000_DropLegacyTenantCatalogJsonAndUnusedClientFields")]
+    public class DropLegacyTenantCatalogJsonAndUnusedClientFields : Migration
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            // Up is destructive. All values in these columns are lost and cannot be recovered by
+            // running Down.
+            migrationBuilder.DropColumn(
+                name: "user_statuses",
+                table: "tenant_settings");
+
+            migrationBuilder.DropColumn(
+                name: "business_hours",
+                table: "tenant_settings");
+
+            migrationBuilder.DropColumn(
+                name: "voicemails",
+                table: "tenant_settings");
+
+            migrationBuilder.DropColumn(
+                name: "storage_details",
+                table: "clients");
+
+            migrationBuilder.DropColumn(
+                name: "cost_markups_in_dollar",
+                table: "clients");
+
+            migrationBuilder.DropColumn(
+                name: "exchange_rates",
+                table: "clients");
+
+            migrationBuilder.DropColumn(
+                name: "ru_percentage_allowed_for_trickle_db_operations",
+                table: "clients");
+
+            // Dropping team_voicemails also drops its key, its indexes and its foreign key to
+            // teams. No other step in Up has to remove them first.
+            migrationBuilder.DropTable(
+                name: "team_voicemails");
+
+            migrationBuilder.DropTable(
+                name: "user_statuses");
+        }
+
+        /// <inheritdoc />
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+            // Rolling back restores only the column shapes. Every restored jsonb column starts as
+            // null in all existing rows, because Up discarded the stored data and nothing here
+            // copies it back.
+            migrationBuilder.AddColumn<string>(
+                name: "user_statuses",
+                table: "tenant_settings",
+                type: "jsonb",
+                nullable: true);
+
+            migrationBuilder.AddColumn<string>(
+                name: "business_hours",
+                table: "tenant_settings",
+                type: "jsonb",
+                nullable: true);
+
+            migrationBuilder.AddColumn<string>(
+                name: "voicemails",
+                table: "tenant_settings",
+                type: "jsonb",
+                nullable: true);
+
+            migrationBuilder.AddColumn<string>(
+                name: "storage_details",
+                table: "clients",
+                type: "jsonb",
+                nullable: true);
+
+            migrationBuilder.AddColumn<string>(
+                name: "cost_markups_in_dollar",
+                table: "clients",
+                type: "jsonb",
+                nullable: true);
+
+            migrationBuilder.AddColumn<string>(
+                name: "exchange_rates",
+                table: "clients",
+                type: "jsonb",
+                nullable: true);
+
+            // Existing client rows need a value for this non-nullable column, so each one gets 0.0
+            // on rollback. It does not get the value it held before Up dropped the column.
+            migrationBuilder.AddColumn<double>(
+                name: "ru_percentage_allowed_for_trickle_db_operations",
+                table: "clients",
+                type: "double precision",
+                nullable: false,
+                defaultValue: 0.0);
+
+            // The table comes back empty. Voicemail rows that existed before Up are not restored.
+            migrationBuilder.CreateTable(
+                name: "team_voicemails",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    file_name = table.Column<string>(type: "text", nullable: true),
+                    file_url = table.Column<string>(type: "text", nullable: false),
+                    tenant_code = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    created_at = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    updated_at = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    team_id = table.Column<int>(type: "integer", nullable: false),
+                    is_active = table.Column<bool>(type: "boolean", nullable: false),
+                    is_deleted = table.Column<bool>(type: "boolean", nullable: false),
+                    uploaded_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    uploaded_at = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    uploaded_for = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_team_voicemails", x => x.id);
+                    // NoAction makes PostgreSQL reject deleting a team that still has voicemail
+                    // rows. The teams table must exist before this runs, with an id column whose
+                    // type matches this integer.
+                    table.ForeignKey(
+                        name: "fk_team_voicemails_teams_team_id",
+                        column: x => x.team_id,
+                        principalTable: "teams",
+                        principalColumn: "id",
+                        onDelete: ReferentialAction.NoAction);
+                });
+
+            // The column order is id, then tenant_code, then team_id. A query can use this index
+            // only when it filters on id first.
+            migrationBuilder.CreateIndex(
+                name: "ix_team_voicemails_id_tenant_code_team_id",
+                table: "team_voicemails",
+                columns: new[] { "id", "tenant_code", "team_id" });
+
+            // This index on team_id lets lookups by team avoid a full table scan, including the
+            // check PostgreSQL makes on referencing rows when a team is deleted.
+            migrationBuilder.CreateIndex(
+                name: "ix_team_voicemails_team_id",
+                table: "team_voicemails",
+                column: "team_id");
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using CYVITIX.Service.Datastore.Postgres;
+
+#nullable disable
+
+namespace CYVITIX.Service.Datastore.Postgres.Migrations
+{
+    [DbContext(typeof(CyvitixDbContext))]
+    [Migration("20250516084720_addedStartDateExpirationDate")]
+    public partial class addedStartDateExpirationDate : Migration
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using CYVITIX.Service.Datastore.Postgres;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
+
+#nullable disable
+
+namespace CYVITIX.Service.Datastore.Postgres.Migrations
+{
+    [DbContext(typeof(CyvitixDbContext))]
+    [Migration("20241115104442_bookmarkTemplate_captureLimit")]
+    public partial class bookmarkTemplate_captureLimit : Migration
+    {
+    }
+}

@@ -1,0 +1,20 @@
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+namespace CYVITIX.Service.Datastore.Postgres.Migrations
+{
+    /// <inheritdoc />
+    [DbContext(typeof(CyvitixDbContext))]
+    [Migration("20240102093550_callEventJsonFields")]
+    public partial class callEventJsonFields : Migration
+    {
+        /// <summary>
+        /// EF Core's migrations assembly instantiates migration types through a public
+        /// parameterless constructor, so this one must stay accessible.
+        /// </summary>
+        public callEventJsonFields()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace CYVITIX.Service.Datastore.Postgres.Migrations
+{
+    public partial class callRecord_content : Migration
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace CYVITIX.Service.Datastore.Postgres.Migrations;
+
+/// <inheritdoc />
+public partial class callRecord_phoneUserName : Migration
+{
+}

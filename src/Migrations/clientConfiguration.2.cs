@@ -1,0 +1,16 @@
+#pragma warning disable 1591
+
+namespace CYVITIX.Service.Datastore.Postgres.Migrations
+{
+    using Microsoft.EntityFrameworkCore.Migrations;
+    using Microsoft.EntityFrameworkCore.Infrastructure;
+    using CYVITIX.Service.Datastore.Postgres;
+    using NpgsqlTypes;
+
+    /// <inheritdoc />
+    [DbContext(typeof(CyvitixDbContext))]
+    [Migration("20230728090055_clientConfiguration")]
+    public partial class clientConfiguration : Migration
+    {
+    }
+}

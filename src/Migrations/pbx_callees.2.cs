@@ -1,0 +1,20 @@
+namespace CYVITIX.Service.Datastore.Postgres.Migrations
+{
+	using CYVITIX.ServiceRegister;
+
+	using Microsoft.EntityFrameworkCore.Migrations;
+	using Microsoft.EntityFrameworkCore.Infrastructure;
+
+	[DbContext(typeof(CyvitixDbContext))]
+	[Migration("20260916130137_pbx_callees")]
+	public partial class pbx_callees : Migration
+	{
+		/// <summary>
+		/// EF Core creates migrations through reflection, so a public parameterless constructor
+		/// must remain.
+		/// </summary>
+		public pbx_callees()
+		{
+		}
+	}
+}

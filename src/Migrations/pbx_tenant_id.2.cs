@@ -1,0 +1,14 @@
+#nullable disable
+
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
+using CYVITIX.Service.Datastore.Postgres;
+
+namespace CYVITIX.Service.Datastore.Postgres.Migrations;
+
+[DbContext(typeof(CyvitixDbContext))]
+[Migration("20260717120059_pbx_tenant_id")]
+public partial class pbx_tenant_id : Migration
+{
+}

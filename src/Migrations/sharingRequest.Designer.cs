@@ -1,0 +1,11 @@
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using CYVITIX.Service.Datastore.Postgres;
+
+namespace CYVITIX.Service.Datastore.Postgres.Migrations
+{
+    public partial class sharingRequest : Migration
+    {
+    }
+}

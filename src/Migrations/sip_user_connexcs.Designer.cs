@@ -1,0 +1,15 @@
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using CYVITIX.Service.Datastore.Postgres;
+
+#nullable disable
+
+namespace CYVITIX.Service.Datastore.Postgres.Migrations
+{
+    [DbContext(typeof(CyvitixDbContext))]
+    [Migration("20250113063921_sip_user_connexcs")]
+    public partial class sip_user_connexcs : Migration
+    {
+    }
+}

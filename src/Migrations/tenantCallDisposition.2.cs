@@ -1,0 +1,16 @@
+namespace CYVITIX.Service.Datastore.Postgres.Migrations;
+
+using global::CYVITIX.Service.Datastore.Postgres;
+using global::CYVITIX.Service.Datastore.Postgres.Migrations;
+
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+[DbContext(typeof(CyvitixDbContext))]
+[Migration("20230807081014_tenantCallDisposition")]
+public partial class tenantCallDisposition : Migration
+{
+}

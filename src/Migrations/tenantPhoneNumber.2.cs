@@ -1,0 +1,18 @@
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Metadata;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
+using System.Text.Json;
+using CYVITIX.Service.Datastore.Postgres;
+
+#nullable disable
+
+namespace CYVITIX.Service.Datastore.Postgres.Migrations
+{
+    /// <inheritdoc />
+    [DbContext(typeof(CyvitixDbContext))]
+    [Migration("20230726061654_tenantPhoneNumber")]
+    public partial class tenantPhoneNumber : Migration
+    {
+    }
+}
