@@ -1,6 +1,6 @@
 using System;
 
-namespace CYVITIX.Service.Datastore.Postgres.Attributes
+namespace CYVITIX.Service.Base.Attributes
 {
     /// <summary>
     /// Only one instance per property, and subclasses overriding the property still carry it.

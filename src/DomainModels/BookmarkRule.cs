@@ -46,7 +46,7 @@ public class BookmarkRule : EntityV2
     /// </summary>
     public bool IsActive { get; set; } = true;
 
-    public ChannelType Channel { get; set; } = ChannelType.Voice;
+    public ChannelType Channel { get; set; } = ChannelType.Any;
 
     /// <summary>
     /// A list of values that should be notified upon bookmarking.

@@ -28,7 +28,7 @@ namespace CYVITIX.Service.Datastore.Postgres.DomainModels
         /// <summary>
         /// Tells consumers how to read Content; change both together.
         /// </summary>
-        public ContentType ContentType { get; set; } = ContentType.String;
+        public ContentType ContentType { get; set; } = ContentType.None;
         public string? Content { get; set; }
         /// <summary>
         /// Execution order.

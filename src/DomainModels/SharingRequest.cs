@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using CYVITIX.Service.Datastore.Postgres.BaseEntities;
 using CYVITIX.Service.Datastore.Postgres.Models.Bookmark;
 using CYVITIX.Service.Datastore.Postgres.Models.Call;
+using Bookmark = CYVITIX.Service.Datastore.Postgres.Models.Call.Bookmark;
 
 namespace CYVITIX.Service.Datastore.Postgres.DomainModels
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CYVITIX.Service.Base.Constants;
+using CYVITIX.Service.Datastore.Postgres.Enums;
 using CYVITIX.Service.Datastore.Postgres.BaseEntities;
 
 namespace CYVITIX.Service.Datastore.Postgres.DomainModels;

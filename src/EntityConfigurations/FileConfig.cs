@@ -1,6 +1,7 @@
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
 using CYVITIX.Service.Datastore.Postgres.DomainModels;
+using File = CYVITIX.Service.Datastore.Postgres.DomainModels.File;
 
 namespace CYVITIX.Service.Datastore.Postgres.EntityConfigurations;
 

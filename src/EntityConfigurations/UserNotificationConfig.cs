@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
-using CYVITIX.Service.Base.Constants;
 using CYVITIX.Service.Datastore.Postgres.DomainModels;
 using CYVITIX.Service.Datastore.Postgres.Extensions;
 

@@ -3,10 +3,20 @@ using System.Linq.Expressions;
 using System.Reflection;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
+using Microsoft.EntityFrameworkCore.ChangeTracking;
 using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace CYVITIX.Service.Datastore.Postgres.Extensions;
+
+/// <summary>
+/// Smart sizes an enum column to its longest member name.
+/// </summary>
+public enum StringLength
+{
+    Smart
+}
 
 public static class ValueConversionExtensions
 {
@@ -68,4 +78,56 @@ public static class ValueConversionExtensions
         propertyBuilder.HasMaxLength(maxLength);
         return propertyBuilder;
     }
+
+    /// <summary>
+    /// Stores an enum name in a column sized to the enum's longest member name.
+    /// </summary>
+    public static PropertyBuilder HasEnumConversion<T>(this PropertyBuilder propertyBuilder)
+        => propertyBuilder.HasEnumConversion<T>(Enum.GetNames(typeof(T)).Max(n => n.Length));
+
+    /// <summary>
+    /// Same as HasEnumConversion&lt;T&gt;(maxLength) with the enum type taken from the property.
+    /// </summary>
+    public static PropertyBuilder<TEnum> HasEnumConversion<TEnum>(this PropertyBuilder<TEnum> propertyBuilder, int maxLength)
+        where TEnum : struct, Enum
+    {
+        ((PropertyBuilder)propertyBuilder).HasEnumConversion<TEnum>(maxLength);
+        return propertyBuilder;
+    }
+
+    public static PropertyBuilder<TEnum?> HasEnumConversion<TEnum>(this PropertyBuilder<TEnum?> propertyBuilder, int maxLength)
+        where TEnum : struct, Enum
+    {
+        ((PropertyBuilder)propertyBuilder).HasEnumConversion<TEnum>(maxLength);
+        return propertyBuilder;
+    }
+
+    public static PropertyBuilder<TEnum> HasEnumConversion<TEnum>(this PropertyBuilder<TEnum> propertyBuilder, StringLength length)
+        where TEnum : struct, Enum
+        => propertyBuilder.HasEnumConversion(Enum.GetNames<TEnum>().Max(n => n.Length));
+
+    public static PropertyBuilder<TEnum?> HasEnumConversion<TEnum>(this PropertyBuilder<TEnum?> propertyBuilder, StringLength length)
+        where TEnum : struct, Enum
+        => propertyBuilder.HasEnumConversion(Enum.GetNames<TEnum>().Max(n => n.Length));
+
+    /// <summary>
+    /// Stores the property as JSON in a jsonb column. The comparer works on the JSON, so a change
+    /// inside the object marks the property modified.
+    /// </summary>
+    public static PropertyBuilder<T> HasJsonbClassConversion<T>(this PropertyBuilder<T> propertyBuilder)
+    {
+        var comparer = new ValueComparer<T>(
+            (l, r) => JToken.DeepEquals(ToToken(l), ToToken(r)),
+            v => ComputeTokenHash(ToToken(v)),
+            v => v == null ? default : JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(v)));
+
+        propertyBuilder.HasConversion(
+            v => JsonConvert.SerializeObject(v),
+            v => JsonConvert.DeserializeObject<T>(v),
+            comparer);
+        propertyBuilder.HasColumnType("jsonb");
+        return propertyBuilder;
+    }
+
+    private static JToken ToToken(object value) => value == null ? JValue.CreateNull() : JToken.FromObject(value);
 }

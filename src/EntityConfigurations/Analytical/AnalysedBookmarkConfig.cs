@@ -1,6 +1,5 @@
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
-using CYVITIX.Service.Base.Constants;
 using CYVITIX.Service.Datastore.Postgres.DomainModels.AnalyticalModels;
 using CYVITIX.Service.Datastore.Postgres.Extensions;
 

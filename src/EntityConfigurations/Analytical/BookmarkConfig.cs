@@ -17,8 +17,5 @@ public class BookmarkConfig : IEntityTypeConfiguration<Bookmark>
             .HasConversion(i => Enum.GetName(typeof(BookmarkType), i), i => (BookmarkType)Enum.Parse(typeof(BookmarkType), i));
         builder.Property(i => i.TriggeredBy).IsRequired()
             .HasConversion(i => Enum.GetName(typeof(BookmarkTrigger), i), i => (BookmarkTrigger)Enum.Parse(typeof(BookmarkTrigger), i));
-
-        // Trending bookmarks reference both Id and TenantCode, keeping links within one tenant.
-        builder.HasMany<TrendingBookmark>().WithOne(t => t.Bookmark).HasForeignKey(i => new { i.BookmarkId, i.TenantCode });
     }
 }

@@ -1,5 +1,6 @@
 using CYVITIX.Service.Datastore.Postgres.DomainModels;
 using CYVITIX.Service.Datastore.Postgres.Enums;
+using Tag = CYVITIX.Service.Datastore.Postgres.Models.Bookmark.Bookmark;
 
 namespace CYVITIX.Service.Datastore.Postgres.Models.Call;
 

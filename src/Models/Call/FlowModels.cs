@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace CYVITIX.Service.Datastore.Postgres.Models.Call
+namespace CYVITIX.Service.Base.Models.CallFlow
 {
     /// <summary>
     /// A call flow groups one parent call with the child calls it spawned, plus the routing and

@@ -1,0 +1,17 @@
+using CYVITIX.Service.Datastore.Postgres.Extensions;
+using Example;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
+
+var builder = Host.CreateApplicationBuilder(args);
+builder.Configuration.SetBasePath(AppContext.BaseDirectory).AddJsonFile("appsettings.json", optional: false);
+builder.AddDatastore();
+
+using var host = builder.Build();
+var logger = host.Services.GetRequiredService<ILogger<Program>>();
+
+host.MigrateCyvitixDbContext();
+
+logger.LogInformation("Example finished");

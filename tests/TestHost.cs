@@ -1,0 +1,62 @@
+using CYVITIX.Service.Datastore.Postgres;
+using Example;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using Npgsql;
+
+namespace Datastore.Tests;
+
+/// <summary>
+/// A host wired as the example's, on a fresh PostgreSQL database of its own (dropped on dispose).
+/// The server comes from DATASTORE_TEST_POSTGRES, localhost by default.
+/// </summary>
+public sealed class TestHost : IDisposable
+{
+    public static readonly string ServerConnectionString = Environment.GetEnvironmentVariable("DATASTORE_TEST_POSTGRES")
+        ?? "Host=localhost;Port=5432;Database=datastore;Username=datastore;Password=datastore";
+
+    public IHost Host { get; }
+    public string ConnectionString { get; }
+
+    public TestHost(Action<IDictionary<string, string>> configure = null)
+    {
+        ConnectionString = new NpgsqlConnectionStringBuilder(ServerConnectionString)
+        {
+            Database = "datastore_test_" + Guid.NewGuid().ToString("N")[..12]
+        }.ConnectionString;
+
+        var settings = new Dictionary<string, string>
+        {
+            ["ConnectionStrings:Postgres"] = ConnectionString,
+            ["ConnectionStrings:EnableMigration"] = "True",
+        };
+        configure?.Invoke(settings);
+
+        var builder = Microsoft.Extensions.Hosting.Host.CreateApplicationBuilder();
+        builder.Configuration.AddInMemoryCollection(settings);
+        builder.AddDatastore();
+        Host = builder.Build();
+    }
+
+    public AsyncServiceScope Scope() => Host.Services.CreateAsyncScope();
+
+    public T Get<T>(IServiceScope scope) => scope.ServiceProvider.GetRequiredService<T>();
+
+    /// <summary>Creates the schema straight from the model.</summary>
+    public TestHost EnsureCreated()
+    {
+        using var scope = Host.Services.CreateScope();
+        scope.ServiceProvider.GetRequiredService<CyvitixDbContext>().Database.EnsureCreated();
+        return this;
+    }
+
+    public void Dispose()
+    {
+        NpgsqlConnection.ClearAllPools();
+        using (var scope = Host.Services.CreateScope())
+            scope.ServiceProvider.GetRequiredService<CyvitixDbContext>().Database.EnsureDeleted();
+        Host.Dispose();
+    }
+}
