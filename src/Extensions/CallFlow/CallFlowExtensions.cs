@@ -17,14 +17,14 @@ public static class CallFlowExtensions
     /// <param name="capabilities">Optional capabilities resolved from license.</param>
     /// <param name="agentName">Optional agent name.</param>
     public static CallFlow CreateCallFlow(
-        CallLog callLog,
+        this CallLog callLog,
         CallCapabilities capabilities = null,
         string agentName = null)
     {
         // For outbound calls the agent dials the customer, so the agent phone is the from number;
         // inbound reverses this.
-        var fromNumber = callLog.CallDirection == Enums.CALLDIRECTION.OUTBOUND ? callLog.AgentPhone : callLog.CustomerPhone;
-        var toNumber = callLog.CallDirection == Enums.CALLDIRECTION.OUTBOUND ? callLog.CustomerPhone : callLog.AgentPhone;
+        var fromNumber = callLog.CallDirection == Enums.CallType.OutgoingCall ? callLog.AgentPhone : callLog.CustomerPhone;
+        var toNumber = callLog.CallDirection == Enums.CallType.OutgoingCall ? callLog.CustomerPhone : callLog.AgentPhone;
         // Agent name falls back from the explicit argument to the username, then the first name;
         // it stays null when the log has no user.
         var resolvedAgentName = agentName ?? callLog.User?.Username ?? callLog.User?.FirstName;

@@ -38,6 +38,17 @@ namespace CYVITIX.Service.Base.Models.CallFlow
         public string CallMedium { get; set; }
 
         /// <summary>
+        /// Capabilities resolved for the call when its flow was created; null when the call log had
+        /// no user.
+        /// </summary>
+        public CallCapabilities Capabilities { get; set; }
+        public Dictionary<string, object> Metadata { get; set; }
+        public bool IsNeedHelp { get; set; }
+        public string RecentSummary { get; set; }
+        public string RecentSentiment { get; set; }
+        public double RecentSentimentScore { get; set; }
+
+        /// <summary>
         /// Uses ChildCalls?.Count, so a null list prints an empty count instead of throwing.
         /// </summary>
         public override string ToString()
@@ -76,5 +87,38 @@ namespace CYVITIX.Service.Base.Models.CallFlow
         {
             return $"FlowProgressEvent-> ProgressStatus: {ProgressStatus} , Timestamp: {Timestamp}, SequenceNumber: {SequenceNumber}";
         }
+    }
+
+    /// <summary>
+    /// What a call may do, resolved from license features, role, tenant call settings and user
+    /// preferences, and kept on the call flow for the life of the call.
+    /// </summary>
+    public class CallCapabilities
+    {
+        public DateTime ResolvedAtUtc { get; set; }
+        public int RemainingAllowedBookmark { get; set; }
+        public string LanguageCode { get; set; }
+
+        public bool QuestionDetectionEnabled { get; set; }
+        public bool FormFillingEnabled { get; set; }
+        public bool AIBookmarkDetectionEnabled { get; set; }
+        public bool CallRecordingEnabled { get; set; }
+        public bool CallListeningEnabled { get; set; }
+        public bool CallAISummaryEnabled { get; set; }
+        public bool ContextualAIFeaturesEnabled { get; set; }
+        public bool SpeechToTextProcessingEnabled { get; set; }
+        public bool AutomatedBookmarkingEnabled { get; set; }
+        public bool ManualBookmarkingEnabled { get; set; }
+        public bool RttEnabled { get; set; }
+        public bool PCIDetectionEnabled { get; set; }
+        public bool RealtimeSummaryEnabled { get; set; }
+        public bool RealtimeSentimentEnabled { get; set; }
+        public bool NextStepsEnabled { get; set; }
+        public bool EngagementEnabled { get; set; }
+
+        public bool RecordAndTranscriptCallsEnable { get; set; }
+        public int SkipCallDurationValue { get; set; }
+        public bool PartyRecordAndTranscriptCallsEnabled { get; set; }
+        public bool PauseRecordingAndTranscriptForCallsOnHold { get; set; }
     }
 }
