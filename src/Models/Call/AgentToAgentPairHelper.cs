@@ -165,14 +165,14 @@ public static class AgentToAgentPairHelper
             // both legs share the pair ID.
             var records = await callRecordRepository.GetAsync(
                 ownerOutgoingRecord.TenantCode,
-                filter: cr => !cr.IsDeleted &&
+                predicate: cr => !cr.IsDeleted &&
                               cr.AgentToAgentPairId == ownerOutgoingRecord.AgentToAgentPairId &&
                               cr.Id != ownerOutgoingRecord.Id &&
                               cr.CallDirection == CallType.IncomingCall.ToString(),
-                pageNumber: 0,
-                pageSize: 1,
+                skip: 0,
+                limit: 1,
                 orderBy: "CreatedDate",
-                order: "DESC",
+                orderDirection: "DESC",
                 cancellationToken: cancellationToken).ConfigureAwait(false);
 
             var result = records.FirstOrDefault();
@@ -205,13 +205,13 @@ public static class AgentToAgentPairHelper
         // skipped when a more recent one exists.
         var records = await callRecordRepository.GetAsync(
             ownerOutgoingRecord.TenantCode,
-            filter: cr => !cr.IsDeleted &&
+            predicate: cr => !cr.IsDeleted &&
                           cr.CustomerPhone == ownerOutgoingRecord.CalledVia &&
                           cr.CallDirection == CallType.IncomingCall.ToString(),
-            pageNumber: 0,
-            pageSize: 1,
+            skip: 0,
+            limit: 1,
             orderBy: "CreatedDate",
-            order: "DESC",
+            orderDirection: "DESC",
             cancellationToken: cancellationToken).ConfigureAwait(false);
 
         return records.FirstOrDefault();
@@ -236,15 +236,15 @@ public static class AgentToAgentPairHelper
         // CalledVia and the reverse), and only user or team callee types qualify.
         var records = await callRecordRepository.GetAsync(
             incomingCalleeRecord.TenantCode,
-            filter: cr => !cr.IsDeleted &&
+            predicate: cr => !cr.IsDeleted &&
                           cr.CalledVia == incomingCalleeRecord.CustomerPhone &&
                           cr.CustomerPhone == incomingCalleeRecord.CalledVia &&
                           cr.CallDirection == CallType.OutgoingCall.ToString() &&
                           (cr.CalleeType == CalleeType.User || cr.CalleeType == CalleeType.Team),
-            pageNumber: 0,
-            pageSize: 1,
+            skip: 0,
+            limit: 1,
             orderBy: "CreatedDate",
-            order: "DESC",
+            orderDirection: "DESC",
             cancellationToken: cancellationToken).ConfigureAwait(false);
 
         return records.FirstOrDefault();
@@ -266,14 +266,14 @@ public static class AgentToAgentPairHelper
         {
             var logs = await callLogRepository.GetAsync(
                 ownerOutgoingCallLog.TenantCode,
-                filter: cl => !cl.IsDeleted &&
+                predicate: cl => !cl.IsDeleted &&
                               cl.AgentToAgentPairId == ownerOutgoingCallLog.AgentToAgentPairId &&
                               cl.Id != ownerOutgoingCallLog.Id &&
                               cl.CallDirection == CallType.IncomingCall,
-                pageNumber: 0,
-                pageSize: 1,
+                skip: 0,
+                limit: 1,
                 orderBy: "CreatedDate",
-                order: "DESC",
+                orderDirection: "DESC",
                 cancellationToken: cancellationToken).ConfigureAwait(false);
 
             var result = logs.FirstOrDefault();
@@ -304,13 +304,13 @@ public static class AgentToAgentPairHelper
 
         var logs = await callLogRepository.GetAsync(
             ownerOutgoingCallLog.TenantCode,
-            filter: cl => !cl.IsDeleted &&
+            predicate: cl => !cl.IsDeleted &&
                           cl.CallDirection == CallType.IncomingCall &&
                           cl.CustomerPhone == ownerOutgoingCallLog.AgentPhone,
-            pageNumber: 0,
-            pageSize: 1,
+            skip: 0,
+            limit: 1,
             orderBy: "CreatedDate",
-            order: "DESC",
+            orderDirection: "DESC",
             cancellationToken: cancellationToken).ConfigureAwait(false);
 
         return logs.FirstOrDefault();
@@ -337,14 +337,14 @@ public static class AgentToAgentPairHelper
         // phones is returned.
         var logs = await callLogRepository.GetAsync(
             incomingCalleeCallLog.TenantCode,
-            filter: cl => !cl.IsDeleted &&
+            predicate: cl => !cl.IsDeleted &&
                           cl.CallDirection == CallType.OutgoingCall &&
                           cl.CustomerPhone == incomingCalleeCallLog.AgentPhone &&
                           cl.AgentPhone == incomingCalleeCallLog.CustomerPhone,
-            pageNumber: 0,
-            pageSize: 1,
+            skip: 0,
+            limit: 1,
             orderBy: "CreatedDate",
-            order: "DESC",
+            orderDirection: "DESC",
             cancellationToken: cancellationToken).ConfigureAwait(false);
 
         return logs.FirstOrDefault();
