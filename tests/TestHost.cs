@@ -1,4 +1,6 @@
 using CYVITIX.Service.Datastore.Postgres;
+using CYVITIX.Service.Datastore.Postgres.Repositories;
+using CYVITIX.Service.Datastore.Postgres.Services;
 using Example;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
@@ -20,7 +22,7 @@ public sealed class TestHost : IDisposable
     public IHost Host { get; }
     public string ConnectionString { get; }
 
-    public TestHost(Action<IDictionary<string, string>> configure = null)
+    public TestHost(Action<IDictionary<string, string>> configure = null, Action<IServiceCollection> services = null)
     {
         ConnectionString = new NpgsqlConnectionStringBuilder(ServerConnectionString)
         {
@@ -37,7 +39,20 @@ public sealed class TestHost : IDisposable
         var builder = Microsoft.Extensions.Hosting.Host.CreateApplicationBuilder();
         builder.Configuration.AddInMemoryCollection(settings);
         builder.AddDatastore();
+        services?.Invoke(builder.Services);
         Host = builder.Build();
+    }
+
+    /// <summary>
+    /// The repositories and the MediaAsset service, registered with the lines of
+    /// ServiceCollectionExtensions.AddEntityV2Repositories (not yet in the build).
+    /// </summary>
+    public static void AddRepositories(IServiceCollection services)
+    {
+        services.AddScoped(typeof(IEntityRepository<>), typeof(EntityRepository<>));
+        services.AddScoped(typeof(IEntityV2Repository<>), typeof(EntityV2Repository<>));
+        services.AddScoped(typeof(IEntityIdentityRepository<>), typeof(EntityIdentityRepository<>));
+        services.AddScoped<IMediaAssetService, MediaAssetService>();
     }
 
     public AsyncServiceScope Scope() => Host.Services.CreateAsyncScope();

@@ -54,7 +54,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Extensions
             var playbackMode = voicemail.PlaybackMode;
 
             // Backward compat: old data stored TTS text in AudioUrl with UseTextToSpeech=false
-            if (playbackMode == MediaPlaybackMode.AudioUrl &&
+            if (playbackMode == MediaPlaybackMode.Recorded &&
                 voicemail.DurationInSeconds == 0 &&
                 !string.IsNullOrEmpty(voicemail.AudioUrl) &&
                 !voicemail.AudioUrl.StartsWith("http", StringComparison.OrdinalIgnoreCase))

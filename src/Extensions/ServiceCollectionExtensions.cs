@@ -16,6 +16,8 @@ namespace CYVITIX.Service.Datastore.Postgres.Extensions
         /// </summary>
         public static IServiceCollection AddEntityV2Repositories(this IServiceCollection services)
         {
+            // Register the string-keyed repository (the caches inject it)
+            services.AddScoped(typeof(IEntityRepository<>), typeof(EntityRepository<>));
             // Register V2 repositories
             services.AddScoped(typeof(IEntityV2Repository<>), typeof(EntityV2Repository<>));
             // Open generic registrations resolve any closed repository type per scope.

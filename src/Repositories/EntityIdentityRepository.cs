@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using System.Reflection;
 using CYVITIX.Service.Datastore.Postgres.BaseEntities;
 using CYVITIX.Service.Datastore.Postgres.Extensions;
-using CYVITIX.Service.Datastore.Postgres.Interfaces;
 
 
 namespace CYVITIX.Service.Datastore.Postgres.Repositories
@@ -275,6 +274,28 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
             return entity;
         }
 
+        public async Task<TEntity[]> GetAsync(string tenantCode, long[] ids, CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[]? includes)
+        {
+            return await BaseQuery(tenantCode)
+                .TagWith($"-- {typeof(TEntity).Name}: Get by TenantCode & Ids with Include --")
+                .ResolveIncludes(includes)
+                .Where(e => ids.Contains(e.Id))
+                .ToArrayAsync(cancellationToken);
+        }
+
+        /// <summary>
+        /// Not tenant-scoped: the ids alone select the rows.
+        /// </summary>
+        public async Task<TEntity[]> GetAsync(long[] ids, CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[]? includes)
+        {
+            return await Context.Set<TEntity>()
+                .TagWith($"-- {typeof(TEntity).Name}: Get by Ids with Include --")
+                .ResolveIncludes(includes)
+                .AsNoTracking()
+                .Where(e => ids.Contains(e.Id) && !e.IsDeleted)
+                .ToArrayAsync(cancellationToken);
+        }
+
         public async Task<TEntity[]> GetAsync(string tenantCode, Expression<Func<TEntity, bool>> predicate, CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[]? includes)
         {  
             
@@ -351,7 +372,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
                 .AsNoTracking()
                 .Where(p => (p.TenantCode == tenantCode && !p.IsDeleted))
                 .Where(predicate).AsNoTracking()
-                .Select(selector).AsNoTracking();
+                .Select(selector);
 
             return await query.ToArrayAsync(cancellationToken);
         }
@@ -363,7 +384,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
                 .AsNoTracking()
                 .Where(p => !p.IsDeleted)
                 .Where(predicate).AsNoTracking()
-                .Select(selector).AsNoTracking();
+                .Select(selector);
 
             return await query.ToArrayAsync(cancellationToken);
         }
@@ -383,7 +404,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
                 .ThenBy(e => e.Id)
                 .Skip(skip).AsNoTracking()
                 .Take(limit).AsNoTracking()
-                .Select(selector).AsNoTracking();
+                .Select(selector);
 
             return await query.ToArrayAsync(cancellationToken);
         }
@@ -399,7 +420,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
                 .ThenBy(e => e.Id)
                 .Skip(skip).AsNoTracking()
                 .Take(limit).AsNoTracking()
-                .Select(selector).AsNoTracking();
+                .Select(selector);
 
             return await query.ToArrayAsync(cancellationToken);
         }
@@ -512,7 +533,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
                 .TagWith($"-- {typeof(TEntity).Name}: Get All by TenantCode with Selector --")
                 .AsNoTracking()
                 .Where(p => p.TenantCode == tenantCode && !p.IsDeleted)
-                .Select(selector).AsNoTracking();
+                .Select(selector);
 
             return await query.ToArrayAsync(cancellationToken);
         }
@@ -796,7 +817,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
         /// predicate means no extra filter. If the total is 45, with skip 40 and limit 20, the call
         /// returns 5 entities and TotalCount 45.
         /// </summary>
-        public async Task<(TEntity[] Entities, int TotalCount)> GetPagedAsync(string tenantCode, Expression<Func<TEntity, bool>> predicate, int skip, int limit, string orderBy, string orderDirection, CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[]? includes)
+        public async Task<(TEntity[] Items, int TotalCount)> GetPagedAsync(string tenantCode, Expression<Func<TEntity, bool>> predicate, int skip, int limit, string orderBy, string orderDirection, CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[]? includes)
         {
             var baseQuery = Context.Set<TEntity>()
                 .TagWith($"-- {typeof(TEntity).Name}: Get Paged --")
@@ -1026,7 +1047,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
         /// <param name="orderBy">The property to order by.</param>
         /// <param name="orderDirection">The direction to order by ('asc' or 'desc').</param>
         /// <returns>A tuple containing the sanitized property name and normalized order direction.</returns>
-        public (string propertyName, string orderDirection) SanitizeOrderBy(string orderBy, string orderDirection)
+        public (string orderBy, string orderDirection) SanitizeOrderBy(string orderBy, string orderDirection)
         {
             // Null, empty or "desc" in any letter case gives "DESC". Any other value gives "ASC",
             // so "Desc" becomes DESC and "up" becomes ASC.

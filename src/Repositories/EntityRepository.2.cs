@@ -165,33 +165,36 @@ public partial class EntityRepository<TEntity> : IEntityRepository<TEntity> wher
     }
 
     /// <inheritdoc />
-    public Task<(string TenantCode, int Count)[]> GetCountByTenantAsync(
+    public async Task<(string TenantCode, int Count)[]> GetCountByTenantAsync(
         CancellationToken cancellationToken = default)
     {
         // Counts live records per tenant. A tenant whose records are all soft-deleted does not
-        // appear, so an empty array means no live records of this type exist.
-        return Context.Set<TEntity>()
+        // appear, so an empty array means no live records of this type exist. The pairs are read
+        // as an anonymous type: the provider cannot read a tuple the database returns as a record.
+        var counts = await Context.Set<TEntity>()
             .TagWith($"-- {typeof(TEntity).Name}: Count By Tenant --")
             .AsNoTracking()
             .Where(p => !p.IsDeleted)
             .GroupBy(p => p.TenantCode)
-            .Select(g => ValueTuple.Create(g.Key, g.Count()))
+            .Select(g => new { g.Key, Count = g.Count() })
             .ToArrayAsync(cancellationToken);
+        return counts.Select(g => (g.Key, g.Count)).ToArray();
     }
 
     /// <inheritdoc />
-    public Task<(string TenantCode, int Count)[]> GetCountByTenantAsync(
+    public async Task<(string TenantCode, int Count)[]> GetCountByTenantAsync(
         Expression<Func<TEntity, bool>> predicate,
         CancellationToken cancellationToken = default)
     {
-        return Context.Set<TEntity>()
+        var counts = await Context.Set<TEntity>()
             .TagWith($"-- {typeof(TEntity).Name}: Count By Tenant with Predicate --")
             .AsNoTracking()
             .Where(p => !p.IsDeleted)
             .Where(predicate)
             .GroupBy(p => p.TenantCode)
-            .Select(g => ValueTuple.Create(g.Key, g.Count()))
+            .Select(g => new { g.Key, Count = g.Count() })
             .ToArrayAsync(cancellationToken);
+        return counts.Select(g => (g.Key, g.Count)).ToArray();
     }
 
     /// <inheritdoc />

@@ -45,7 +45,9 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
             return await Context.Set<TEntity>().Where(p => p.TenantCode == tenantCode && !p.IsDeleted && ids.Contains(p.Id)).Select(p => p.Id).ToArrayAsync(cancellationToken).ConfigureAwait(false);
         }
 
-        public async Task<(TEntity[] Items, int TotalCount)> GetPagedAsync(
+        // Paging with defaults for the optional arguments; the IEntityRepository overloads do the
+        // work, so TotalCount is the total across all pages and Id breaks ties in the order.
+        public Task<(TEntity[] Items, int TotalCount)> GetPagedAsync(
             string tenantCode,
             Expression<Func<TEntity, bool>>? predicate = null,
             CancellationToken cancellationToken = default,
@@ -54,42 +56,9 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
             int skip = 0,
             int limit = 50,
             params Expression<Func<TEntity, object>>[]? includes)
-        {
-            // The tenant and not-deleted filters are applied first, so a caller's predicate can
-            // only narrow the set, never widen it past one tenant's live rows.
-            IQueryable<TEntity> query = Context.Set<TEntity>()
-                .TagWith($"-- {typeof(TEntity).Name}: Get Paged --")
-                .Where(p => p.TenantCode == tenantCode && !p.IsDeleted);
+            => GetPagedAsync(tenantCode, predicate ?? (p => true), skip, limit, orderBy, orderDirection, cancellationToken, includes);
 
-            if (predicate != null)
-            {
-                query = query.Where(predicate);
-            }
-
-            // The count runs before Skip and Take, so it is the total across all pages. A zero
-            // count returns early and skips the page query.
-            var totalCount = await query.CountAsync(cancellationToken).ConfigureAwait(false);
-            if (totalCount == 0)
-            {
-                return ([], 0);
-            }
-
-            var orderedQuery = query.OrderBy(orderBy, orderDirection);
-            // Id breaks ties in the caller's sort order, so rows with equal sort values keep a
-            // fixed order between calls and no row repeats or drops out across pages.
-            orderedQuery = orderedQuery.ThenBy(e => e.Id);
-
-            var items = await orderedQuery
-                .Skip(skip)
-                .Take(limit)
-                .ResolveIncludes(includes)
-                .AsNoTracking()
-                .ToArrayAsync(cancellationToken).ConfigureAwait(false);
-
-            return (items, totalCount);
-        }
-
-        public async Task<(TResult[] Items, int TotalCount)> GetPagedAsync<TResult>(
+        public Task<(TResult[] Items, int TotalCount)> GetPagedAsync<TResult>(
             string tenantCode,
             Expression<Func<TEntity, bool>>? predicate = null,
             CancellationToken cancellationToken = default,
@@ -98,35 +67,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
             int skip = 0,
             int limit = 50,
             Expression<Func<TEntity, TResult>>? selector = null)
-        {
-            IQueryable<TEntity> query = Context.Set<TEntity>()
-                .TagWith($"-- {typeof(TEntity).Name}: Get Paged with Projection --")
-                .Where(p => p.TenantCode == tenantCode && !p.IsDeleted);
-
-            if (predicate != null)
-            {
-                query = query.Where(predicate);
-            }
-
-            // The total covers every matching row, not just this page. If nothing matches, the
-            // projection query never runs.
-            var totalCount = await query.CountAsync(cancellationToken).ConfigureAwait(false);
-            if (totalCount == 0)
-            {
-                return ([], 0);
-            }
-
-            var orderedQuery = query.OrderBy(orderBy, orderDirection);
-            orderedQuery = orderedQuery.ThenBy(e => e.Id);
-            var items = await orderedQuery
-                .Skip(skip)
-                .Take(limit)
-                .AsNoTracking()
-                .Select(selector!)
-                .ToArrayAsync(cancellationToken).ConfigureAwait(false);
-
-            return (items, totalCount);
-        }
+            => GetPagedAsync(tenantCode, predicate ?? (p => true), selector!, skip, limit, orderBy, orderDirection, cancellationToken);
 
         public async Task<bool> SoftDeleteAsync(string tenantCode, string id, CancellationToken cancellationToken = default)
         {

@@ -2,10 +2,6 @@ using System.Linq.Expressions;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.ChangeTracking;
 using CYVITIX.Service.Datastore.Postgres.BaseEntities;
-using CYVITIX.Service.Datastore.Postgres.Filters;
-using CYVITIX.Service.Datastore.Postgres.Responses;
-using CYVITIX.Service.Datastore.Postgres.Responses.Mappers;
-using CYVITIX.Service.Datastore.Postgres.Schemas.Mappers;
 
 namespace CYVITIX.Service.Datastore.Postgres.Repositories;
 
@@ -107,6 +103,7 @@ public partial class EntityRepository<TEntity> : IEntityRepository<TEntity> wher
 
     public async Task<TEntity> UpdatePartialAsync(
         TEntity entity,
+        CancellationToken cancellationToken,
         params Expression<Func<TEntity, object>>[] properties)
     {
         using var transaction = Context.Database.BeginTransaction();

@@ -8,12 +8,486 @@ using System.Threading.Tasks;
 using CYVITIX.Service.Datastore.Postgres.BaseEntities;
 using CYVITIX.Service.Datastore.Postgres.Extensions;
 using CYVITIX.Service.Datastore.Postgres.Extensions.CallInterface;
+using Microsoft.Extensions.Logging;
 
 namespace CYVITIX.Service.Datastore.Postgres.Repositories;
 
 public partial class EntityRepository<TEntity> : IEntityRepository<TEntity>
     where TEntity : Entity, IEntity
 {
+    // Id lists longer than this are read in batches (GetByIdsBatchedAsync).
+    private const int MaxIdBatchSize = 500;
+
+    private readonly ILogger _logger;
+
+    public EntityRepository(CyvitixDbContext context, ILogger<EntityRepository<TEntity>> logger)
+    {
+        Context = context;
+        _logger = logger;
+    }
+
+    protected CyvitixDbContext Context { get; private set; }
+
+    // --- Add ---
+
+    public async Task<TEntity> AddAsync(string tenantCode, TEntity entity, CancellationToken cancellationToken = default)
+    {
+        // A TenantCode already set on the entity wins; the argument only fills a blank one.
+        if (string.IsNullOrEmpty(entity.TenantCode))
+            entity.TenantCode = tenantCode;
+
+        try
+        {
+            var entry = Context.Add(entity);
+            return await Context.SaveChangesAsync(cancellationToken).ConfigureAwait(false) > 0 ? entry.Entity : null;
+        }
+        catch (DbUpdateException e)
+        {
+            // The failed entity is detached so the next save on this context does not retry it.
+            Context.Entry(entity).State = EntityState.Detached;
+            _logger.LogError(e, "Failed to add entity of type '{entityType}' and tenant code '{tenantCode}'.", typeof(TEntity).Name, tenantCode);
+            return null;
+        }
+    }
+
+    public Task<int> AddRangeAsync(string tenantCode, TEntity[] entities, Action<TEntity> configure = null,
+        CancellationToken cancellationToken = default)
+        => BatchAddRangeAsync(tenantCode, configure, cancellationToken, entities);
+
+    // --- Get by id ---
+
+    public Task<TEntity> GetAsync(string id, CancellationToken cancellationToken = default,
+        params Expression<Func<TEntity, object>>[] includes)
+    {
+        // Not tenant-scoped: the id alone selects the row.
+        return Context.Set<TEntity>()
+            .AsSplitQuery()
+            .TagWith($"-- {typeof(TEntity).Name}: Get by Id with Include --")
+            .ResolveIncludes(includes)
+            .AsNoTracking()
+            .FirstOrDefaultAsync(t => t.Id == id && t.IsDeleted == false, cancellationToken);
+    }
+
+    public Task<TEntity> GetAsync(string tenantCode, string id, CancellationToken cancellationToken = default,
+        params Expression<Func<TEntity, object>>[] includes)
+    {
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Get by TenantCode & Id with Include --")
+            .ResolveIncludes(includes)
+            .AsNoTracking()
+            .FirstOrDefaultAsync(e => e.TenantCode == tenantCode && e.Id == id && e.IsDeleted == false, cancellationToken);
+    }
+
+    public Task<TResult[]> GetAsync<TResult>(string tenantCode, string[] ids, Expression<Func<TEntity, TResult>> selector,
+        CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[] includes)
+    {
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Get by TenantCode & Ids with Selector --")
+            .ResolveIncludes(includes)
+            .Where(p => p.TenantCode == tenantCode && ids.Contains(p.Id) && p.IsDeleted == false)
+            .AsNoTracking()
+            .Select(selector)
+            .ToArrayAsync(cancellationToken);
+    }
+
+    public Task<TEntity[]> GetAsync(string tenantCode, string[] ids, CancellationToken cancellationToken = default,
+        params Expression<Func<TEntity, object>>[] includes)
+    {
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Get by TenantCode & Ids with Include --")
+            .ResolveIncludes(includes)
+            .Where(p => p.TenantCode == tenantCode && ids.Contains(p.Id) && p.IsDeleted == false)
+            .AsNoTracking()
+            .ToArrayAsync(cancellationToken);
+    }
+
+    public Task<TEntity[]> GetAsync(string[] ids, CancellationToken cancellationToken = default,
+        params Expression<Func<TEntity, object>>[] includes)
+    {
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Get by Ids with Include --")
+            .ResolveIncludes(includes)
+            .Where(p => ids.Contains(p.Id) && p.IsDeleted == false)
+            .AsNoTracking()
+            .ToArrayAsync(cancellationToken);
+    }
+
+    // --- FirstOrDefault ---
+
+    public Task<TEntity> GetFirstOrDefaultAsync(string tenantCode, Expression<Func<TEntity, bool>> predicate,
+        CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[] includes)
+    {
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Get FirstOrDefault by TenantCode with Predicate & Include --")
+            .ResolveIncludes(includes)
+            .Where(p => p.TenantCode == tenantCode && p.IsDeleted == false)
+            .AsNoTracking()
+            .FirstOrDefaultAsync(predicate, cancellationToken);
+    }
+
+    public Task<TEntity> GetFirstOrDefaultAsync(Expression<Func<TEntity, bool>> predicate,
+        CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[] includes)
+    {
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Get FirstOrDefault by Predicate & Include --")
+            .ResolveIncludes(includes)
+            .Where(p => p.IsDeleted == false)
+            .AsNoTracking()
+            .FirstOrDefaultAsync(predicate, cancellationToken);
+    }
+
+    public Task<TResult> GetFirstOrDefaultAsync<TResult>(string tenantCode, Expression<Func<TEntity, bool>> predicate,
+        Expression<Func<TEntity, TResult>> selector, CancellationToken cancellationToken = default,
+        params Expression<Func<TEntity, object>>[] includes)
+    {
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Get FirstOrDefault by TenantCode with Predicate & Selector --")
+            .ResolveIncludes(includes)
+            .Where(p => p.TenantCode == tenantCode && p.IsDeleted == false)
+            .Where(predicate)
+            .AsNoTracking()
+            .Select(selector)
+            .FirstOrDefaultAsync(cancellationToken);
+    }
+
+    public Task<TEntity> GetFirstOrDefaultByIdAsync(string id, CancellationToken cancellationToken = default)
+    {
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Get FirstOrDefault by Id --")
+            .AsNoTracking()
+            .FirstOrDefaultAsync(t => t.Id == id && t.IsDeleted == false, cancellationToken);
+    }
+
+    public Task<TEntity> GetFirstOrDefaultByTenantCodeAsync(string tenantCode, CancellationToken cancellationToken = default,
+        params Expression<Func<TEntity, object>>[] includes)
+    {
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Get FirstOrDefault by TenantCode with Include --")
+            .ResolveIncludes(includes)
+            .Where(p => p.TenantCode == tenantCode && p.IsDeleted == false)
+            .AsNoTracking()
+            .FirstOrDefaultAsync(cancellationToken);
+    }
+
+    public Task<TEntity> GetFirstOrDefaultByTenantCodeAsync(string tenantCode, CancellationToken cancellationToken = default)
+        => GetFirstOrDefaultByTenantCodeAsync(tenantCode, cancellationToken, []);
+
+    // --- Get by predicate ---
+
+    public Task<TEntity[]> GetAsync(string tenantCode, Expression<Func<TEntity, bool>> predicate,
+        CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[] includes)
+    {
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Get by TenantCode with Predicate & Include --")
+            .ResolveIncludes(includes)
+            .Where(p => p.TenantCode == tenantCode && p.IsDeleted == false)
+            .Where(predicate)
+            .AsNoTracking()
+            .ToArrayAsync(cancellationToken);
+    }
+
+    public Task<TEntity[]> GetAsync(Expression<Func<TEntity, bool>> predicate, CancellationToken cancellationToken = default,
+        params Expression<Func<TEntity, object>>[] includes)
+    {
+        // Not tenant-scoped: rows of every tenant can match.
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Get by Predicate & Include --")
+            .ResolveIncludes(includes)
+            .Where(p => p.IsDeleted == false)
+            .Where(predicate)
+            .AsNoTracking()
+            .ToArrayAsync(cancellationToken);
+    }
+
+    public Task<TResult[]> GetAsync<TResult>(Expression<Func<TEntity, bool>> predicate, Expression<Func<TEntity, TResult>> selector,
+        CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[] includes)
+    {
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Get by Predicate & Selector --")
+            .ResolveIncludes(includes)
+            .Where(p => p.IsDeleted == false)
+            .Where(predicate)
+            .AsNoTracking()
+            .Select(selector)
+            .ToArrayAsync(cancellationToken);
+    }
+
+    public Task<TEntity[]> GetAsync(string tenantCode, Expression<Func<TEntity, bool>> predicate, int skip, int limit,
+        CancellationToken cancellationToken = default)
+        => GetAsync(tenantCode, predicate, skip, limit, null, null, cancellationToken, []);
+
+    public Task<TEntity[]> GetAsync(string tenantCode, Expression<Func<TEntity, bool>> predicate, string orderBy, string orderDirection,
+        CancellationToken cancellationToken = default)
+    {
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Get by TenantCode with Predicate, OrderBy & OrderDirection --")
+            .Where(p => p.TenantCode == tenantCode && p.IsDeleted == false)
+            .Where(predicate)
+            .OrderBy(orderBy, orderDirection)
+            .ThenBy(e => e.Id)
+            .AsNoTracking()
+            .ToArrayAsync(cancellationToken);
+    }
+
+    public Task<TEntity[]> GetAsync(string tenantCode, Expression<Func<TEntity, bool>> predicate, int skip, int limit,
+        string orderBy, string orderDirection, CancellationToken cancellationToken = default)
+        => GetAsync(tenantCode, predicate, skip, limit, orderBy, orderDirection, cancellationToken, []);
+
+    public Task<TEntity[]> GetAsync(string tenantCode, Expression<Func<TEntity, bool>> predicate, int skip, int limit,
+        string orderBy, string orderDirection, CancellationToken cancellationToken = default,
+        params Expression<Func<TEntity, object>>[] includes)
+    {
+        // Id breaks ties in the caller's order, so pages neither repeat nor drop rows.
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Get by TenantCode with Predicate, Skip, Limit, OrderBy, OrderDirection & Include --")
+            .Where(p => p.TenantCode == tenantCode && p.IsDeleted == false)
+            .Where(predicate)
+            .OrderBy(orderBy, orderDirection)
+            .ThenBy(e => e.Id)
+            .Skip(skip)
+            .Take(limit)
+            .ResolveIncludes(includes)
+            .AsNoTracking()
+            .ToArrayAsync(cancellationToken);
+    }
+
+    public Task<TResult[]> GetAsync<TResult>(string tenantCode, Expression<Func<TEntity, bool>> predicate,
+        Expression<Func<TEntity, TResult>> selector, CancellationToken cancellationToken = default)
+    {
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Get by TenantCode with Predicate & Selector --")
+            .Where(p => p.TenantCode == tenantCode && p.IsDeleted == false)
+            .Where(predicate)
+            .AsNoTracking()
+            .Select(selector)
+            .ToArrayAsync(cancellationToken);
+    }
+
+    public Task<TResult[]> GetAsync<TResult>(string tenantCode, Expression<Func<TEntity, bool>> predicate,
+        Expression<Func<TEntity, TResult>> selector, int skip, int limit,
+        string orderBy, string orderDirection, CancellationToken cancellationToken = default)
+    {
+        // Paging runs before the projection, so skip and limit count entities in the chosen order.
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Get by TenantCode with Predicate, Selector, Skip, Limit, OrderBy & OrderDirection --")
+            .Where(p => p.TenantCode == tenantCode && p.IsDeleted == false)
+            .Where(predicate)
+            .OrderBy(orderBy, orderDirection)
+            .ThenBy(e => e.Id)
+            .Skip(skip)
+            .Take(limit)
+            .AsNoTracking()
+            .Select(selector)
+            .ToArrayAsync(cancellationToken);
+    }
+
+    // --- Count / Any ---
+
+    public Task<int> CountAsync(string tenantCode, Expression<Func<TEntity, bool>> predicate, CancellationToken cancellationToken = default)
+    {
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Count by TenantCode With Predicate --")
+            .Where(p => p.TenantCode == tenantCode && p.IsDeleted == false)
+            .Where(predicate)
+            .CountAsync(cancellationToken);
+    }
+
+    public Task<int> CountAsync(string tenantCode, CancellationToken cancellationToken = default)
+    {
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Count by TenantCode --")
+            .CountAsync(p => p.TenantCode == tenantCode && p.IsDeleted == false, cancellationToken);
+    }
+
+    public Task<bool> AnyAsync(string tenantCode, CancellationToken cancellationToken = default)
+    {
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name} Any by TenantCode --")
+            .AnyAsync(p => p.TenantCode == tenantCode && p.IsDeleted == false, cancellationToken);
+    }
+
+    public Task<bool> AnyAsync(string tenantCode, Expression<Func<TEntity, bool>> predicate, CancellationToken cancellationToken = default)
+    {
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name} Any by TenantCode With Predicate --")
+            .Where(p => p.TenantCode == tenantCode && p.IsDeleted == false)
+            .AnyAsync(predicate, cancellationToken);
+    }
+
+    // --- All for a tenant ---
+
+    public Task<TEntity[]> GetAllForTenantCodeAsync(string tenantCode, CancellationToken cancellationToken = default)
+        => GetAllForTenantCodeAsync(tenantCode, cancellationToken, []);
+
+    public Task<TEntity[]> GetAllForTenantCodeAsync(string tenantCode, int skip, int limit,
+        string orderBy, string orderDirection, CancellationToken cancellationToken = default)
+        => GetAllForTenantCodeAsync(tenantCode, skip, limit, orderBy, orderDirection, cancellationToken, []);
+
+    public Task<TEntity[]> GetAllForTenantCodeAsync(string tenantCode,
+        CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[] includes)
+    {
+        // A null or empty tenant code is rejected: no row would match, and an empty result would
+        // hide the caller's mistake.
+        if (string.IsNullOrEmpty(tenantCode))
+            throw new ArgumentNullException(nameof(tenantCode), "Tenant code is required");
+
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Get All by TenantCode with Include --")
+            .ResolveIncludes(includes)
+            .Where(p => p.TenantCode == tenantCode && p.IsDeleted == false)
+            .AsNoTracking()
+            .ToArrayAsync(cancellationToken);
+    }
+
+    public Task<TEntity[]> GetAllForTenantCodeAsync(string tenantCode, int skip, int limit,
+        string orderBy, string orderDirection,
+        CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[] includes)
+    {
+        if (string.IsNullOrEmpty(tenantCode))
+            throw new ArgumentNullException(nameof(tenantCode), "Tenant code is required");
+
+        return GetAsync(tenantCode, p => true, skip, limit, orderBy, orderDirection, cancellationToken, includes);
+    }
+
+    public Task<TResult[]> GetAllForTenantCodeAsync<TResult>(string tenantCode,
+        Expression<Func<TEntity, TResult>> selector, CancellationToken cancellationToken = default)
+    {
+        return Context.Set<TEntity>()
+            .TagWith($"-- {typeof(TEntity).Name}: Get All by TenantCode with Selector --")
+            .Where(p => p.TenantCode == tenantCode && p.IsDeleted == false)
+            .AsNoTracking()
+            .Select(selector)
+            .ToArrayAsync(cancellationToken);
+    }
+
+    // --- Update ---
+
+    public async Task<TEntity> UpdateAsync(TEntity entity, CancellationToken cancellationToken = default)
+    {
+        if (entity is null)
+            throw new ArgumentNullException(nameof(entity));
+
+        try
+        {
+            var entry = Context.Update(entity);
+            await Context.SaveChangesAsync(cancellationToken).ConfigureAwait(false);
+            return entry.Entity;
+        }
+        catch (DbUpdateException e)
+        {
+            Context.Entry(entity).State = EntityState.Detached;
+            _logger.LogError(e, "Failed to update entity with Id '{entityId}' and Tenant Code '{tenantCode}'", entity.Id, entity.TenantCode);
+            return null;
+        }
+    }
+
+    public Task<int> UpdateRangeAsync(TEntity[] entities, CancellationToken cancellationToken = default)
+        => UpdateEntitiesAsync(entities, cancellationToken);
+
+    // --- Remove (soft delete) ---
+
+    public async Task<bool> RemoveAsync(TEntity entity, CancellationToken cancellationToken = default)
+    {
+        if (entity is null)
+            throw new ArgumentNullException(nameof(entity));
+
+        entity.IsDeleted = true;
+        entity.DeletedDateTime = DateTime.UtcNow;
+
+        try
+        {
+            Context.Update(entity);
+            await Context.SaveChangesAsync(cancellationToken).ConfigureAwait(false);
+            return true;
+        }
+        catch (DbUpdateException e)
+        {
+            Context.Entry(entity).State = EntityState.Detached;
+            _logger.LogInformation(e, "Failed to delete entity with Id '{entityId}' and Tenant Code '{tenantCode}'", entity.Id, entity.TenantCode);
+            return false;
+        }
+    }
+
+    public Task<bool> RemoveAsync(string tenantCode, string id, CancellationToken cancellationToken = default)
+        => SoftDeleteAsync(tenantCode, id, cancellationToken);
+
+    public async Task<int> RemoveRangeAsync(string tenantCode, string[] ids, CancellationToken cancellationToken = default)
+    {
+        if (string.IsNullOrEmpty(tenantCode))
+            throw new ArgumentNullException(nameof(tenantCode), "Tenant code is required");
+
+        // Unknown, foreign or already deleted ids are skipped; the count covers rows changed.
+        return await BulkSoftDeleteEntitiesAsync(p => ids.Contains(p.Id), tenantCode, cancellationToken).ConfigureAwait(false);
+    }
+
+    // --- Extended ---
+
+    public Task<DomainModels.TenantPhoneNumber> GetTenantPhoneNumberWithCalee(string phoneNumber, CancellationToken cancellationToken = default)
+    {
+        // Looked up by number across tenants. TenantPhoneNumber has no member to hold the callee,
+        // so the number comes back alone; its UsedByType and UsedById name the callee.
+        return Context.Set<DomainModels.TenantPhoneNumber>()
+            .TagWith($"-- {typeof(TEntity).Name}: Get TenantPhoneNumber by PhoneNumber --")
+            .AsNoTracking()
+            .FirstOrDefaultAsync(t => t.PhoneNumber == phoneNumber && t.IsDeleted == false, cancellationToken);
+    }
+
+    // --- Raw SQL ---
+
+    public Task<TEntity[]> ExecuteSql(FormattableString query, CancellationToken cancellationToken = default)
+    {
+        // The interpolated values are sent as database parameters.
+        return Context.Set<TEntity>().FromSqlInterpolated(query).AsNoTracking().ToArrayAsync(cancellationToken);
+    }
+
+    public Task<TEntity[]> ExecuteSql(string query, CancellationToken cancellationToken = default)
+    {
+        return Context.Set<TEntity>().FromSqlRaw(query).AsNoTracking().ToArrayAsync(cancellationToken);
+    }
+
+    public Task<int> ExecuteSqlCount(string query, CancellationToken cancellationToken = default)
+    {
+        // Runs the statement and returns the number of rows it affected.
+        return Context.Database.ExecuteSqlRawAsync(query, cancellationToken);
+    }
+
+    public Task<int> FromSqlRawCount(string sql, params object[] parameters)
+    {
+        // Placeholders such as {0} in sql are bound to parameters by position; the rows the query
+        // returns are counted in the database.
+        return Context.Set<TEntity>().FromSqlRaw(sql, parameters).CountAsync();
+    }
+
+    public Task<int> FromSqlInterpolatedCount(FormattableString sql)
+    {
+        return Context.Set<TEntity>().FromSqlInterpolated(sql).CountAsync();
+    }
+
+    /// <summary>
+    /// The raw context is exposed. Work done through it skips the tenant and soft-delete filters
+    /// applied here.
+    /// </summary>
+    public CyvitixDbContext GetContext() => Context;
+
+    public (string orderBy, string orderDirection) SanitizeOrderBy(string orderBy, string orderDirection)
+    {
+        // "DESC" for null, empty or "desc" in any case, "ASC" otherwise.
+        var direction = string.IsNullOrEmpty(orderDirection) || orderDirection.Equals("desc", StringComparison.OrdinalIgnoreCase) ? "DESC" : "ASC";
+        // An unknown name falls back to "id", so the column is always a property name and never
+        // raw caller text.
+        var safeOrderBy = nameof(Entity.Id).ToLowerInvariant();
+
+        if (!string.IsNullOrEmpty(orderBy))
+        {
+            var property = Array.Find(typeof(TEntity).GetProperties(),
+                p => p.Name.Equals(orderBy, StringComparison.OrdinalIgnoreCase));
+            if (property != null)
+                safeOrderBy = property.Name;
+        }
+
+        return (safeOrderBy, direction);
+    }
+
     public async Task<DomainModels.CallRecord> GetCallRecordWithCallee(string tenantCode, string callRecordId, CancellationToken cancellationToken = default)
     {
         // Callee is loaded in a second call only when an active row matched in this tenant; if
@@ -100,11 +574,16 @@ public partial class EntityRepository<TEntity> : IEntityRepository<TEntity>
 
         // Get total count
         var totalCount = await queryable.CountAsync(cancellationToken);
+        // A zero count returns early and skips the page query.
+        if (totalCount == 0)
+            return ([], 0);
 
         // Apply ordering: prefer custom orderBy, fall back to CreatedDate descending
         if (!string.IsNullOrEmpty(orderBy))
         {
-            queryable = queryable.OrderBy(orderBy, orderDirection);
+            // Id breaks ties in the caller's sort order, so rows with equal sort values keep a
+            // fixed order between calls and no row repeats or drops out across pages.
+            queryable = queryable.OrderBy(orderBy, orderDirection).ThenBy(e => e.Id);
         }
         else
         {
@@ -147,12 +626,14 @@ public partial class EntityRepository<TEntity> : IEntityRepository<TEntity>
             .Where(predicate);
 
         // This count uses the same filters as the items query, so it matches what paging walks
-        // through.
+        // through. If nothing matches, the projection query never runs.
         var totalCount = await queryable.CountAsync(cancellationToken);
+        if (totalCount == 0)
+            return ([], 0);
 
         if (!string.IsNullOrEmpty(orderBy))
         {
-            queryable = queryable.OrderBy(orderBy, orderDirection);
+            queryable = queryable.OrderBy(orderBy, orderDirection).ThenBy(e => e.Id);
         }
         else
         {
@@ -171,83 +652,19 @@ public partial class EntityRepository<TEntity> : IEntityRepository<TEntity>
         return (items, totalCount);
     }
 
-    /// Upsert (insert or update) entity
-    public async Task<TEntity> UpsertAsync(
+    /// Upsert (insert or update) entity; UpsertEntityAsync does the work.
+    public Task<TEntity> UpsertAsync(
         string tenantCode,
         TEntity entity,
         CancellationToken cancellationToken = default)
-    {
-        // Check if entity exists
-        var exists = await Context.Set<TEntity>()
-            .TagWith($"-- {typeof(TEntity).Name}: Check Exists for Upsert --")
-            .AsNoTracking()
-            .AnyAsync(
-                p => p.TenantCode == tenantCode && p.Id == entity.Id && p.IsDeleted == false,
-                cancellationToken);
+        => UpsertEntityAsync(entity, tenantCode, cancellationToken);
 
-        // Existence is checked among active rows only. When a match is found, the row is loaded
-        // again with tracking so the copied values are saved through the change tracker.
-        if (exists)
-        {
-            // Update existing entity
-            var existingEntity = await Context.Set<TEntity>()
-                .TagWith($"-- {typeof(TEntity).Name}: Get for Update --")
-                .FirstOrDefaultAsync(
-                    p => p.TenantCode == tenantCode && p.Id == entity.Id && p.IsDeleted == false,
-                    cancellationToken)
-                ?? throw new Exception("Entity should exists but not found");
-
-            // Copy properties from entity to existingEntity
-            var properties = typeof(TEntity).GetProperties();
-            // Every writable property except Id is overwritten from the incoming entity, including
-            // TenantCode, IsDeleted and CreatedDate. The caller must therefore pass the full
-            // intended state, because any default left on the argument replaces the stored value.
-            foreach (var prop in properties)
-                if (prop.CanWrite && prop.Name != nameof(Entity.Id))
-                    prop.SetValue(existingEntity, prop.GetValue(entity));
-
-            Context.Set<TEntity>().Update(existingEntity);
-            await Context.SaveChangesAsync(cancellationToken);
-            // The tracked instance loaded from the store is returned, not the argument that was
-            // passed in.
-            return existingEntity;
-        }
-        else
-        {
-            // Insert new entity
-            Context.Set<TEntity>().Add(entity);
-            // The entity is inserted exactly as given; the tenantCode parameter is used only for
-            // the lookup and is not assigned to the new row.
-            await Context.SaveChangesAsync(cancellationToken);
-            return entity;
-        }
-    }
-
-    /// Soft delete entities by predicate
-    public async Task<int> SoftDeleteWhereAsync(
+    /// Soft delete entities by predicate; BulkSoftDeleteEntitiesAsync does the work.
+    public Task<int> SoftDeleteWhereAsync(
         string tenantCode,
         Expression<Func<TEntity, bool>> predicate,
         CancellationToken cancellationToken = default)
-    {
-        // Matching rows are loaded with tracking so the flag changes below are picked up by the
-        // single SaveChangesAsync call.
-        var entities = await Context.Set<TEntity>()
-            .TagWith($"-- {typeof(TEntity).Name}: Get for Soft Delete --")
-            .Where(e => e.TenantCode == tenantCode && e.IsDeleted == false)
-            .Where(predicate)
-            .ToListAsync(cancellationToken);
-
-        // All rows share one save. When nothing matches, the loop is skipped and the method
-        // returns 0.
-        foreach (var entity in entities)
-        {
-            entity.IsDeleted = true;
-            entity.ModifiedDate = System.DateTime.UtcNow;
-        }
-
-        await Context.SaveChangesAsync(cancellationToken);
-        return entities.Count;
-    }
+        => BulkSoftDeleteEntitiesAsync(predicate, tenantCode, cancellationToken);
 
     /// Get entities modified after a specific UTC timestamp
     public async Task<TEntity[]> GetModifiedAfterAsync(

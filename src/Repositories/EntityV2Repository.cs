@@ -3,7 +3,6 @@ using Microsoft.EntityFrameworkCore.ChangeTracking;
 using Microsoft.EntityFrameworkCore.Query;
 using Microsoft.Extensions.Logging;
 using System.Linq.Expressions;
-using CYVITIX.Service.Datastore.Postgres.Abstractions;
 using CYVITIX.Service.Datastore.Postgres.BaseEntities;
 using CYVITIX.Service.Datastore.Postgres.Extensions;
 
@@ -260,6 +259,29 @@ public class EntityV2Repository<TEntity>
             .TagWith($"-- {typeof(TEntity).Name}: Get by TenantCode & Id with Include --")
             .AsNoTracking()
             .FirstOrDefaultAsync(e => e.TenantCode == tenantCode && e.Id == id && !e.IsDeleted, cancellationToken);
+    }
+
+    public Task<TEntity[]> GetAsync(string tenantCode, Guid[] ids, CancellationToken cancellationToken = default,
+        params Expression<Func<TEntity, object>>[] includes)
+    {
+        return BaseQuery(tenantCode)
+            .TagWith($"-- {typeof(TEntity).Name}: Get by TenantCode & Ids with Include --")
+            .ResolveIncludes(includes)
+            .Where(e => ids.Contains(e.Id))
+            .ToArrayAsync(cancellationToken);
+    }
+
+    /// <summary>
+    /// Not tenant-scoped: the ids alone select the rows.
+    /// </summary>
+    public Task<TEntity[]> GetAsync(Guid[] ids, CancellationToken cancellationToken = default,
+        params Expression<Func<TEntity, object>>[] includes)
+    {
+        return Context.Set<TEntity>().AsNoTracking()
+            .TagWith($"-- {typeof(TEntity).Name}: Get by Ids with Include --")
+            .ResolveIncludes(includes)
+            .Where(e => ids.Contains(e.Id) && !e.IsDeleted)
+            .ToArrayAsync(cancellationToken);
     }
 
     // --------------------------------
@@ -1004,7 +1026,7 @@ public class EntityV2Repository<TEntity>
     /// </summary>
     public CyvitixDbContext GetContext() => Context;
 
-    public (string OrderBy, string OrderDirection) SanitizeOrderBy(string? orderBy, string? orderDirection)
+    public (string orderBy, string orderDirection) SanitizeOrderBy(string? orderBy, string? orderDirection)
     {
         // Direction is "DESC" when orderDirection is null, empty or "desc" in any case, and "ASC"
         // for every other value. So "asc" gives ASC and an empty direction gives DESC.

@@ -36,7 +36,9 @@ public class MediaAssetService : IMediaAssetService
             asset.Name = $"Voicemail greeting {DateTime.UtcNow:yyyy-MM-dd HH:mm}";
         }
 
-        await _mediaAssets.AddAsync(tenantCode, asset, cancellationToken).ConfigureAwait(false);
+        // Upsert, so a greeting synced again (same id) is updated and made active rather than
+        // failing as a duplicate insert.
+        await _mediaAssets.UpsertAsync(tenantCode, asset, cancellationToken).ConfigureAwait(false);
     }
 
     public async Task DeactivateVoicemailsAsync(

@@ -119,7 +119,7 @@ public static class CallRecordExtension
             {
                 // Account is passed as the include path, so contact.Account is filled when the
                 // contact is read.
-                contact = await contactRepo.GetFirstOrDefaultAsync((c) => c.Id == callRecord.CalleeId && c.TenantCode == callRecord.TenantCode && c.IsDeleted == false, c => c.Account).ConfigureAwait(false);
+                contact = await contactRepo.GetFirstOrDefaultAsync((c) => c.Id == callRecord.CalleeId && c.TenantCode == callRecord.TenantCode && c.IsDeleted == false, default, c => c.Account).ConfigureAwait(false);
             }
             if (contact != null)
                 return contact.Account;
