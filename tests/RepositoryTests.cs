@@ -1,4 +1,6 @@
+using CYVITIX.Service.Base.Exceptions;
 using CYVITIX.Service.Datastore.Postgres;
+using CYVITIX.Service.Datastore.Postgres.Extensions;
 using CYVITIX.Service.Datastore.Postgres.DomainModels;
 using CYVITIX.Service.Datastore.Postgres.Repositories;
 using Microsoft.EntityFrameworkCore;
@@ -236,6 +238,19 @@ public class RepositoryTests : IClassFixture<RepositoryTests.Database>
 
         var found = await Accounts(r => r.GetByIdsBatchedAsync(t, ids));
         Assert.Equal(new[] { "first", "last" }, found.Select(a => a.Name));
+    }
+
+    [Fact]
+    public async Task SchemaExtensions_NameTheTableAndColumns()
+    {
+        await using var scope = _host.Scope();
+        var accounts = _host.Get<IEntityRepository<Account>>(scope);
+
+        Assert.Equal("accounts", accounts.GetTableName());
+        Assert.Equal("tenant_code", accounts.GetColumnName("TENANTCODE"));
+        Assert.Throws<SchemaColumnPropertyException>(() => accounts.GetColumnName("nope"));
+        var (table, columns) = accounts.GetSchemaDetails();
+        Assert.Equal(("accounts", "deleted_date_time"), (table, columns[nameof(Account.DeletedDateTime)]));
     }
 
     [Fact]
