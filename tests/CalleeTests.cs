@@ -5,6 +5,7 @@ using CYVITIX.Service.Datastore.Postgres.Enums;
 using CYVITIX.Service.Datastore.Postgres.Extensions.CallInterface;
 using CYVITIX.Service.Datastore.Postgres.Models.Call;
 using CYVITIX.Service.Datastore.Postgres.Models.User;
+using CYVITIX.Service.Datastore.Postgres.Repositories;
 
 namespace Datastore.Tests;
 
@@ -12,7 +13,7 @@ public class CalleeTests : IClassFixture<CalleeTests.Database>
 {
     public sealed class Database : IDisposable
     {
-        public TestHost Host { get; } = new TestHost().EnsureCreated();
+        public TestHost Host { get; } = new TestHost(services: TestHost.AddRepositories).EnsureCreated();
         public void Dispose() => Host.Dispose();
     }
 
@@ -55,6 +56,51 @@ public class CalleeTests : IClassFixture<CalleeTests.Database>
         Assert.True(CalleeDetails.IsAgentToAgentCalleeType(CalleeType.Team));
         Assert.False(CalleeDetails.IsAgentToAgentCalleeType(null));
         Assert.Equal((lead.Id, null), (new CallRecord { CalleeType = CalleeType.Lead, CalleeId = lead.Id }.GetContactId(), new CallRecord { CalleeType = CalleeType.Lead, CalleeId = lead.Id }.GetAccountId()));
+    }
+
+    [Fact]
+    public async Task CallRecord_CalleeDetailsContactAndAccount_FromTheRepositories()
+    {
+        var account = new Account { TenantCode = Tenant, Name = "Globex", RemoteId = "001G" };
+        var contact = new Contact { TenantCode = Tenant, FirstName = "Cy", LastName = "Dee", ContactType = ContactType.Contact, AccountId = account.Id, RemoteId = "003C" };
+        var deleted = new Contact { TenantCode = Tenant, FirstName = "Gone", IsDeleted = true };
+        var elsewhere = new Contact { TenantCode = Tenant + "x", FirstName = "Other" };
+        var team = new Team { TenantCode = Tenant, Name = "Support" };
+        await using (var scope = _host.Scope())
+        {
+            var context = _host.Get<CyvitixDbContext>(scope);
+            context.AddRange(account, contact, deleted, elsewhere, team);
+            context.AddRange(
+                new TenantPhoneNumber { TenantCode = Tenant, PhoneNumber = "+501", PhoneType = PhoneType.Mobile, UsedById = team.Id },
+                new TenantPhoneNumber { TenantCode = Tenant, PhoneNumber = "+502", PhoneType = PhoneType.Phone, UsedById = team.Id });
+            await context.SaveChangesAsync();
+        }
+
+        await using (var scope = _host.Scope())
+        {
+            var contacts = _host.Get<IEntityRepository<Contact>>(scope);
+            var accounts = _host.Get<IEntityRepository<Account>>(scope);
+            CallRecord Call(CalleeType type, string id) => new() { TenantCode = Tenant, CalleeType = type, CalleeId = id };
+
+            var details = await Call(CalleeType.Contact, contact.Id).GetCalleeDetails(_host.Get<IEntityRepository<CallRecord>>(scope));
+            Assert.Equal((CalleeType.Contact, "Cy Dee", "003C"), (details.CalleeType, details.Name, details.RemoteId));
+            var teamDetails = await Call(CalleeType.Team, team.Id).GetCalleeDetails(_host.Get<IEntityRepository<CallRecord>>(scope));
+            Assert.Equal((CalleeType.Team, "Support"), (teamDetails.CalleeType, teamDetails.Name));
+
+            Assert.Equal(contact.Id, (await Call(CalleeType.Lead, contact.Id).GetContact(contacts)).Id);
+            Assert.Null(await Call(CalleeType.Contact, deleted.Id).GetContact(contacts));
+            Assert.Null(await Call(CalleeType.Contact, elsewhere.Id).GetContact(contacts));
+            Assert.Null(await Call(CalleeType.Account, account.Id).GetContact(contacts));
+
+            Assert.Equal("001G", (await Call(CalleeType.Contact, contact.Id).GetAccount(accounts, contacts)).RemoteId);
+            Assert.Equal("Globex", (await Call(CalleeType.Account, account.Id).GetAccount(accounts, contacts)).Name);
+            Assert.Null(await Call(CalleeType.User, contact.Id).GetAccount(accounts, contacts));
+
+            var phones = _host.Get<IEntityRepository<TenantPhoneNumber>>(scope);
+            Assert.Equal(2, (await TenantPhoneNumberExtensions.GetAllPhoneNumbersByUsedBy(team.Id, phones)).Count);
+            Assert.Equal("+502", (await TenantPhoneNumberExtensions.GetDefaultPhoneNumber(team.Id, phones)).PhoneNumber);
+            Assert.Null(await TenantPhoneNumberExtensions.GetDefaultPhoneNumber("nobody", phones));
+        }
     }
 
     [Fact]
