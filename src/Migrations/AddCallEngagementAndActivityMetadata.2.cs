@@ -6,8 +6,6 @@ using CYVITIX.Service.Datastore.Postgres;
 
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
-    [DbContext(typeof(CyvitixDbContext))]
-    [Migration("20261013120000_AddCallEngagementAndActivityMetadata")]
     public partial class AddCallEngagementAndActivityMetadata : Migration
     {
     }

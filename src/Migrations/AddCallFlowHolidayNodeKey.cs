@@ -6,8 +6,6 @@ using CYVITIX.Service.Datastore.Postgres;
 
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
-    [DbContext(typeof(CyvitixDbContext))]
-    [Migration("20261030120000_AddCallFlowHolidayNodeKey")]
     public partial class AddCallFlowHolidayNodeKey : Migration
     {
     }

@@ -7,8 +7,6 @@ using CYVITIX.Service.Datastore.Postgres;
 
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
-    [DbContext(typeof(CyvitixDbContext))]
-    [Migration("20261014120000_AddCallRecordingTranscriptionUri")]
     public partial class AddCallRecordingTranscriptionUri : Migration
     {
         public AddCallRecordingTranscriptionUri()

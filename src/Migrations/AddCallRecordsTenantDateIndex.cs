@@ -1,6 +1,5 @@
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
-using CYVITIX.Service.Datastore.Postgres.Data;
 
 #nullable disable
 

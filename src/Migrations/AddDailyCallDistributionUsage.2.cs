@@ -1,4 +1,3 @@
-using CYVITIX.Service.Datastore.Postgres.DbContext;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;

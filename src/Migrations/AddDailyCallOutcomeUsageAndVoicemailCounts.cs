@@ -47,20 +47,20 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
                 columns: table => new
                 {
                     id = table.Column<Guid>(type: "uuid", nullable: false),
-                    tenant_code = table.Column<string>(type: "character varying(256)", maxLength: 256, nullable: false),
                     date = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
-                    snapshot_count = table.Column<int>(type: "integer", nullable: false),
-                    total_call_seconds = table.Column<long>(type: "bigint", nullable: false),
-                    call_outcome = table.Column<int>(type: "integer", nullable: false),
-                    system_created = table.Column<int>(type: "integer", nullable: false),
-                    system_created_datetime = table.Column<double>(type: "double precision", nullable: false),
-                    system_created_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: false),
-                    modified_at = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    call_outcome = table.Column<string>(type: "character varying(256)", maxLength: 256, nullable: false),
+                    call_count = table.Column<int>(type: "integer", nullable: false),
+                    total_call_duration_seconds = table.Column<long>(type: "bigint", nullable: false),
+                    inbound_calls = table.Column<int>(type: "integer", nullable: false),
+                    outbound_calls = table.Column<int>(type: "integer", nullable: false),
+                    average_sentiment_score = table.Column<double>(type: "double precision", nullable: false),
+                    tenant_code = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    created_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    created_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    modified_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
                     modified_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
-                    deleted_at = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
-                    deleted_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
                     is_deleted = table.Column<bool>(type: "boolean", nullable: false),
-                    system_modified_at = table.Column<DateTime>(type: "timestamp with time zone", nullable: true)
+                    deleted_date_time = table.Column<DateTime>(type: "timestamp with time zone", nullable: true)
                 },
                 constraints: table =>
                 {

@@ -3,7 +3,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 #region
 
-using CYVITIX.Service.Datastore.Postgres.Context;
 
 #endregion
 

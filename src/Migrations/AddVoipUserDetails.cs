@@ -14,12 +14,22 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
         protected override void Up(MigrationBuilder migrationBuilder)
         {
 
+
+            migrationBuilder.AddColumn<string>(
+                name: "voip_user_details",
+                table: "users",
+                type: "jsonb",
+                nullable: true);
         }
 
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)
         {
 
+
+            migrationBuilder.DropColumn(
+                name: "voip_user_details",
+                table: "users");
         }
     }
 }

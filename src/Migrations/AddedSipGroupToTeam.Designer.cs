@@ -12,5 +12,11 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
     [Migration("20250120064544_AddedSipGroupToTeam")]
     public partial class AddedSipGroupToTeam : Migration
     {
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            // The SIP group column this added is not part of the team model any more, so on a 
+            // new database it adds nothing.
+        }
+
     }
 }

@@ -4,8 +4,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
-    [DbContext(typeof(CyvitixDbContext))]
-    [Migration("20250120112820_AddedSipMemberIdToTeamMember")]
     public partial class AddedSipMemberIdToTeamMember : Migration
     {
     }

@@ -14,5 +14,10 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
     [Migration("20250515211025_ChangedEnumConversationProviderType")]
     public partial class ChangedEnumConversationProviderType : Migration
     {
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            // The provider type keeps its string storage, so the schema does not change.
+        }
+
     }
 }

@@ -55,6 +55,111 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
 
             migrationBuilder.DropTable(
                 name: "user_statuses");
+
+            // The catalogs that lived in tenant_settings json columns get tables of their own.
+            migrationBuilder.CreateTable(
+                name: "tenant_user_statuses",
+                columns: table => new
+                {
+                    id = table.Column<Guid>(type: "uuid", nullable: false),
+                    name = table.Column<string>(type: "character varying(128)", maxLength: 128, nullable: false),
+                    colour = table.Column<string>(type: "character varying(32)", maxLength: 32, nullable: false),
+                    archived = table.Column<bool>(type: "boolean", nullable: false),
+                    is_selectable = table.Column<bool>(type: "boolean", nullable: false),
+                    is_system = table.Column<bool>(type: "boolean", nullable: false),
+                    is_available = table.Column<bool>(type: "boolean", nullable: false),
+                    is_away_from_desk = table.Column<bool>(type: "boolean", nullable: false),
+                    tenant_code = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    created_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    created_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    modified_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    modified_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    is_deleted = table.Column<bool>(type: "boolean", nullable: false),
+                    deleted_date_time = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    status_key = table.Column<string>(type: "character varying(128)", maxLength: 128, nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_tenant_user_statuses", x => x.id);
+                });
+
+            migrationBuilder.CreateIndex(
+                name: "ix_tenant_user_statuses_tenant_code_name",
+                table: "tenant_user_statuses",
+                columns: new[] { "tenant_code", "name" });
+
+            migrationBuilder.CreateIndex(
+                name: "ix_tenant_user_statuses_tenant_code_status_key",
+                table: "tenant_user_statuses",
+                columns: new[] { "tenant_code", "status_key" },
+                unique: true);
+
+            migrationBuilder.CreateTable(
+                name: "tenant_business_hours",
+                columns: table => new
+                {
+                    id = table.Column<Guid>(type: "uuid", nullable: false),
+                    day_of_the_week = table.Column<string>(type: "character varying(32)", maxLength: 32, nullable: false),
+                    start_time = table.Column<string>(type: "character varying(16)", maxLength: 16, nullable: false),
+                    end_time = table.Column<string>(type: "character varying(16)", maxLength: 16, nullable: false),
+                    is_active = table.Column<bool>(type: "boolean", nullable: false),
+                    tenant_code = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    created_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    created_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    modified_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    modified_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    is_deleted = table.Column<bool>(type: "boolean", nullable: false),
+                    deleted_date_time = table.Column<DateTime>(type: "timestamp with time zone", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_tenant_business_hours", x => x.id);
+                });
+
+            migrationBuilder.CreateIndex(
+                name: "ix_tenant_business_hours_tenant_code_day_of_the_week",
+                table: "tenant_business_hours",
+                columns: new[] { "tenant_code", "day_of_the_week" },
+                unique: true);
+
+            migrationBuilder.CreateTable(
+                name: "media_assets",
+                columns: table => new
+                {
+                    id = table.Column<Guid>(type: "uuid", nullable: false),
+                    owner_type = table.Column<string>(type: "character varying(6)", maxLength: 6, nullable: false),
+                    owner_id = table.Column<string>(type: "character varying(128)", maxLength: 128, nullable: false),
+                    purpose = table.Column<string>(type: "character varying(12)", maxLength: 12, nullable: false),
+                    playback_mode = table.Column<string>(type: "character varying(8)", maxLength: 8, nullable: false),
+                    audio_url = table.Column<string>(type: "character varying(2048)", maxLength: 2048, nullable: true),
+                    message = table.Column<string>(type: "character varying(4000)", maxLength: 4000, nullable: true),
+                    voice = table.Column<string>(type: "character varying(128)", maxLength: 128, nullable: true),
+                    accent = table.Column<string>(type: "character varying(128)", maxLength: 128, nullable: true),
+                    duration_in_seconds = table.Column<int>(type: "integer", nullable: false),
+                    is_active = table.Column<bool>(type: "boolean", nullable: false),
+                    tenant_code = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    created_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    created_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    modified_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    modified_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    is_deleted = table.Column<bool>(type: "boolean", nullable: false),
+                    deleted_date_time = table.Column<DateTime>(type: "timestamp with time zone", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_media_assets", x => x.id);
+                });
+
+            migrationBuilder.CreateIndex(
+                name: "ix_media_assets_tenant_code_owner_type_owner_id_purpose",
+                table: "media_assets",
+                columns: new[] { "tenant_code", "owner_type", "owner_id", "purpose" });
+
+            migrationBuilder.CreateIndex(
+                name: "ix_media_assets_tenant_code_owner_type_owner_id_purpose_is_act",
+                table: "media_assets",
+                columns: new[] { "tenant_code", "owner_type", "owner_id", "purpose", "is_active" },
+                filter: "is_active = true AND is_deleted = false");
         }
 
         /// <inheritdoc />
@@ -153,6 +258,15 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
                 name: "ix_team_voicemails_team_id",
                 table: "team_voicemails",
                 column: "team_id");
+
+            migrationBuilder.DropTable(
+                name: "tenant_user_statuses");
+
+            migrationBuilder.DropTable(
+                name: "tenant_business_hours");
+
+            migrationBuilder.DropTable(
+                name: "media_assets");
         }
     }
 }

@@ -14,11 +14,19 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
         {
+            migrationBuilder.AddColumn<bool>(
+                name: "is_person_account",
+                table: "accounts",
+                type: "boolean",
+                nullable: true);
         }
 
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)
         {
+            migrationBuilder.DropColumn(
+                name: "is_person_account",
+                table: "accounts");
         }
     }
 }

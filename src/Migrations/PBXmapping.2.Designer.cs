@@ -7,8 +7,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(CyvitixDbContext))]
-    [Migration("20260203101532_PBX-mapping")]
     public partial class PBXmapping : Migration
     {
     }

@@ -7,7 +7,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations;
 
 [DbContext(typeof(CyvitixDbContext))]
 [Migration("20261106120000_UpdateTenantUserStatus")]
-public class UpdateTenantUserStatus : Migration
+public partial class UpdateTenantUserStatus : Migration
 {
     protected override void Up(MigrationBuilder migrationBuilder)
     {

@@ -7,8 +7,6 @@ using CYVITIX.Service.Datastore.Postgres;
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(CyvitixDbContext))]
-    [Migration("20230731183452_accountCustomFields")]
     public partial class accountCustomFields : Migration
     {
     }

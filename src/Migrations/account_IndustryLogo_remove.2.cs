@@ -8,8 +8,6 @@ using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 namespace CYVITIX.Service.Datastore.Postgres.Migrations;
 
 /// <inheritdoc />
-[DbContext(typeof(CyvitixDbContext))]
-[Migration("20230801112535_account_IndustryLogo_remove")]
 public partial class account_IndustryLogo_remove : Migration
 {
 }

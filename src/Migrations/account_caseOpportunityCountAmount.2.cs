@@ -6,7 +6,5 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
-    [DbContext(typeof(CyvitixDbContext))]
-    [Migration("20230817095545_account_caseOpportunityCountAmount")]
     public partial class account_caseOpportunityCountAmount : Migration { }
 }

@@ -6,8 +6,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(CyvitixDbContext))]
-    [Migration("20230807080125_actionDefinition")]
     public partial class actionDefinition : Migration
     {
     }

@@ -89,16 +89,16 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
                 columns: table => new
                 {
                     id = table.Column<string>(type: "text", nullable: false),
-                    type = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
-                    configuration = table.Column<string>(type: "jsonb", nullable: true),
-                    enabled = table.Column<bool>(type: "boolean", nullable: false),
-                    description = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: false),
-                    created_at = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
-                    created_by_id = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
-                    updated_at = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
-                    updated_by_id = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
-                    tenant_code = table.Column<bool>(type: "boolean", nullable: false),
-                    deleted_at = table.Column<DateTime>(type: "timestamp with time zone", nullable: true)
+                    action_type = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    tags = table.Column<string>(type: "jsonb", nullable: true),
+                    is_active = table.Column<bool>(type: "boolean", nullable: false),
+                    tenant_code = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    created_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    created_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    modified_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    modified_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    is_deleted = table.Column<bool>(type: "boolean", nullable: false),
+                    deleted_date_time = table.Column<DateTime>(type: "timestamp with time zone", nullable: true)
                 },
                 constraints: table =>
                 {

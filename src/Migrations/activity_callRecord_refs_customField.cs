@@ -7,6 +7,202 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
     public partial class activity_callRecord_refs_customField : Migration
     {
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            // The reverse of Down: the call record's json collections move into child tables,
+            // contact_crm_datas gets its singular name back and the custom field definitions gain
+            // their detail columns.
+            migrationBuilder.DropForeignKey(
+                name: "fk_contact_crm_datas_contacts_contact_id",
+                table: "contact_crm_datas");
+
+            migrationBuilder.DropPrimaryKey(
+                name: "pk_contact_crm_datas",
+                table: "contact_crm_datas");
+
+            migrationBuilder.DropColumn(
+                name: "action_items",
+                table: "call_records");
+
+            migrationBuilder.DropColumn(
+                name: "audit_events",
+                table: "call_records");
+
+            migrationBuilder.DropColumn(
+                name: "bookmarks",
+                table: "call_records");
+
+            migrationBuilder.DropColumn(
+                name: "call_events",
+                table: "call_records");
+
+            migrationBuilder.DropColumn(
+                name: "conference_call_events",
+                table: "call_records");
+
+            migrationBuilder.RenameTable(
+                name: "contact_crm_datas",
+                newName: "contact_crm_data");
+
+            migrationBuilder.RenameIndex(
+                name: "ix_contact_crm_datas_id_tenant_code",
+                table: "contact_crm_data",
+                newName: "ix_contact_crm_data_id_tenant_code");
+
+            migrationBuilder.RenameIndex(
+                name: "ix_contact_crm_datas_contact_id",
+                table: "contact_crm_data",
+                newName: "ix_contact_crm_data_contact_id");
+
+            migrationBuilder.RenameColumn(
+                name: "custom_fields",
+                table: "custom_fields_definitions",
+                newName: "pick_list_values");
+
+            migrationBuilder.AddColumn<string>(
+                name: "remote_id",
+                table: "custom_fields_definitions",
+                type: "text",
+                nullable: true);
+
+            migrationBuilder.AddColumn<string>(
+                name: "label",
+                table: "custom_fields_definitions",
+                type: "text",
+                nullable: true);
+
+            migrationBuilder.AddColumn<string>(
+                name: "dependant_with",
+                table: "custom_fields_definitions",
+                type: "text",
+                nullable: true);
+
+            migrationBuilder.AddColumn<string>(
+                name: "default_value",
+                table: "custom_fields_definitions",
+                type: "text",
+                nullable: true);
+
+            migrationBuilder.AddColumn<int>(
+                name: "ordinal",
+                table: "custom_fields_definitions",
+                type: "integer",
+                nullable: true);
+
+            migrationBuilder.AddColumn<bool>(
+                name: "is_read_only",
+                table: "custom_fields_definitions",
+                type: "boolean",
+                nullable: true);
+
+            migrationBuilder.AddColumn<bool>(
+                name: "is_nullable",
+                table: "custom_fields_definitions",
+                type: "boolean",
+                nullable: true);
+
+            migrationBuilder.AddColumn<bool>(
+                name: "is_hidden",
+                table: "custom_fields_definitions",
+                type: "boolean",
+                nullable: true);
+
+            migrationBuilder.AddColumn<int>(
+                name: "field_length",
+                table: "custom_fields_definitions",
+                type: "integer",
+                nullable: true);
+
+            migrationBuilder.AddColumn<int>(
+                name: "field_decimal_length",
+                table: "custom_fields_definitions",
+                type: "integer",
+                nullable: true);
+
+            migrationBuilder.AddColumn<string>(
+                name: "custom_field_type",
+                table: "custom_fields_definitions",
+                type: "character varying(8)",
+                maxLength: 8,
+                nullable: true);
+
+            migrationBuilder.AddPrimaryKey(
+                name: "pk_contact_crm_data",
+                table: "contact_crm_data",
+                column: "id");
+
+            migrationBuilder.CreateTable(
+                name: "activities",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    activity_type = table.Column<int>(type: "integer", nullable: true),
+                    content_id = table.Column<string>(type: "text", nullable: true),
+                    tenant_code = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    created_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    created_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    modified_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    modified_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    is_deleted = table.Column<bool>(type: "boolean", nullable: false),
+                    deleted_date_time = table.Column<DateTime>(type: "timestamp with time zone", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_activities", x => x.id);
+                });
+
+            migrationBuilder.CreateIndex(
+                name: "ix_activities_id_tenant_code",
+                table: "activities",
+                columns: new[] { "id", "tenant_code" });
+
+
+            // Each child table holds one kind of call record entry; call_record_updated folds them
+            // back into jsonb columns on call_records and drops the tables.
+            foreach (var name in new[] { "call_record_action_items", "call_record_audit_events", "call_record_bookmarks", "call_record_conference_progress_events", "call_record_progress_events" })
+            {
+                migrationBuilder.CreateTable(
+                    name: name,
+                    columns: table => new
+                    {
+                        id = table.Column<string>(type: "text", nullable: false),
+                        call_record_id = table.Column<string>(type: "text", nullable: false),
+                        data = table.Column<string>(type: "jsonb", nullable: true),
+                        tenant_code = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true)
+                    },
+                    constraints: table =>
+                    {
+                        table.PrimaryKey($"pk_{name}", x => x.id);
+                        table.ForeignKey(
+                            name: $"fk_{name}_call_records_call_record_id",
+                            column: x => x.call_record_id,
+                            principalTable: "call_records",
+                            principalColumn: "id",
+                            onDelete: ReferentialAction.Cascade);
+                    });
+            }
+
+            migrationBuilder.CreateIndex(
+                name: "ix_call_records_contact_id",
+                table: "call_records",
+                column: "contact_id");
+
+            migrationBuilder.AddForeignKey(
+                name: "fk_call_records_contacts_contact_id",
+                table: "call_records",
+                column: "contact_id",
+                principalTable: "contacts",
+                principalColumn: "id");
+
+            migrationBuilder.AddForeignKey(
+                name: "fk_contact_crm_data_contacts_contact_id",
+                table: "contact_crm_data",
+                column: "contact_id",
+                principalTable: "contacts",
+                principalColumn: "id",
+                onDelete: ReferentialAction.Cascade);
+        }
+
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)
         {

@@ -11,5 +11,15 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
     [Migration("20250519103507_addedIsActiveToFile")]
     public partial class addedIsActiveToFile : Migration
     {
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AddColumn<bool>(
+                name: "is_active",
+                table: "files",
+                type: "boolean",
+                nullable: false,
+                defaultValue: true);
+        }
+
     }
 }

@@ -8,8 +8,6 @@ using CYVITIX.Service.Datastore.Postgres;
 
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
-    [DbContext(typeof(CyvitixDbContext))]
-    [Migration("20250724071111_addedIsCompleteToNextSteps")]
     /// <inheritdoc />
     public partial class addedIsCompleteToNextSteps : Migration
     {

@@ -24,13 +24,12 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
                 newName: "s_object_id");
 
             // Every existing row gets false here, so steps already in the table read as not
-            // completed; NOT NULL can only be added to a populated table because a default is
-            // given.
+            // completed; the column stays nullable, as the next step's bool? declares it.
             migrationBuilder.AddColumn<bool>(
                 name: "is_completed",
                 table: "next_steps",
                 type: "boolean",
-                nullable: false,
+                nullable: true,
                 defaultValue: false);
         }
 

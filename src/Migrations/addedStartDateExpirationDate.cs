@@ -11,5 +11,20 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
     [Migration("20250516084720_addedStartDateExpirationDate")]
     public partial class addedStartDateExpirationDate : Migration
     {
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AddColumn<DateTime>(
+                name: "start_date",
+                table: "files",
+                type: "timestamp with time zone",
+                nullable: true);
+
+            migrationBuilder.AddColumn<DateTime>(
+                name: "expiration_date",
+                table: "files",
+                type: "timestamp with time zone",
+                nullable: true);
+        }
+
     }
 }

@@ -16,13 +16,15 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
         {
-            // Nullable so existing bookmark_events rows need no default; they keep null here until
-            // a value is written.
+            // Required and capped at 500 characters, as the bookmark event declares it; existing
+            // bookmark_events rows get the empty string until a value is written.
             migrationBuilder.AddColumn<string>(
                 name: "external_record_id",
                 table: "bookmark_events",
-                type: "text",
-                nullable: true);
+                type: "character varying(500)",
+                maxLength: 500,
+                nullable: false,
+                defaultValue: "");
         }
 
         /// <inheritdoc />

@@ -9,8 +9,6 @@ using CYVITIX.Service.Datastore.Postgres;
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
 	/// <inheritdoc />
-	[DbContext(typeof(CyvitixDbContext))]
-	[Migration("20231123073218_analytical-models")]
 	public partial class analyticalmodels : Migration
 	{
 	}

@@ -26,14 +26,13 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
 
             // This is added after the old link is gone. Every existing
             // trending_bookmarks.bookmark_id must match a bookmark_templates.id, or adding the
-            // constraint fails. Deleting a template cascades to its trending rows.
+            // constraint fails. A template that trending rows still point at can't be deleted.
             migrationBuilder.AddForeignKey(
                 name: "fk_trending_bookmarks_bookmark_templates_bookmark_id",
                 table: "trending_bookmarks",
                 column: "bookmark_id",
                 principalTable: "bookmark_templates",
-                principalColumn: "id",
-                onDelete: ReferentialAction.Cascade);
+                principalColumn: "id");
         }
 
         /// <inheritdoc />

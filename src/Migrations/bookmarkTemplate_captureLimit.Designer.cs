@@ -8,8 +8,6 @@ using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
-    [DbContext(typeof(CyvitixDbContext))]
-    [Migration("20241115104442_bookmarkTemplate_captureLimit")]
     public partial class bookmarkTemplate_captureLimit : Migration
     {
     }

@@ -7,8 +7,6 @@ using CYVITIX.Service.Datastore.Postgres;
 
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
-    [DbContext(typeof(CyvitixDbContext))]
-    [Migration("20230825094723_bookmarkTemplate_remoteId")]
     public partial class bookmarkTemplate_remoteId : Migration
     {
     }

@@ -7,8 +7,6 @@ using CYVITIX.Service.Datastore.Postgres;
 
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
-    [DbContext(typeof(CyvitixDbContext))]
-    [Migration("20230926063422_callList_creatorName")]
     public partial class callList_creatorName : Migration
     {
     }

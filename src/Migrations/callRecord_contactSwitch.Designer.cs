@@ -3,15 +3,12 @@ using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
-using CYVITIX.Service.Base.Converter.Linq;
 using CYVITIX.Service.Datastore.Postgres;
 
 #nullable disable
 
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
-    [DbContext(typeof(CyvitixDbContext))]
-    [Migration("20230828080741_callRecord_contactSwitch")]
     public partial class callRecord_contactSwitch : Migration
     {
     }

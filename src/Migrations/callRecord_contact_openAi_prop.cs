@@ -12,5 +12,20 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
     [Migration("20230926093101_callRecord_contact_openAi_prop")]
     public partial class callRecord_contact_openAi_prop : Migration
     {
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AddColumn<string>(
+                name: "open_ai_suggestion",
+                table: "contacts",
+                type: "text",
+                nullable: true);
+
+            migrationBuilder.AddColumn<string>(
+                name: "open_ai_call_summary",
+                table: "call_records",
+                type: "text",
+                nullable: true);
+        }
+
     }
 }

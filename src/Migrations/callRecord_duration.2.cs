@@ -8,8 +8,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace CYVITIX.Service.Datastore.Postgres.Migrations;
 
-[DbContext(typeof(CyvitixDbContext))]
-[Migration("20230811080208_callRecord_duration")]
 public partial class callRecord_duration : Migration
 {
     /// <summary>

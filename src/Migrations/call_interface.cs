@@ -1,3 +1,4 @@
+using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 
 #nullable disable
@@ -5,7 +6,14 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
     /// <inheritdoc />
+    [DbContext(typeof(CyvitixDbContext))]
+    [Migration("20230922100000_call_interface")]
     public partial class call_interface : Migration
     {
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            // Placeholder
+        }
+
     }
 }

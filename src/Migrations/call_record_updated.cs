@@ -71,6 +71,49 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
                 table: "call_records",
                 type: "jsonb",
                 nullable: true);
+
+            // The note table takes the shape of the Note model: the user_id link and the
+            // tenant_code column that note_removed and note left are dropped, the author is no
+            // longer a key and a contact's deletion no longer cascades to its notes. The call
+            // record's own note goes back into a jsonb column, as its other collections do.
+            migrationBuilder.DropForeignKey(
+                name: "fk_note_users_user_id",
+                table: "note");
+
+            migrationBuilder.DropForeignKey(
+                name: "fk_note_contacts_contact_id",
+                table: "note");
+
+            migrationBuilder.DropIndex(
+                name: "ix_note_user_id",
+                table: "note");
+
+            migrationBuilder.DropColumn(
+                name: "user_id",
+                table: "note");
+
+            migrationBuilder.DropColumn(
+                name: "tenant_code",
+                table: "note");
+
+            migrationBuilder.AddColumn<string>(
+                name: "remote_id",
+                table: "note",
+                type: "text",
+                nullable: true);
+
+            migrationBuilder.AddForeignKey(
+                name: "fk_note_contacts_contact_id",
+                table: "note",
+                column: "contact_id",
+                principalTable: "contacts",
+                principalColumn: "id");
+
+            migrationBuilder.AddColumn<string>(
+                name: "note",
+                table: "call_records",
+                type: "jsonb",
+                nullable: true);
         }
     }
 }

@@ -8,8 +8,6 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
     using NpgsqlTypes;
 
     /// <inheritdoc />
-    [DbContext(typeof(CyvitixDbContext))]
-    [Migration("20230728090055_clientConfiguration")]
     public partial class clientConfiguration : Migration
     {
     }

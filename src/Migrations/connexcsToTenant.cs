@@ -11,5 +11,20 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
     [Migration("20250114062311_connexcsToTenant")]
     public partial class connexcsToTenant : Migration
     {
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AddColumn<string>(
+                name: "voip_details",
+                table: "clients",
+                type: "jsonb",
+                nullable: true);
+
+            migrationBuilder.AddColumn<string>(
+                name: "sip_info",
+                table: "clients",
+                type: "jsonb",
+                nullable: true);
+        }
+
     }
 }

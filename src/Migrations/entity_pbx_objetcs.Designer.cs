@@ -15,10 +15,6 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
         {
             migrationBuilder.DropTable(
                 name: "pbx_objects");
-
-            migrationBuilder.DropColumn(
-                name: "pbx_ring_group_id",
-                table: "teams");
         }
     }
 }

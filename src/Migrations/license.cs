@@ -7,7 +7,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
     /// <inheritdoc />
     [DbContext(typeof(CyvitixDbContext))]
     [Migration("20230726053821_license")]
-    public class license : Migration
+    public partial class license : Migration
     {
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
@@ -20,18 +20,18 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
                 columns: table => new
                 {
                     id = table.Column<string>(type: "text", nullable: false),
+                    license_type = table.Column<string>(type: "character varying(13)", maxLength: 13, nullable: true),
+                    description = table.Column<string>(type: "text", nullable: true),
+                    is_metered = table.Column<bool>(type: "boolean", nullable: false),
+                    product_plans = table.Column<string>(type: "jsonb", nullable: true),
+                    features = table.Column<string>(type: "jsonb", nullable: true),
                     tenant_code = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
-                    status = table.Column<string>(type: "text", nullable: true),
-                    is_active = table.Column<bool>(type: "boolean", nullable: false),
-                    raw_license_data = table.Column<string>(type: "jsonb", nullable: true),
-                    _eventold = table.Column<string>(type: "jsonb", nullable: true),
-                    _aggregate_version = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: false),
-                    _created_on_utc = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
-                    _created_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
-                    _updated_on_utc = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
-                    _updated_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
-                    _is_deleted = table.Column<bool>(type: "boolean", nullable: false),
-                    _deleted = table.Column<DateTime>(type: "timestamp with time zone", nullable: true)
+                    created_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    created_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    modified_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    modified_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    is_deleted = table.Column<bool>(type: "boolean", nullable: false),
+                    deleted_date_time = table.Column<DateTime>(type: "timestamp with time zone", nullable: true)
                 },
                 constraints: table => table.PrimaryKey("pk_license", x => x.id));
 

@@ -5,8 +5,6 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
 	using Microsoft.EntityFrameworkCore.Migrations;
 	using Microsoft.EntityFrameworkCore.Infrastructure;
 
-	[DbContext(typeof(CyvitixDbContext))]
-	[Migration("20260916130137_pbx_callees")]
 	public partial class pbx_callees : Migration
 	{
 		/// <summary>

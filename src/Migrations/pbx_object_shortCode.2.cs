@@ -11,8 +11,6 @@ using CYVITIX.Service.Datastore.Postgres;
 
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
-    [DbContext(typeof(CyvitixDbContext))]
-    [Migration("20261120093329_pbx_object_shortCode")]
     public partial class pbx_object_shortCode : Migration
     {
         /// <summary>

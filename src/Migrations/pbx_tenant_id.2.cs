@@ -7,8 +7,6 @@ using CYVITIX.Service.Datastore.Postgres;
 
 namespace CYVITIX.Service.Datastore.Postgres.Migrations;
 
-[DbContext(typeof(CyvitixDbContext))]
-[Migration("20260717120059_pbx_tenant_id")]
 public partial class pbx_tenant_id : Migration
 {
 }

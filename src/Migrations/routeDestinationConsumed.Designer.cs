@@ -13,5 +13,22 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
     [Migration("20250825070943_routeDestinationConsumed")]
     public partial class routeDestinationConsumed : Migration
     {
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AddColumn<string>(
+                name: "route_destination_id",
+                table: "tenant_phone_numbers",
+                type: "character varying(128)",
+                maxLength: 128,
+                nullable: true);
+
+            migrationBuilder.AddColumn<string>(
+                name: "route_destination_id",
+                table: "users",
+                type: "character varying(128)",
+                maxLength: 128,
+                nullable: true);
+        }
+
     }
 }

@@ -11,5 +11,14 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
     [Migration("20250113063921_sip_user_connexcs")]
     public partial class sip_user_connexcs : Migration
     {
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AddColumn<string>(
+                name: "sip_details",
+                table: "users",
+                type: "jsonb",
+                nullable: true);
+        }
+
     }
 }

@@ -9,8 +9,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 #nullable disable
 
-[DbContext(typeof(CyvitixDbContext))]
-[Migration("20230807081014_tenantCallDisposition")]
 public partial class tenantCallDisposition : Migration
 {
 }

@@ -15,7 +15,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
     /// </summary>
     [DbContext(typeof(CyvitixDbContext))]
     [Migration("20230807081014_tenantCallDisposition")]
-    public class tenantCallDisposition : Migration
+    public partial class tenantCallDisposition : Migration
     {
         protected override void Up(MigrationBuilder migrationBuilder)
         {
@@ -26,14 +26,14 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
                 columns: table => new
                 {
                     id = table.Column<string>(type: "text", nullable: false),
-                    event_json = table.Column<string>(type: "jsonb", nullable: true),
-                    tenant_code = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: false),
-                    tenant_created_at = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
-                    tenant_created_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
-                    tenant_created_location_id = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
-                    tenant_updated_at = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
-                    tenant_disposition_id = table.Column<bool>(type: "boolean", nullable: false),
-                    tenant_updated_by = table.Column<DateTime>(type: "timestamp with time zone", nullable: true)
+                    dispositions = table.Column<string>(type: "jsonb", nullable: true),
+                    tenant_code = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    created_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    created_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    modified_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    modified_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    is_deleted = table.Column<bool>(type: "boolean", nullable: false),
+                    deleted_date_time = table.Column<DateTime>(type: "timestamp with time zone", nullable: true)
                 },
                 constraints: table =>
                 {

@@ -5,19 +5,11 @@ using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
-using CYVITIX.Service.Datastore.Postgres.CYVITIXAssets;
-using CYVITIX.Service.Datastore.Postgres.CYVITIXBookings;
-using CYVITIX.Service.Datastore.Postgres.CYVITIXMotionEndpoints;
-using CYVITIX.Service.Datastore.Postgres.CYVITIXPollingEndpoints;
-using CYVITIX.Service.Datastore.Postgres.CYVITIXPrograms;
-using CYVITIX.Service.Datastore.Postgres.CYVITIXSharedDbContext;
 
 #nullable disable
 
 namespace CYVITIX.Service.Datastore.Postgres.Migrations;
 
-[DbContext(typeof(CyvitixDbContext))]
-[Migration("20251211055302_tenantId_removed")]
 public partial class tenantId_removed : Migration
 {
 }

@@ -10,8 +10,6 @@ using CYVITIX.Service.Datastore.Postgres;
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(CyvitixDbContext))]
-    [Migration("20230726061654_tenantPhoneNumber")]
     public partial class tenantPhoneNumber : Migration
     {
     }

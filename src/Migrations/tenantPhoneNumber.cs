@@ -21,18 +21,15 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
                 columns: table => new
                 {
                     id = table.Column<string>(type: "text", nullable: false),
-                    tenant_code = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: false),
-                    number = table.Column<string>(type: "text", nullable: true),
-                    requires_document_signing = table.Column<bool>(type: "boolean", nullable: true),
-                    rest_api_id = table.Column<string>(type: "text", nullable: true),
-                    friendly_name = table.Column<string>(type: "text", nullable: true),
-                    capabilities = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: false),
-                    date_created = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
-                    account_sid = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
-                    date_updated = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
-                    phone_number_sid = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
-                    synced = table.Column<bool>(type: "boolean", nullable: false),
-                    last_updated = table.Column<DateTime>(type: "timestamp with time zone", nullable: true)
+                    phone_number = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: false),
+                    phone_type = table.Column<string>(type: "text", nullable: true),
+                    tenant_code = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    created_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    created_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    modified_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    modified_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    is_deleted = table.Column<bool>(type: "boolean", nullable: false),
+                    deleted_date_time = table.Column<DateTime>(type: "timestamp with time zone", nullable: true)
                 },
                 constraints: table =>
                 {

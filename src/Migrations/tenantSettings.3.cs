@@ -8,8 +8,6 @@ using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(CyvitixDbContext))]
-    [Migration("20230726063425_tenantSettings")]
     public partial class tenantSettings : Migration
     {
     }
