@@ -224,7 +224,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
                     tenant_code = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
                     created_at = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
                     updated_at = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
-                    team_id = table.Column<int>(type: "integer", nullable: false),
+                    team_id = table.Column<string>(type: "text", nullable: false),
                     is_active = table.Column<bool>(type: "boolean", nullable: false),
                     is_deleted = table.Column<bool>(type: "boolean", nullable: false),
                     uploaded_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
@@ -236,7 +236,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
                     table.PrimaryKey("pk_team_voicemails", x => x.id);
                     // NoAction makes PostgreSQL reject deleting a team that still has voicemail
                     // rows. The teams table must exist before this runs, with an id column whose
-                    // type matches this integer.
+                    // type matches this text column.
                     table.ForeignKey(
                         name: "fk_team_voicemails_teams_team_id",
                         column: x => x.team_id,

@@ -357,8 +357,6 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
                     team_id = table.Column<string>(type: "text", nullable: true),
                     campaign_id = table.Column<string>(type: "text", nullable: true),
                     contact_id = table.Column<string>(type: "text", nullable: true),
-                    callee_id = table.Column<string>(type: "text", nullable: true),
-                    callee_type = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
                     call_direction = table.Column<string>(type: "text", nullable: true),
                     status = table.Column<string>(type: "text", nullable: true),
                     call_outcome = table.Column<string>(type: "text", nullable: true),

@@ -12,7 +12,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
         {
-            // Only id and _aggregate_version are required text, and every varchar column is capped
+            // Only id is required text, and every varchar column but license_type (13) is capped
             // at 55 characters. The jsonb columns make PostgreSQL parse the value on write, so
             // text that isn't valid JSON is rejected.
             migrationBuilder.CreateTable(

@@ -11,11 +11,31 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
         {
+            // Takes off the '[]' default that teams_VmEmailList gave the column; it only had to
+            // fill the rows that existed then.
+            migrationBuilder.AlterColumn<string>(
+                name: "voicemail_email_list",
+                table: "teams",
+                type: "jsonb",
+                nullable: true,
+                oldClrType: typeof(string),
+                oldType: "jsonb",
+                oldNullable: true,
+                oldDefaultValue: "[]");
         }
 
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)
         {
+            migrationBuilder.AlterColumn<string>(
+                name: "voicemail_email_list",
+                table: "teams",
+                type: "jsonb",
+                nullable: true,
+                defaultValue: "[]",
+                oldClrType: typeof(string),
+                oldType: "jsonb",
+                oldNullable: true);
         }
     }
 }

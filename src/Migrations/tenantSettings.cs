@@ -13,9 +13,9 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
         protected override void Up(MigrationBuilder migrationBuilder)
         {
             // Every setting column is nullable, so null means "not set" and must be told apart
-            // from false or 0 when read. Only tenant_code, id and is_deleted must always hold a
-            // value; is_deleted has no default, so soft deletion relies on writers always setting
-            // it. The jsonb columns map to string, so PostgreSQL rejects any insert whose text is
+            // from false or 0 when read. Only id and is_deleted must always hold a value;
+            // is_deleted has no default, so soft deletion relies on writers always setting it. The
+            // jsonb columns map to string, so PostgreSQL rejects any insert whose text is
             // not valid JSON. created_by and modified_by are capped at 55 characters, and longer
             // values fail rather than being cut short. With Npgsql, the timestamp with time zone
             // columns expect UTC DateTime values on write.
