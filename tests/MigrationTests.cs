@@ -1,6 +1,7 @@
 using CYVITIX.Service.Datastore.Postgres;
 using CYVITIX.Service.Datastore.Postgres.Extensions;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
 using Npgsql;
 
 namespace Datastore.Tests;
@@ -49,6 +50,17 @@ public class MigrationTests
         var extra = actual.Except(expected).ToList();
         Assert.True(missing.Count + extra.Count == 0,
             "Missing after MigrateDb:\n" + string.Join("\n", missing) + "\nOnly after MigrateDb:\n" + string.Join("\n", extra));
+    }
+
+    [Fact]
+    public void MigrateCyvitixDbContext_SkipsTheDatabaseUnlessEnableMigrationIsExactlyTrue()
+    {
+        using var host = new TestHost(settings => settings["ConnectionStrings:EnableMigration"] = "true");
+
+        host.Host.MigrateCyvitixDbContext();
+
+        using var scope = host.Host.Services.CreateScope();
+        Assert.False(host.Get<CyvitixDbContext>(scope).Database.CanConnect());
     }
 
     private static async Task<List<string>> SchemaOf(string connectionString)
