@@ -98,8 +98,8 @@ public class BookmarkEventService : IBookmarkEventService
                 bookmarkEvent.Id,
                 matchedText,
                 speakerChannel,
-                timestampSeconds: null,
-                confidence: confidence,
+                startTimeMs: offsetSeconds.HasValue ? (int)(offsetSeconds.Value * 1000) : null,
+                confidenceScore: confidence,
                 cancellationToken: cancellationToken);
         }
 

@@ -210,7 +210,7 @@ public interface IBookmarkEventService
     /// <summary>
     /// Gets question completion statistics for a call.
     /// </summary>
-    Task<(int total, int answered, double completionPercentage)> GetQuestionStatsAsync(
+    Task<(int TotalQuestions, int AnsweredQuestions, double AnswerRate)> GetQuestionStatsAsync(
         Guid callId,
         CancellationToken cancellationToken = default);
 

@@ -63,64 +63,64 @@ public class CallActivityService(
 
     // === CALL LIFECYCLE (1:xx) ===
     public Task<CallActivityMessage> LogCallStartedAsync(Guid callId, string tenantCode, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Phone, EventType.CallStarted, ActorType.System, content: "Call started", cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.System, EventType.CallStarted, ActorType.System, content: "Call started", cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogCallEndedAsync(Guid callId, string tenantCode, string? reason = null, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Phone, EventType.CallEnded, ActorType.System, content: reason ?? "Call ended", cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.System, EventType.CallEnded, ActorType.System, content: reason ?? "Call ended", cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogCallFailedAsync(Guid callId, string tenantCode, string errorMessage, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Phone, EventType.CallFailed, ActorType.System, content: errorMessage, severity: MessageSeverity.Critical, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.System, EventType.CallFailed, ActorType.System, content: errorMessage, severity: MessageSeverity.Critical, cancellationToken: cancellationToken);
 
     // === RINGING/ANSWERING (2:xx) ===
     public Task<CallActivityMessage> LogRingAsync(Guid callId, string tenantCode, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Agent, EventType.CallRing, ActorType.System, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.Routing, EventType.Ring, ActorType.System, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogAnswerAsync(Guid callId, string tenantCode, string? agentId = null, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Agent, EventType.CallAnswer, ActorType.Agent, actorAgentId: agentId, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.Routing, EventType.Answer, ActorType.Agent, actorAgentId: agentId, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogHoldAsync(Guid callId, string tenantCode, string? agentId = null, int? startTimeMs = null, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Agent, EventType.Hold, ActorType.Agent, actorAgentId: agentId, startTimeMs: startTimeMs, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.Routing, EventType.Hold, ActorType.Agent, actorAgentId: agentId, startTimeMs: startTimeMs, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogResumeAsync(Guid callId, string tenantCode, string? agentId = null, int? startTimeMs = null, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Agent, EventType.Resume, ActorType.Agent, actorAgentId: agentId, startTimeMs: startTimeMs, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.Routing, EventType.Resume, ActorType.Agent, actorAgentId: agentId, startTimeMs: startTimeMs, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogTransferAsync(Guid callId, string tenantCode, string fromAgentId, string toAgentId, TransferType transferType, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Agent, EventType.Transfer, ActorType.Agent, actorAgentId: fromAgentId, content: $"Transferred to {toAgentId} ({transferType})", cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.Routing, EventType.Transfer, ActorType.Agent, actorAgentId: fromAgentId, content: $"Transferred to {toAgentId} ({transferType})", cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogBusyAsync(Guid callId, string tenantCode, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Agent, EventType.Busy, ActorType.System, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.Routing, EventType.Busy, ActorType.System, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogNoAnswerAsync(Guid callId, string tenantCode, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Agent, EventType.NoAnswer, ActorType.System, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.Routing, EventType.NoAnswer, ActorType.System, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogVoicemailAsync(Guid callId, string tenantCode, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Agent, EventType.Voicemail, ActorType.System, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.Routing, EventType.Voicemail, ActorType.System, cancellationToken: cancellationToken);
 
     // === QUEUE (2:xx) ===
     public Task<CallActivityMessage> LogQueueEnterAsync(Guid callId, string tenantCode, string queueName, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Agent, EventType.QueueEnter, ActorType.System, content: "Entered queue: " + queueName, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.Routing, EventType.QueueEnter, ActorType.System, content: "Entered queue: " + queueName, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogQueueExitAsync(Guid callId, string tenantCode, string queueName, int waitTimeSeconds, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Agent, EventType.QueueExit, ActorType.System, content: $"Exited queue: {queueName} (waited {waitTimeSeconds}s)", cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.Routing, EventType.QueueExit, ActorType.System, content: $"Exited queue: {queueName} (waited {waitTimeSeconds}s)", cancellationToken: cancellationToken);
 
     // === RECORDING (3:xx) ===
     public Task<CallActivityMessage> LogRecordingStartedAsync(Guid callId, string tenantCode, int? startTimeMs = null, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Recording, EventType.RecordingStarted, ActorType.System, startTimeMs: startTimeMs, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.Media, EventType.RecordingStarted, ActorType.System, startTimeMs: startTimeMs, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogRecordingStoppedAsync(Guid callId, string tenantCode, int? startTimeMs = null, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Recording, EventType.RecordingStopped, ActorType.System, startTimeMs: startTimeMs, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.Media, EventType.RecordingStopped, ActorType.System, startTimeMs: startTimeMs, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogRecordingPausedAsync(Guid callId, string tenantCode, string agentId, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Recording, EventType.RecordingPaused, ActorType.Agent, actorAgentId: agentId, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.Media, EventType.RecordingPaused, ActorType.Agent, actorAgentId: agentId, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogRecordingResumedAsync(Guid callId, string tenantCode, string agentId, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Recording, EventType.RecordingResumed, ActorType.Agent, actorAgentId: agentId, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.Media, EventType.RecordingResumed, ActorType.Agent, actorAgentId: agentId, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogMuteAsync(Guid callId, string tenantCode, string agentId, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Recording, EventType.Mute, ActorType.Agent, actorAgentId: agentId, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.Media, EventType.Mute, ActorType.Agent, actorAgentId: agentId, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogUnmuteAsync(Guid callId, string tenantCode, string agentId, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Recording, EventType.Unmute, ActorType.Agent, actorAgentId: agentId, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.Media, EventType.Unmute, ActorType.Agent, actorAgentId: agentId, cancellationToken: cancellationToken);
 
     // === TRANSCRIPT (4:xx) ===
     public Task<CallActivityMessage> LogTranscriptChunkAsync(
@@ -232,7 +232,7 @@ public class CallActivityService(
 
     // === BOOKMARKS (6:xx) ===
     public Task<CallActivityMessage> LogManualBookmarkAsync(Guid callId, string tenantCode, string agentId, Guid? bookmarkEventId = null, string? description = null, int? atTimeMs = null, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Bookmark, EventType.BookmarkManual, ActorType.Agent, actorAgentId: agentId, content: description, startTimeMs: atTimeMs, bookmarkEventId: bookmarkEventId, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.Bookmark, EventType.ManualBookmark, ActorType.Agent, actorAgentId: agentId, content: description, startTimeMs: atTimeMs, bookmarkEventId: bookmarkEventId, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogRuleBookmarkAsync(
         Guid callId,
@@ -243,55 +243,55 @@ public class CallActivityService(
         int? startTimeMs = null,
         double? confidenceScore = null,
         CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Bookmark, EventType.BookmarkRule, ActorType.AI, content: matchedText, channel: channel, startTimeMs: startTimeMs, confidenceScore: confidenceScore, bookmarkEventId: bookmarkEventId, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.Bookmark, EventType.RuleBookmark, ActorType.AI, content: matchedText, channel: channel, startTimeMs: startTimeMs, confidenceScore: confidenceScore, bookmarkEventId: bookmarkEventId, cancellationToken: cancellationToken);
 
     // === AI ANALYSIS (7:xx) ===
     public Task<CallActivityMessage> LogAISummaryAsync(Guid callId, string tenantCode, string content, double? confidenceScore = null, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.AI, EventType.AISummary, ActorType.AI, content: content, confidenceScore: confidenceScore, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.AI, EventType.AI_Summary, ActorType.AI, content: content, confidenceScore: confidenceScore, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogAISentimentAsync(Guid callId, string tenantCode, string sentiment, double score, double? confidenceScore = null, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.AI, EventType.AISentiment, ActorType.AI, content: $"{sentiment} ({score:F2})", confidenceScore: confidenceScore ?? Math.Abs(score), cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.AI, EventType.AI_Sentiment, ActorType.AI, content: $"{sentiment} ({score:F2})", confidenceScore: confidenceScore ?? Math.Abs(score), cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogAITopicAsync(Guid callId, string tenantCode, string topic, double? confidenceScore = null, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.AI, EventType.AITopic, ActorType.AI, content: topic, confidenceScore: confidenceScore, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.AI, EventType.AI_Topic, ActorType.AI, content: topic, confidenceScore: confidenceScore, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogAITipAsync(Guid callId, string tenantCode, string tipContent, MessageSeverity severity = MessageSeverity.Info, int? startTimeMs = null, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.AI, EventType.AITip, ActorType.AI, content: tipContent, severity: severity, startTimeMs: startTimeMs, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.AI, EventType.AI_Tip, ActorType.AI, content: tipContent, severity: severity, startTimeMs: startTimeMs, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogAINextStepAsync(Guid callId, string tenantCode, string content, Guid? bookmarkEventId = null, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.AI, EventType.AINextStep, ActorType.AI, content: content, bookmarkEventId: bookmarkEventId, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.AI, EventType.AI_NextStep, ActorType.AI, content: content, bookmarkEventId: bookmarkEventId, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogAIQuestionAsync(Guid callId, string tenantCode, string question, Guid? bookmarkEventId = null, int? startTimeMs = null, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.AI, EventType.AIQuestion, ActorType.AI, content: question, startTimeMs: startTimeMs, bookmarkEventId: bookmarkEventId, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.AI, EventType.AI_Question, ActorType.AI, content: question, startTimeMs: startTimeMs, bookmarkEventId: bookmarkEventId, cancellationToken: cancellationToken);
 
     // === CUSTOMER & AGENT (1:xx) ===
     public Task<CallActivityMessage> LogPartyChangedAsync(Guid callId, string tenantCode, string? agentId, string? oldPartyId, string newPartyId, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Phone, EventType.PartyChanged, agentId != null ? ActorType.Agent : ActorType.System, actorAgentId: agentId, content: "Party changed from " + (oldPartyId ?? "none") + " to " + newPartyId, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.System, EventType.Audit_PartyChanged, agentId != null ? ActorType.Agent : ActorType.System, actorAgentId: agentId, content: "Party changed from " + (oldPartyId ?? "none") + " to " + newPartyId, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogAgentJoinedAsync(Guid callId, string tenantCode, string agentId, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Phone, EventType.AgentJoined, ActorType.Agent, actorAgentId: agentId, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.System, EventType.Audit_AgentJoined, ActorType.Agent, actorAgentId: agentId, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogAgentLeftAsync(Guid callId, string tenantCode, string agentId, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Phone, EventType.AgentLeft, ActorType.Agent, actorAgentId: agentId, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.System, EventType.Audit_AgentLeft, ActorType.Agent, actorAgentId: agentId, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogSupervisorJoinedAsync(Guid callId, string tenantCode, string supervisorId, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Phone, EventType.SupervisorJoined, ActorType.Supervisor, actorAgentId: supervisorId, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.System, EventType.Audit_SupervisorJoined, ActorType.Supervisor, actorAgentId: supervisorId, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogSupervisorLeftAsync(Guid callId, string tenantCode, string supervisorId, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Phone, EventType.SupervisorLeft, ActorType.Supervisor, actorAgentId: supervisorId, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.System, EventType.Audit_SupervisorLeft, ActorType.Supervisor, actorAgentId: supervisorId, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogDispositionSetAsync(Guid callId, string tenantCode, string agentId, string dispositionCode, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Phone, EventType.DispositionSet, ActorType.Agent, actorAgentId: agentId, content: dispositionCode, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.System, EventType.Audit_DispositionSet, ActorType.Agent, actorAgentId: agentId, content: dispositionCode, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogDispositionChangedAsync(Guid callId, string tenantCode, string agentId, string oldDisposition, string newDisposition, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Phone, EventType.DispositionChanged, ActorType.Agent, actorAgentId: agentId, content: "Changed from " + oldDisposition + " to " + newDisposition, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.System, EventType.Audit_DispositionChanged, ActorType.Agent, actorAgentId: agentId, content: "Changed from " + oldDisposition + " to " + newDisposition, cancellationToken: cancellationToken);
 
     // === CRM (1:xx) ===
     public Task<CallActivityMessage> LogCRMSyncedAsync(Guid callId, string tenantCode, string crmObjectType, string crmObjectId, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Phone, EventType.CRMSynced, ActorType.System, content: "Synced to " + crmObjectType + ": " + crmObjectId, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.System, EventType.Audit_CRMSynced, ActorType.System, content: "Synced to " + crmObjectType + ": " + crmObjectId, cancellationToken: cancellationToken);
 
     public Task<CallActivityMessage> LogCRMSyncFailedAsync(Guid callId, string tenantCode, string errorMessage, CancellationToken cancellationToken = default)
-        => CreateActivityAsync(callId, tenantCode, EventCategory.Phone, EventType.CRMSyncFailed, ActorType.System, content: errorMessage, severity: MessageSeverity.Warning, cancellationToken: cancellationToken);
+        => CreateActivityAsync(callId, tenantCode, EventCategory.System, EventType.Audit_CRMSyncFailed, ActorType.System, content: errorMessage, severity: MessageSeverity.Warning, cancellationToken: cancellationToken);
 
     // === QUERIES ===
     public async Task<IEnumerable<CallActivityMessage>> GetTimelineAsync(Guid callId, CancellationToken cancellationToken = default)

@@ -29,7 +29,7 @@ public class TimelineBuilder
     public TimelineBuilder AddCallStarted(DateTime? eventTime = null)
     {
         return AddEvent(
-            category: EventCategory.Lifecycle,
+            category: EventCategory.System,
             eventType: EventType.CallStarted,
             actorType: ActorType.System,
             content: "Call started",
@@ -44,7 +44,7 @@ public class TimelineBuilder
     public TimelineBuilder AddCallEnded(string? reason = null, DateTime? eventTime = null)
     {
         return AddEvent(
-            category: EventCategory.Lifecycle,
+            category: EventCategory.System,
             eventType: EventType.CallEnded,
             actorType: ActorType.System,
             content: reason ?? "Call ended",
@@ -59,7 +59,7 @@ public class TimelineBuilder
     public TimelineBuilder AddCallFailed(string reason, DateTime? eventTime = null)
     {
         return AddEvent(
-            category: EventCategory.Lifecycle,
+            category: EventCategory.System,
             eventType: EventType.CallFailed,
             actorType: ActorType.System,
             content: reason,
@@ -75,7 +75,7 @@ public class TimelineBuilder
     public TimelineBuilder AddRing(DateTime? eventTime = null)
     {
         return AddEvent(
-            category: EventCategory.Live,
+            category: EventCategory.Routing,
             eventType: EventType.Ring,
             actorType: ActorType.System,
             visibility: MessageVisibility.Agent,
@@ -89,8 +89,8 @@ public class TimelineBuilder
     public TimelineBuilder AddAnswer(string? agentId = null, DateTime? eventTime = null)
     {
         return AddEvent(
-            category: EventCategory.Live,
-            eventType: EventType.Answered,
+            category: EventCategory.Routing,
+            eventType: EventType.Answer,
             actorType: ActorType.Agent,
             actorAgentId: agentId,
             visibility: MessageVisibility.Agent,
@@ -104,8 +104,8 @@ public class TimelineBuilder
     public TimelineBuilder AddTransfer(string fromAgentId, string toAgentId, DateTime? eventTime = null)
     {
         return AddEvent(
-            category: EventCategory.Live,
-            eventType: EventType.TransferInitiated,
+            category: EventCategory.Routing,
+            eventType: EventType.Transfer,
             actorType: ActorType.Agent,
             actorAgentId: fromAgentId,
             content: $"Transferred to agent {toAgentId}",
@@ -122,8 +122,8 @@ public class TimelineBuilder
         // Hold start and the matching resume below carry only a start offset, so any hold duration
         // has to come from pairing the two events.
         return AddEvent(
-            category: EventCategory.Live,
-            eventType: EventType.HoldStarted,
+            category: EventCategory.Routing,
+            eventType: EventType.Hold,
             actorType: ActorType.Agent,
             actorAgentId: agentId,
             visibility: MessageVisibility.Agent,
@@ -138,8 +138,8 @@ public class TimelineBuilder
     public TimelineBuilder AddResume(string? agentId = null, DateTime? eventTime = null, int? startTimeMs = null)
     {
         return AddEvent(
-            category: EventCategory.Live,
-            eventType: EventType.HoldEnded,
+            category: EventCategory.Routing,
+            eventType: EventType.Resume,
             actorType: ActorType.Agent,
             actorAgentId: agentId,
             visibility: MessageVisibility.Agent,
@@ -190,7 +190,7 @@ public class TimelineBuilder
     {
         return AddEvent(
             category: EventCategory.Transcript,
-            eventType: isFinal ? EventType.TranscriptFinal : EventType.TranscriptPartial,
+            eventType: isFinal ? EventType.TranscriptFinal : EventType.TranscriptChunk,
             actorType: channel == SpeakerChannel.Agent ? ActorType.Agent : ActorType.Customer,
             content: text,
             channel: channel,
@@ -277,7 +277,7 @@ public class TimelineBuilder
         // and Info severity.
         return AddEvent(
             category: EventCategory.AI,
-            eventType: EventType.AISummary,
+            eventType: EventType.AI_Summary,
             actorType: ActorType.AI,
             content: summary,
             confidenceScore: confidence
@@ -293,7 +293,7 @@ public class TimelineBuilder
         // of -0.734 gives content "{sentiment} (-0.73)" and a confidence of 0.734.
         return AddEvent(
             category: EventCategory.AI,
-            eventType: EventType.AISentiment,
+            eventType: EventType.AI_Sentiment,
             actorType: ActorType.AI,
             content: $"{sentiment} ({score:F2})",
             confidenceScore: Math.Abs(score)
@@ -307,7 +307,7 @@ public class TimelineBuilder
     {
         return AddEvent(
             category: EventCategory.AI,
-            eventType: EventType.AITip,
+            eventType: EventType.AI_Tip,
             actorType: ActorType.AI,
             content: tipContent,
             startTimeMs: startTimeMs,
