@@ -331,10 +331,11 @@ public class CallActivityService(
     public async Task<IEnumerable<CallActivityMessage>> GetAuditTrailAsync(Guid callId, CancellationToken cancellationToken = default)
     {
         // The "Audit_" prefix test runs on the enum's name, so an audit event type renamed without
-        // that prefix drops out of this trail. The provider must also be able to translate
-        // ToString on the enum column, or the query fails at run time.
+        // that prefix drops out of this trail. The names are matched here, not in the query, since
+        // the provider cannot translate ToString on the enum column.
+        var auditTypes = Enum.GetValues<EventType>().Where(t => t.ToString().StartsWith("Audit_")).ToList();
         return await _repository.GetContext().CallActivityMessages
-            .Where(m => m.CallId == callId && m.EventCategory == EventCategory.System && m.EventType.ToString().StartsWith("Audit_") && !m.IsDeleted)
+            .Where(m => m.CallId == callId && m.EventCategory == EventCategory.System && auditTypes.Contains(m.EventType) && !m.IsDeleted)
             .OrderBy(m => m.CreatedDate)
             .ToListAsync(cancellationToken);
     }
