@@ -424,6 +424,7 @@ public class TimelineBuilder
         message.Visibility = visibility;
         message.Severity = severity;
         message.ConfidenceScore = confidenceScore;
+        message.CreatedDate = eventTime ?? message.CreatedDate;
         _messages.Add(message);
         return this;
     }
