@@ -1,4 +1,5 @@
 using CYVITIX.Service.Datastore.Postgres;
+using CYVITIX.Service.Datastore.Postgres.Extensions;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -16,6 +17,7 @@ public static class ExampleHost
         builder.Services.AddDbContext<CyvitixDbContext>(options => options
             .UseNpgsql(builder.Configuration.GetConnectionString("Postgres"))
             .UseSnakeCaseNamingConvention());
+        builder.Services.AddAllCyvitixDataServices();
         return builder;
     }
 }
