@@ -50,12 +50,14 @@ public class BookmarkEventService : IBookmarkEventService
         CancellationToken cancellationToken = default)
     {
         // Missing confidence is stored as 1.0 and a missing offset as 0, so events without an
-        // offset sort first in the per-call lists.
+        // offset sort first in the per-call lists. ExternalRecordId is required, so a new event,
+        // with no external record yet, stores an empty one.
         var bookmarkEvent = new BookmarkEvent
         {
             TenantCode = tenantCode,
             CallId = callId,
             RuleId = ruleId,
+            ExternalRecordId = string.Empty,
             Category = category,
             Source = source,
             MatchedText = matchedText,
