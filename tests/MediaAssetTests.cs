@@ -8,7 +8,7 @@ public class MediaAssetTests : IClassFixture<MediaAssetTests.Database>
 {
     public sealed class Database : IDisposable
     {
-        public TestHost Host { get; } = new TestHost(services: TestHost.AddRepositories).EnsureCreated();
+        public TestHost Host { get; } = new TestHost().EnsureCreated();
         public void Dispose() => Host.Dispose();
     }
 

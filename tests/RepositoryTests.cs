@@ -11,7 +11,7 @@ public class RepositoryTests : IClassFixture<RepositoryTests.Database>
 {
     public sealed class Database : IDisposable
     {
-        public TestHost Host { get; } = new TestHost(services: TestHost.AddRepositories).EnsureCreated();
+        public TestHost Host { get; } = new TestHost().EnsureCreated();
         public void Dispose() => Host.Dispose();
     }
 
