@@ -12,7 +12,7 @@ public class AgentToAgentPairTests : IClassFixture<AgentToAgentPairTests.Databas
 {
     public sealed class Database : IDisposable
     {
-        public TestHost Host { get; } = new TestHost(services: TestHost.AddRepositories).EnsureCreated();
+        public TestHost Host { get; } = new TestHost().EnsureCreated();
         public void Dispose() => Host.Dispose();
     }
 

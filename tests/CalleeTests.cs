@@ -13,7 +13,7 @@ public class CalleeTests : IClassFixture<CalleeTests.Database>
 {
     public sealed class Database : IDisposable
     {
-        public TestHost Host { get; } = new TestHost(services: TestHost.AddRepositories).EnsureCreated();
+        public TestHost Host { get; } = new TestHost().EnsureCreated();
         public void Dispose() => Host.Dispose();
     }
 
