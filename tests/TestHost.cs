@@ -31,6 +31,7 @@ public sealed class TestHost : IDisposable
         {
             ["ConnectionStrings:Postgres"] = ConnectionString,
             ["ConnectionStrings:EnableMigration"] = "True",
+            ["ConnectionStrings:Redis"] = Environment.GetEnvironmentVariable("DATASTORE_TEST_REDIS") ?? "localhost:6379",
         };
         configure?.Invoke(settings);
 

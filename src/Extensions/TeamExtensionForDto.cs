@@ -1,3 +1,4 @@
+using CYVITIX.Service.Datastore.Postgres.Constants;
 using CYVITIX.Service.Datastore.Postgres.DomainModels;
 using CYVITIX.Service.Datastore.Postgres.Models.Team.CacheDto;
 namespace CYVITIX.Service.Datastore.Postgres.Extensions
@@ -29,6 +30,10 @@ namespace CYVITIX.Service.Datastore.Postgres.Extensions
             teamDto.EnableVoicemail = team?.EnableVoicemail ?? false;
             teamDto.VoicemailEmailList = team?.VoicemailEmailList ?? new();
             teamDto.CallDivertingNumber = team?.CallDivertingNumber;
+            // The team's default number (PhoneType.Phone) among the PhoneNumbers its caller loaded.
+            var phoneNumber = team.PhoneNumbers?.FirstOrDefault(p => p.PhoneType == PhoneType.Phone);
+            if (phoneNumber != null)
+                teamDto.Number = new PhoneNumberDto { Number = phoneNumber.PhoneNumber };
 
             // Members and HuntGroups stay unset rather than empty arrays when their inputs are
             // null or empty.

@@ -68,9 +68,8 @@ namespace CYVITIX.Service.Datastore.Postgres.Extensions.EntityCache
         {
             logger.LogInformation("Caching user Id token for user with Id '" + userToken.UserId + "'");
 
-            // The refresh token is passed as the item key, while reads and evictions use the id
-            // token passed to them; the two only meet when callers pass the same string.
-            var result = await entityCache.CacheAsync(tenantCode, userToken, userToken.RefreshToken,timeToLiveInMinutes).ConfigureAwait(false);
+            // The token's Id (the id token) is the item key, the same one reads and evictions use.
+            var result = await entityCache.CacheAsync(tenantCode, userToken, userToken.Id,timeToLiveInMinutes).ConfigureAwait(false);
 
             return result;
         }

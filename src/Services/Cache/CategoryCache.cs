@@ -9,8 +9,9 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Cache
     /// Redis cache for tenant-owned entities whose keys are built here as "TenantCode.TypeName:Id"
     /// per entity, or "TypeName:TenantCode" for one entry per tenant and type. Both shapes must
     /// stay in step with the evict and get methods below, which rebuild them inline.
+    /// It is also the IRedisCacheService the other caches take.
     /// </summary>
-    public class CategoryCache : ICategoryCache
+    public class CategoryCache : ICategoryCache, IRedisCacheService
     {
         private readonly ILogger<CategoryCache> _logger;
         private readonly IRedisDatabase _redisDatabase;
@@ -69,8 +70,12 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Cache
             // applies last.
             var input = entities.Select(entity => new Tuple<string, T>(BuildKey(entity, includeIdInKey), entity)).ToArray();
             
-            // An empty sequence logs an empty key list and still calls AddAllAsync with no items.
+            // An empty sequence logs an empty key list and writes nothing: AddAllAsync with a TTL
+            // throws on no items.
             _logger.LogInformation("Cache CacheAsync With Keys: {key}", string.Join(",", input.Select(it => it.Item1)));
+
+            if (input.Length == 0)
+                return Task.FromResult(false);
 
             if (timeToLive.HasValue)
                 return _redisDatabase.AddAllAsync(input, timeToLive.Value);
@@ -142,7 +147,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Cache
             // "acme.Foo:42" shape start with the tenant and are not matched.
             var prefix = typeof(T).Name ?? "";
 
-            return await GetAllItemsByKeyAsync<T>(prefix).ConfigureAwait(false);
+            return await GetAllItemsByPrefixAsync<T>(prefix).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -155,20 +160,20 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Cache
             // e.g. "acme.FooBar:…", which are then read as T.
             var prefix = tenantCode + "." + typeof(T).Name;
             
-            return await GetAllItemsByKeyAsync<T>(prefix).ConfigureAwait(false);
+            return await GetAllItemsByPrefixAsync<T>(prefix).ConfigureAwait(false);
         }
 
         /// <summary>
         ///     This is generally used as a base to do custom filtering on.
         /// </summary>
         /// <param name="prefix">Used to build key to search in redis. Ex:  TenantCode.EntityName</param>
-        public async Task<List<T>> GetAllItemsByKeyAsync<T>(string prefix)
+        public async Task<List<T>> GetAllItemsByPrefixAsync<T>(string prefix)
         {
             // SearchKeysAsync scans for the wildcard pattern, so the cost grows with the number of
             // keys in the database, not with the number of matches.
             var keys = (await _redisDatabase.SearchKeysAsync(prefix + "*").ConfigureAwait(false))?.ToList();
 
-            _logger.LogInformation("GetAllItemsByKeyAsync With Keys: {key}", string.Join(",", keys ?? new List<string>()));
+            _logger.LogInformation("GetAllItemsByPrefixAsync With Keys: {key}", string.Join(",", keys ?? new List<string>()));
             
             // GetAllAsync is skipped for an empty key list; both that and a null result give an
             // empty list rather than null.
@@ -176,13 +181,41 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Cache
             {
                 // Values come back null for keys that expired or were removed between the search
                 // and the read; they are dropped here.
-                var results = await _redisDatabase.GetAllAsync<T>(keys.ToArray()).ConfigureAwait(false);
+                var results = await _redisDatabase.GetAllAsync<T>(keys.ToHashSet()).ConfigureAwait(false);
                 
                 if (results != null)
                     return results.Values.Where(s => s != null).Cast<T>().ToList();
             }
 
             return new List<T>();
+        }
+
+        /// <summary>
+        ///     Attempt to get the first item under a key prefix that satisfies a predicate.
+        /// </summary>
+        /// <param name="keyPrefix">Used to build key to search in redis. Ex:  Client:</param>
+        /// <param name="predicate">The predicate to filter on.</param>
+        public async Task<T?> TryGetWithKeyPrefixAsync<T>(string keyPrefix, Func<T, bool> predicate) where T : Entity, IEntity
+        {
+            var allItems = await GetAllItemsByPrefixAsync<T>(keyPrefix).ConfigureAwait(false);
+
+            return allItems.FirstOrDefault(predicate);
+        }
+
+        /// <summary>
+        ///     Attempt to get the entities cached under the given keys; keys with no value are left out.
+        /// </summary>
+        /// <param name="keys">The keys managed by the caller.</param>
+        public async Task<List<T>> TryGetWithKeysAsync<T>(List<string> keys)
+        {
+            _logger.LogInformation("Cache TryGetWithKeysAsync With Keys: {key}", string.Join(",", keys));
+
+            if (keys.Count == 0)
+                return new List<T>();
+
+            var results = await _redisDatabase.GetAllAsync<T>(keys.ToHashSet()).ConfigureAwait(false);
+
+            return results.Values.Where(s => s != null).Cast<T>().ToList();
         }
         
         /// <summary>
@@ -194,7 +227,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Cache
         {
             var prefix = tenantCode + "." + typeof(T).Name;
             
-            var allItems = await GetAllItemsByKeyAsync<T>(prefix).ConfigureAwait(false);
+            var allItems = await GetAllItemsByPrefixAsync<T>(prefix).ConfigureAwait(false);
 
             // A null predicate returns an empty list rather than every item.
             if (predicate != null && allItems.Count > 0)

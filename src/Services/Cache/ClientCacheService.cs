@@ -178,8 +178,9 @@ public class ClientCacheService : IClientCacheService
             throw new ArgumentNullException(nameof(client), "object cannot be null.");
         }
 
-        // createIndex is false because the index keys below are written here instead.
-        var result = await _redisCacheV2.CacheAsync(client, createIndex: false).ConfigureAwait(false);
+        // Stored without the id, one entry per tenant under "Client:{tenant}", where GetClientAsync
+        // reads it and the "Client:" scan finds it; the index keys below are written here.
+        var result = await _redisCacheV2.CacheAsync(client, includeIdInKey: false).ConfigureAwait(false);
 
         // Index values are tenant codes, so a client without one gets no index entries; an empty
         // id is skipped too, keeping keys like "ClientIdx:CrmRemoteId:" from being written.

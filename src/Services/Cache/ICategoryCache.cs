@@ -40,7 +40,7 @@ public interface ICategoryCache
     /// read, not inside Redis.
     /// </summary>
     Task<List<T>> GetItemsAsync<T>(string tenantCode, Func<T, bool> predicate) where T : Entity, IEntity;
-    Task<List<T>> GetAllItemsByKeyAsync<T>(string cacheKey);
+    Task<List<T>> GetAllItemsByPrefixAsync<T>(string cacheKey);
     #endregion
         
     #region Delete 

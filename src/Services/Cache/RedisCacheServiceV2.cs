@@ -3,6 +3,7 @@ using StackExchange.Redis;
 using StackExchange.Redis.Extensions.Core.Abstractions;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 
@@ -380,7 +381,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Cache
 
                 // Each entry is filtered on its value, not its key.
                 return (await _redisDatabase
-                   .GetAllAsync<T>(keys)
+                   .GetAllAsync<T>(keys.ToHashSet())
                    .ConfigureAwait(false)).Where(x => x.Value != null).Select(x => x.Value).ToList();
             }
             catch (Exception ex)

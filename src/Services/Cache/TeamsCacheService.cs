@@ -1,4 +1,5 @@
 using Microsoft.Extensions.Logging;
+using CYVITIX.Service.Datastore.Postgres.Constants;
 using CYVITIX.Service.Datastore.Postgres.DomainModels;
 using CYVITIX.Service.Datastore.Postgres.Extensions;
 using CYVITIX.Service.Datastore.Postgres.Models.Team.CacheDto;
@@ -16,11 +17,13 @@ public class TeamsCacheService : ITeamsCacheService
     private readonly IEntityRepository<TeamMember> _teamMembersRepository;
     private readonly IEntityRepository<TeamHuntGroup> _teamHuntGroupRepository;
     private readonly IEntityRepository<HuntGroupMember> _huntGroupMembersRepository;
+    private readonly IEntityRepository<TenantPhoneNumber> _phoneNumberRepository;
     private readonly ILogger _logger;
     private readonly IRedisCacheService _cacheService;
 
-    public TeamsCacheService(IEntityRepository<Team> teamRepository, IEntityRepository<TeamMember> teamMembersRepository, IEntityRepository<TeamHuntGroup> teamHuntGroupRepository, IEntityRepository<HuntGroupMember> huntGroupMembersRepository, ILogger<TeamsCacheService> logger, IRedisCacheService cacheService)
+    public TeamsCacheService(IEntityRepository<Team> teamRepository, IEntityRepository<TeamMember> teamMembersRepository, IEntityRepository<TeamHuntGroup> teamHuntGroupRepository, IEntityRepository<HuntGroupMember> huntGroupMembersRepository, IEntityRepository<TenantPhoneNumber> phoneNumberRepository, ILogger<TeamsCacheService> logger, IRedisCacheService cacheService)
     {
+        _phoneNumberRepository = phoneNumberRepository;
         _teamRepository = teamRepository;
         _teamMembersRepository = teamMembersRepository;
         _teamHuntGroupRepository = teamHuntGroupRepository;
@@ -44,12 +47,13 @@ public class TeamsCacheService : ITeamsCacheService
         // every call.
         if (teamsData == null || !teamsData.Any())
         {
-            // All four queries leave out soft-deleted rows. They run even when the tenant has no
+            // All five queries leave out soft-deleted rows. They run even when the tenant has no
             // teams.
             var teamsFromDb = await _teamRepository.GetAsync(t => t.TenantCode == tenantCode && t.IsDeleted == false).ConfigureAwait(false);
             var allTeamMembers = await _teamMembersRepository.GetAsync(me => me.TenantCode == tenantCode && me.IsDeleted == false).ConfigureAwait(false);
             var allHuntGroups = await _teamHuntGroupRepository.GetAsync(hg => hg.TenantCode == tenantCode && hg.IsDeleted == false).ConfigureAwait(false);
             var allHuntGroupMembers = await _huntGroupMembersRepository.GetAsync(hg => hg.TenantCode == tenantCode && hg.IsDeleted == false).ConfigureAwait(false);
+            var teamPhoneNumbers = await _phoneNumberRepository.GetAsync(p => p.TenantCode == tenantCode && p.UsedByType == PhoneNumberUsageType.Team && p.IsDeleted == false).ConfigureAwait(false);
             if (teamsFromDb != null && teamsFromDb.Any())
             {
                 var teamsDto = new TeamDto[teamsFromDb.Length];
@@ -62,6 +66,7 @@ public class TeamsCacheService : ITeamsCacheService
                     // the converter, which does its own matching.
                     var teamMembersForCurrentTeam = allTeamMembers.Where(t => t.TeamId == currentTeam.Id).ToArray();
                     var huntGroupsForCurrentTeam = allHuntGroups.Where(hg => hg.TeamId == currentTeam.Id).ToArray();
+                    currentTeam.PhoneNumbers = teamPhoneNumbers.Where(p => p.UsedById == currentTeam.Id).ToList();
 
                     TeamDto convertedTeamsDto = currentTeam.ToTeamDto(teamMembersForCurrentTeam, huntGroupsForCurrentTeam, allHuntGroupMembers);
                     teamsDto[i] = convertedTeamsDto;
@@ -147,8 +152,8 @@ public class TeamsCacheService : ITeamsCacheService
         var cachedTeamsData = await GetTeamsByTenantCode(tenantCode).ConfigureAwait(false);
         if (cachedTeamsData != null)
         {
-            // This compares the phone number exactly and reads Number.Number on every cached team.
-            return cachedTeamsData.FirstOrDefault(t => t.Number.Number == teamPhoneNo);
+            // This compares the phone number exactly; a team with no number never matches.
+            return cachedTeamsData.FirstOrDefault(t => t.Number?.Number == teamPhoneNo);
         }
         return new TeamDto();
     }
@@ -168,9 +173,8 @@ public class TeamsCacheService : ITeamsCacheService
         var cachedTeamsData = await GetTeamsByTenantCode(tenantCode).ConfigureAwait(false);
         if (cachedTeamsData != null)
         {
-            // FirstOrDefault gives null when the Id is unknown, so .Members is then read from a
-            // null team.
-            return cachedTeamsData.FirstOrDefault(t => t.Id == teamId).Members;
+            // FirstOrDefault gives null when the Id is unknown, and so does the result.
+            return cachedTeamsData.FirstOrDefault(t => t.Id == teamId)?.Members;
         }
         return new MemberDto[0];
     }
@@ -180,7 +184,7 @@ public class TeamsCacheService : ITeamsCacheService
         var cachedTeamsData = await GetTeamsByTenantCode(tenantCode).ConfigureAwait(false);
         if (cachedTeamsData != null)
         {
-            return cachedTeamsData.FirstOrDefault(t => t.Id == teamId).HuntGroups;
+            return cachedTeamsData.FirstOrDefault(t => t.Id == teamId)?.HuntGroups;
         }
         return new HuntGroupDto[0];
     }

@@ -1,4 +1,5 @@
 using Microsoft.Extensions.Logging;
+using CYVITIX.Service.Datastore.Postgres.Constants;
 using CYVITIX.Service.Datastore.Postgres.DomainModels;
 using CYVITIX.Service.Datastore.Postgres.Extensions;
 using CYVITIX.Service.Datastore.Postgres.Models.Team.CacheDto;
@@ -17,6 +18,7 @@ public class TeamsRedisCacheService : ITeamsRedisCacheService
     private readonly IEntityRepository<TeamMember> _teamMembersRepository;
     private readonly IEntityRepository<TeamHuntGroup> _teamHuntGroupRepository;
     private readonly IEntityRepository<HuntGroupMember> _huntGroupMembersRepository;
+    private readonly IEntityRepository<TenantPhoneNumber> _phoneNumberRepository;
     private readonly IEntityCache _cacheService;
     private readonly ILogger _logger;
 
@@ -25,9 +27,11 @@ public class TeamsRedisCacheService : ITeamsRedisCacheService
         IEntityRepository<TeamMember> teamMembersRepository,
         IEntityRepository<TeamHuntGroup> teamHuntGroupRepository,
         IEntityRepository<HuntGroupMember> huntGroupMembersRepository,
+        IEntityRepository<TenantPhoneNumber> phoneNumberRepository,
         ILogger<TeamsRedisCacheService> logger,
         IEntityCache cacheService)
     {
+        _phoneNumberRepository = phoneNumberRepository;
         _teamRepository = teamRepository;
         _teamMembersRepository = teamMembersRepository;
         _teamHuntGroupRepository = teamHuntGroupRepository;
@@ -46,19 +50,20 @@ public class TeamsRedisCacheService : ITeamsRedisCacheService
 
         _logger.LogInformation("Preparing to FETCH TeamsData from cache. Key: {key}", tenantCode);
 
-        // A cache miss triggers four database reads. Their results are cached, so later calls for
+        // A cache miss triggers five database reads. Their results are cached, so later calls for
         // the same tenant skip the database until the entry expires or is replaced.
         var teamsData = await _cacheService.TryGetAsync<TeamsData>(tenantCode).ConfigureAwait(false);
         if (teamsData == null)
         {
             _logger.LogInformation("TeamsData for '{tenantCode}' not found in cache", tenantCode);
-            // All four queries are limited to the tenant and skip soft-deleted rows. Members and
+            // All five queries are limited to the tenant and skip soft-deleted rows. Members and
             // hunt groups are loaded once for the tenant and then split per team below, rather
             // than queried once per team.
             var teamsFromDb = await _teamRepository.GetAsync(t => t.TenantCode == tenantCode && t.IsDeleted == false).ConfigureAwait(false);
             var allTeamMembers = await _teamMembersRepository.GetAsync(me => me.TenantCode == tenantCode && me.IsDeleted == false).ConfigureAwait(false);
             var allHuntGroups = await _teamHuntGroupRepository.GetAsync(hg => hg.TenantCode == tenantCode && hg.IsDeleted == false).ConfigureAwait(false);
             var allHuntGroupMembers = await _huntGroupMembersRepository.GetAsync(hg => hg.TenantCode == tenantCode && hg.IsDeleted == false).ConfigureAwait(false);
+            var teamPhoneNumbers = await _phoneNumberRepository.GetAsync(p => p.TenantCode == tenantCode && p.UsedByType == PhoneNumberUsageType.Team && p.IsDeleted == false).ConfigureAwait(false);
 
             // If the tenant has no teams, nothing is cached and null is returned. Every later call
             // for that tenant then queries the database again.
@@ -72,6 +77,7 @@ public class TeamsRedisCacheService : ITeamsRedisCacheService
                     // member list goes to ToTeamDto for every team.
                     var teamMembers = allTeamMembers.Where(t => t.TeamId == currentTeam.Id).ToArray();
                     var huntGroups = allHuntGroups.Where(hg => hg.TeamId == currentTeam.Id).ToArray();
+                    currentTeam.PhoneNumbers = teamPhoneNumbers.Where(p => p.UsedById == currentTeam.Id).ToList();
 
                     teamsDto[i] = TeamExtensionForDto.ToTeamDto(currentTeam, teamMembers, huntGroups, allHuntGroupMembers);
                 }
@@ -105,10 +111,10 @@ public class TeamsRedisCacheService : ITeamsRedisCacheService
         };
 
         _logger.LogInformation("Preparing to SET teams in cache for : {key}", tenantCode);
-        // Any existing entry is evicted first because the write below passes cacheIfExists: false.
-        // Without the eviction, an existing entry would be left in place.
+        // Any existing entry is evicted first. The write below is stored without an id, one entry
+        // per tenant, which is where TryGetAsync<TeamsData>(tenantCode) reads it.
         await RemoveTeamsCacheByTenentCode(tenantCode).ConfigureAwait(false);
-        return await _cacheService.CacheAsync(tenantCode, teamsData, GetTeamsTimeToLive(), cacheIfExists: false).ConfigureAwait(false);
+        return await _cacheService.CacheAsync(tenantCode, teamsData, GetTeamsTimeToLive(), includeIdInKey: false).ConfigureAwait(false);
     }
 
     public async Task<bool> UpdateTeamInCache(string tenantCode, TeamDto team)
@@ -161,8 +167,9 @@ public class TeamsRedisCacheService : ITeamsRedisCacheService
         var teamsInCache = await this.GetTeamsByTenantCode(tenantCode).ConfigureAwait(false);
         if (teamsInCache != null)
         {
-            // Matches the team's Number.Number to the given string exactly.
-            return teamsInCache.FirstOrDefault(t => t.Number.Number == teamPhoneNo);
+            // Matches the team's Number.Number to the given string exactly; a team with no number
+            // never matches.
+            return teamsInCache.FirstOrDefault(t => t.Number?.Number == teamPhoneNo);
         }
         return new TeamDto();
     }
@@ -182,7 +189,7 @@ public class TeamsRedisCacheService : ITeamsRedisCacheService
         var teamsInCache = await this.GetTeamsByTenantCode(tenantCode).ConfigureAwait(false);
         if (teamsInCache != null)
         {
-            return teamsInCache.FirstOrDefault(t => t.Id == teamId).Members;
+            return teamsInCache.FirstOrDefault(t => t.Id == teamId)?.Members;
         }
         return new MemberDto[0];
     }
@@ -192,7 +199,7 @@ public class TeamsRedisCacheService : ITeamsRedisCacheService
         var teamsInCache = await GetTeamsByTenantCode(tenantCode).ConfigureAwait(false);
         if (teamsInCache != null)
         {
-            return teamsInCache.FirstOrDefault(t => t.Id == teamId).HuntGroups;
+            return teamsInCache.FirstOrDefault(t => t.Id == teamId)?.HuntGroups;
         }
         return new HuntGroupDto[0];
     }

@@ -55,9 +55,9 @@ public class TenantCacheService : ITenantCacheService
         if (tenantSettings == null)
             throw new ArgumentNullException(nameof(tenantSettings), "Tenant settings object cannot be null.");
 
-		// Only the settings object is handed to the cache. The key it is stored under is not set
-		// here, while reads and evictions use the tenant code.
-		return await _redisCacheService.CacheAsync(tenantSettings).ConfigureAwait(false);
+		// Stored without the id, under the settings' tenant code, which is the key reads and
+		// evictions use.
+		return await _redisCacheService.CacheAsync(tenantSettings, includeIdInKey: false).ConfigureAwait(false);
 	}
 
 	public async Task<bool> RemoveTenantSetting(string tenantCode)

@@ -65,9 +65,9 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Cache
 
                 // attempt to fetch from db
                 user = await _userDbOperations.GetAsync(userId).ConfigureAwait(false);
-                // SetUserInCache throws ArgumentNullException when the database also has no user,
-                // so an unknown id ends in an exception rather than a null result.
-                await SetUserInCache(tenantCode, user).ConfigureAwait(false);
+                // A user missing from the database too is not cached; null is returned.
+                if (user != null)
+                    await SetUserInCache(tenantCode, user).ConfigureAwait(false);
             }
 
             return user;
