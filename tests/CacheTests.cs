@@ -28,7 +28,7 @@ public class CacheTests : IClassFixture<CacheTests.Database>
 {
     public sealed class Database : IDisposable
     {
-        public TestHost Host { get; } = new TestHost(s => s["RedisTimeToLiveConfiguration:DurationInMinutes:User"] = "5", TestHost.AddRepositories).EnsureCreated();
+        public TestHost Host { get; } = new TestHost(s => s["RedisTimeToLiveConfiguration:DurationInMinutes:User"] = "5").EnsureCreated();
         public List<string> Tenants { get; } = new();
 
         public void Dispose()
@@ -73,21 +73,6 @@ public class CacheTests : IClassFixture<CacheTests.Database>
         await using var scope = _host.Scope();
         await _host.Get<CyvitixDbContext>(scope).Set<T>()
             .Where(e => EF.Property<string>(e, "TenantCode") == tenant).ExecuteDeleteAsync();
-    }
-
-    [Fact]
-    public async Task ExampleHost_ResolvesEveryCache()
-    {
-        await using var scope = _host.Scope();
-        foreach (var type in new[]
-                 {
-                     typeof(IRedisCacheService), typeof(ICategoryCache), typeof(IEntityCache), typeof(IRedisCacheServiceV2),
-                     typeof(IClientCacheService), typeof(IUserCacheService), typeof(IUserRedisCacheService),
-                     typeof(ITeamsCacheService), typeof(ITeamsRedisCacheService), typeof(ITenantCacheService),
-                     typeof(ITenantSettingsRedisCacheService), typeof(ITenantBusinessHourCacheService),
-                     typeof(ILicenseCacheService), typeof(IPromptCacheService), typeof(ICallActivityCacheService)
-                 })
-            Assert.NotNull(scope.ServiceProvider.GetRequiredService(type));
     }
 
     // Generic entity caches

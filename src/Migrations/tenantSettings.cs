@@ -13,9 +13,9 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
         protected override void Up(MigrationBuilder migrationBuilder)
         {
             // Every setting column is nullable, so null means "not set" and must be told apart
-            // from false or 0 when read. Only tenant_code, id and is_deleted must always hold a
-            // value; is_deleted has no default, so soft deletion relies on writers always setting
-            // it. The jsonb columns map to string, so PostgreSQL rejects any insert whose text is
+            // from false or 0 when read. Only id and is_deleted must always hold a value;
+            // is_deleted has no default, so soft deletion relies on writers always setting it. The
+            // jsonb columns map to string, so PostgreSQL rejects any insert whose text is
             // not valid JSON. created_by and modified_by are capped at 55 characters, and longer
             // values fail rather than being cut short. With Npgsql, the timestamp with time zone
             // columns expect UTC DateTime values on write.
@@ -23,41 +23,28 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
                 name: "tenant_settings",
                 columns: table => new
                 {
-                    tenant_code = table.Column<string>(type: "text", nullable: false),
-                    game_start_without_login_text = table.Column<string>(type: "text", nullable: true),
-                    game_start_text = table.Column<string>(type: "text", nullable: true),
-                    game_run_text = table.Column<string>(type: "text", nullable: true),
-                    system_admin = table.Column<bool>(type: "boolean", nullable: true),
-                    ai_generation_enabled = table.Column<bool>(type: "boolean", nullable: true),
-                    ai_generated_demo_data = table.Column<bool>(type: "boolean", nullable: true),
-                    ai_personalization_enabled = table.Column<bool>(type: "boolean", nullable: true),
-                    paraphrase_enabled = table.Column<bool>(type: "boolean", nullable: true),
-                    rag_enabled = table.Column<bool>(type: "boolean", nullable: true),
-                    async_validation_enabled = table.Column<bool>(type: "boolean", nullable: true),
-                    skyline_heartbeat_interval_seconds = table.Column<int>(type: "integer", nullable: true),
-                    skyline_stuck_min_history_length = table.Column<int>(type: "integer", nullable: true),
-                    voice_countdown_seconds = table.Column<int>(type: "integer", nullable: true),
-                    skyline_instruction_template = table.Column<string>(type: "jsonb", nullable: true),
-                    skyline_question_prompt_template = table.Column<string>(type: "jsonb", nullable: true),
-                    skyline_answer_prompt_template = table.Column<string>(type: "jsonb", nullable: true),
-                    skyline_validate_prompt_template = table.Column<string>(type: "jsonb", nullable: true),
-                    skyline_hint_prompt_template = table.Column<string>(type: "jsonb", nullable: true),
-                    skyline_classify_prompt_template = table.Column<string>(type: "jsonb", nullable: true),
-                    skyline_rescue_question_prompt_template = table.Column<string>(type: "jsonb", nullable: true),
-                    skyline_rescue_answer_prompt_template = table.Column<string>(type: "jsonb", nullable: true),
-                    skyline_rescue_validate_prompt_template = table.Column<string>(type: "jsonb", nullable: true),
-                    skyline_rescue_find_prompt_template = table.Column<string>(type: "jsonb", nullable: true),
-                    skyline_rescue_hint_prompt_template = table.Column<string>(type: "jsonb", nullable: true),
-                    game_stop_text = table.Column<string>(type: "text", nullable: true),
-                    id = table.Column<int>(type: "integer", nullable: false),
-                    game_dead_text = table.Column<string>(type: "text", nullable: true),
-                    voice_phrase_band = table.Column<string>(type: "jsonb", nullable: true),
+                    id = table.Column<string>(type: "text", nullable: false),
+                    drame_rix_product_name = table.Column<string>(type: "text", nullable: true),
+                    sms_header = table.Column<string>(type: "text", nullable: true),
+                    crm_fallback_user_id = table.Column<string>(type: "text", nullable: true),
+                    upload_call_record = table.Column<bool>(type: "boolean", nullable: true),
+                    upload_un_answered_call_record = table.Column<bool>(type: "boolean", nullable: true),
+                    create_activity_record = table.Column<bool>(type: "boolean", nullable: true),
+                    record_all_calls = table.Column<bool>(type: "boolean", nullable: true),
+                    transcribe_all_calls = table.Column<bool>(type: "boolean", nullable: true),
+                    provide_contact_schedule_with_contact = table.Column<bool>(type: "boolean", nullable: true),
+                    enable_voicemail = table.Column<bool>(type: "boolean", nullable: true),
+                    tenant_code = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
                     created_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
                     created_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
                     modified_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
                     modified_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
                     is_deleted = table.Column<bool>(type: "boolean", nullable: false),
-                    deleted_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true)
+                    deleted_date_time = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    crm_info = table.Column<string>(type: "jsonb", nullable: true),
+                    user_statuses = table.Column<string>(type: "jsonb", nullable: true),
+                    business_hours = table.Column<string>(type: "jsonb", nullable: true),
+                    voicemails = table.Column<string>(type: "jsonb", nullable: true)
                 },
                 constraints: table =>
                 {
