@@ -76,6 +76,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Extensions
             services.AddScoped<ILicenseCacheService, LicenseCacheService>();
             services.AddScoped<IPromptCacheService, PromptCacheService>();
             services.AddScoped<ICallActivityCacheService, CallActivityCacheService>();
+            services.AddScoped<ICallFlowCacheService, CallFlowCacheService>();
             return services;
         }
 

@@ -6,6 +6,8 @@ using CYVITIX.Service.Datastore.Postgres.Extensions.CallFlow;
 
 namespace CYVITIX.Service.Datastore.Postgres.Services.Cache;
 
+using CallLog = CYVITIX.Service.Datastore.Postgres.DomainModels.CallLog;
+
 /// <summary>
 /// Cache of live call flows in Redis. Each flow lives under "{tenantCode}.CallFlow:{callId}", and a
 /// second key "CallFlow:{remoteId}" holds that flow key so provider callbacks can find the flow

@@ -3,6 +3,8 @@ using CYVITIX.Service.Datastore.Postgres.DomainModels;
 
 namespace CYVITIX.Service.Datastore.Postgres.Services.Cache;
 
+using CallLog = CYVITIX.Service.Datastore.Postgres.DomainModels.CallLog;
+
 /// <summary>
 /// Service interface for managing CallFlow cache operations in Redis.
 /// Handles real-time call state management including progress events and capabilities.
