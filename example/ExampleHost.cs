@@ -1,4 +1,5 @@
 using CYVITIX.Service.Datastore.Postgres;
+using CYVITIX.Service.Datastore.Postgres.Services.Security;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -16,6 +17,8 @@ public static class ExampleHost
         builder.Services.AddDbContext<CyvitixDbContext>(options => options
             .UseNpgsql(builder.Configuration.GetConnectionString("Postgres"))
             .UseSnakeCaseNamingConvention());
+        builder.Services.AddHttpContextAccessor();
+        builder.Services.Configure<SecurityOptions>(builder.Configuration.GetSection(SecurityOptions.SectionName));
         return builder;
     }
 }

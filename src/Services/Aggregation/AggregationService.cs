@@ -68,7 +68,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Aggregation
                     return;
                 }
 
-                // Re-running soft-deletes every aggregate row for the day first. The steps below
+                // Re-running deletes every aggregate row for the day first. The steps below
                 // then insert fresh rows, so each aggregate table holds only one live set per
                 // tenant and day.
                 if (forceReaggregation && existingUsage != null)
@@ -157,12 +157,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Aggregation
                 TotalBookmarkEvents = bookmarkEvents,
                 StorageUsedBytes = 0,
                 TotalActionsTriggered = actions.Count,
-                ActionsCompleted = actions.Count(a => a.Status == ActionExecutionStatus.Completed),
-                ActionsPending = actions.Count(a => a.Status == ActionExecutionStatus.Pending),
-                ActionsOverdue = actions.Count(a => IsOverdueAction(a)),
-                ActionCompletionRate = actions.Count > 0
-                    ? (double)actions.Count(a => a.Status == ActionExecutionStatus.Completed) / actions.Count
-                    : 0
+                ActionsCompleted = actions.Count(a => a.Status == ActionExecutionStatus.Completed)
             };
 
             await _tenantUsageRepository.AddAsync(tenantCode, tenantUsage, cancellationToken);
@@ -239,11 +234,6 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Aggregation
                     BookmarkEventsTriggered = 0,
                     ActionsAssigned = userActions.Count,
                     ActionsCompleted = userActions.Count(a => a.Status == ActionExecutionStatus.Completed),
-                    ActionsPending = userActions.Count(a => a.Status == ActionExecutionStatus.Pending),
-                    ActionsOverdue = userActions.Count(a => IsOverdueAction(a)),
-                    ActionCompletionRate = userActions.Count > 0
-                        ? (double)userActions.Count(a => a.Status == ActionExecutionStatus.Completed) / userActions.Count
-                        : 0,
                     AvgActionCompletionTimeSeconds = CalculateAvgCompletionTime(userActions)
                 };
 
@@ -315,10 +305,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Aggregation
                     TopPerformerUserId = topPerformer?.UserId,
                     TotalBookmarkEvents = 0,
                     TotalActionsAssigned = 0,
-                    ActionsCompleted = 0,
-                    ActionsPending = 0,
-                    ActionsOverdue = 0,
-                    ActionCompletionRate = 0
+                    ActionsCompleted = 0
                 };
 
                 teamUsages.Add(teamUsage);
@@ -365,11 +352,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Aggregation
                     TriggerCount = events.Count,
                     UniqueCallCount = events.Select(e => e.CallId).Distinct().Count(),
                     AgentChannelCount = events.Count(e => e.Channel?.ToLower() == "agent"),
-                    CustomerChannelCount = events.Count(e => e.Channel?.ToLower() == "customer"),
-                    AvgSentimentAtTrigger = events.Average(e => e.Confidence),
-                    AvgDispositionScore = 0,
-                    UniqueUserCount = 0,
-                    UniqueTeamCount = 0
+                    CustomerChannelCount = events.Count(e => e.Channel?.ToLower() == "customer")
                 };
 
                 bookmarkUsages.Add(bookmarkUsage);
@@ -410,10 +393,6 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Aggregation
             foreach (var group in grouped)
             {
                 var actions = group.ToList();
-                // Timing statistics use only completed actions. The counts above use all actions
-                // in the group.
-                var completedActions = actions.Where(a => a.Status == ActionExecutionStatus.Completed).ToList();
-
                 var actionUsage = new DailyBookmarkActionUsage
                 {
                     TenantCode = tenantCode,
@@ -427,12 +406,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Aggregation
                     Cancelled = actions.Count(a => a.Status == ActionExecutionStatus.Cancelled),
                     CompletionRate = actions.Count > 0
                         ? (double)actions.Count(a => a.Status == ActionExecutionStatus.Completed) / actions.Count
-                        : 0,
-                    AvgCompletionTimeSeconds = CalculateAvgCompletionTime(completedActions),
-                    MinCompletionTimeSeconds = CalculateMinCompletionTime(completedActions),
-                    MaxCompletionTimeSeconds = CalculateMaxCompletionTime(completedActions),
-                    UniqueUsersCompleted = 0,
-                    TopPerformerUserId = null
+                        : 0
                 };
 
                 actionUsages.Add(actionUsage);
@@ -670,7 +644,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Aggregation
                     : 0,
                 TotalActionsTriggered = usages.Sum(u => u.TotalActionsTriggered),
                 ActionsCompleted = usages.Sum(u => u.ActionsCompleted),
-                ActionCompletionRate = usages.Average(u => u.ActionCompletionRate),
+                ActionCompletionRate = usages.Average(u => u.TotalActionsTriggered > 0 ? (double)u.ActionsCompleted / u.TotalActionsTriggered : 0),
                 ActiveUsers = usages.Max(u => u.ActiveUsers),
                 TotalBookmarkEvents = usages.Sum(u => u.TotalBookmarkEvents),
                 DailyTrend = usages.Select(u => new DailyDataPoint
@@ -679,7 +653,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Aggregation
                     Calls = u.TotalCalls,
                     DispositionScore = u.AverageDispositionScore,
                     SentimentScore = u.AverageSentimentScore,
-                    ActionCompletionRate = u.ActionCompletionRate
+                    ActionCompletionRate = u.TotalActionsTriggered > 0 ? (double)u.ActionsCompleted / u.TotalActionsTriggered : 0
                 }).ToList()
             };
         }
@@ -910,8 +884,9 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Aggregation
         #region Private Methods
 
         /// <summary>
-        /// A soft delete: rows are flagged, not removed. All five tables are saved in one
-        /// SaveChangesAsync, so they are flagged together. It relies on the entities being tracked
+        /// Rows are removed, not flagged: the unique indexes on tenant, key and date count soft-deleted
+        /// rows too, so flagged rows would refuse the fresh set. All five tables are saved in one
+        /// SaveChangesAsync, so they are removed together. It relies on the entities being tracked
         /// by the same context that GetDbContext returns.
         /// </summary>
         private async Task DeleteExistingAggregationsAsync(string tenantCode, DateTime date, CancellationToken cancellationToken)
@@ -924,7 +899,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Aggregation
 
             foreach (var usage in existingUsages)
             {
-                usage.IsDeleted = true;
+                dbContext.Remove(usage);
             }
 
             var existingUserUsages = await dbContext.DailyUserUsages
@@ -933,7 +908,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Aggregation
 
             foreach (var usage in existingUserUsages)
             {
-                usage.IsDeleted = true;
+                dbContext.Remove(usage);
             }
 
             var existingTeamUsages = await dbContext.DailyTeamUsages
@@ -942,7 +917,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Aggregation
 
             foreach (var usage in existingTeamUsages)
             {
-                usage.IsDeleted = true;
+                dbContext.Remove(usage);
             }
 
             var existingBookmarkUsages = await dbContext.DailyBookmarkUsages
@@ -951,7 +926,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Aggregation
 
             foreach (var usage in existingBookmarkUsages)
             {
-                usage.IsDeleted = true;
+                dbContext.Remove(usage);
             }
 
             var existingBookmarkActionUsages = await dbContext.DailyBookmarkActionUsages
@@ -960,7 +935,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Aggregation
 
             foreach (var usage in existingBookmarkActionUsages)
             {
-                usage.IsDeleted = true;
+                dbContext.Remove(usage);
             }
 
             await dbContext.SaveChangesAsync(cancellationToken);
