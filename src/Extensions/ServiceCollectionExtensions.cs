@@ -1,8 +1,11 @@
 using Microsoft.Extensions.DependencyInjection;
 using CYVITIX.Service.Datastore.Postgres.Repositories;
 using CYVITIX.Service.Datastore.Postgres.Services;
+using CYVITIX.Service.Datastore.Postgres.Services.Aggregation;
+using CYVITIX.Service.Datastore.Postgres.Services.AuditLogs;
 using CYVITIX.Service.Datastore.Postgres.Services.BookmarkFlow;
 using CYVITIX.Service.Datastore.Postgres.Services.CallLog;
+using CYVITIX.Service.Datastore.Postgres.Services.Security;
 
 namespace CYVITIX.Service.Datastore.Postgres.Extensions
 {
@@ -63,6 +66,10 @@ namespace CYVITIX.Service.Datastore.Postgres.Extensions
             AddCallActivityServices(services);
             // Register BookmarkFlow services
             AddBookmarkFlowServices(services);
+            // Register aggregation, platform details and field encryption services
+            services.AddScoped<IAggregationService, AggregationService>();
+            services.AddScoped<IUserPlatformService, UserPlatformService>();
+            services.AddScoped<IFieldEncryptor, AesGcmFieldEncryptor>();
 
             return services;
         }

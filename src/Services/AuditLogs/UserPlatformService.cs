@@ -52,7 +52,7 @@ public class UserPlatformService : IUserPlatformService
             UserAgent = userAgent,
             OsType = osType,
             RequestOrigin = origin,
-            ClientIp = originalIp ?? remoteIp
+            ClientIp = originalIp?.Count > 0 ? originalIp.ToString() : remoteIp
         };
 
     }
@@ -80,7 +80,7 @@ public class UserPlatformService : IUserPlatformService
             UserAgent = userAgent,
             OsType = osType,
             RequestOrigin = origin,
-            ClientIp = originalIp ?? remoteIp
+            ClientIp = originalIp?.Count > 0 ? originalIp.ToString() : remoteIp
         };
     }
     
@@ -107,7 +107,7 @@ public class UserPlatformService : IUserPlatformService
             BrowserDetails = browserDetails,
             UserAgent = userAgent,
             RequestOrigin = origin,
-            ClientIp = originalIp ?? remoteIp  
+            ClientIp = originalIp?.Count > 0 ? originalIp.ToString() : remoteIp  
         };
     }
 }
