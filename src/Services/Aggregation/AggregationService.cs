@@ -121,7 +121,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Aggregation
                 .CountAsync(cancellationToken);
 
             // Actions are bucketed by the day they were created, not the day they completed. An
-            // action created today and completed tomorrow counts as pending in today's row.
+            // action created today and completed tomorrow counts as not completed in today's row.
             var actions = await dbContext.BookmarkEventActions
                 .Where(a => a.TenantCode == tenantCode && !a.IsDeleted &&
                            a.CreatedDate >= date && a.CreatedDate < nextDate)
