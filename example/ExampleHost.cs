@@ -1,4 +1,5 @@
 using CYVITIX.Service.Datastore.Postgres;
+using CYVITIX.Service.Datastore.Postgres.Extensions;
 using CYVITIX.Service.Datastore.Postgres.Services.Security;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
@@ -17,6 +18,7 @@ public static class ExampleHost
         builder.Services.AddDbContext<CyvitixDbContext>(options => options
             .UseNpgsql(builder.Configuration.GetConnectionString("Postgres"))
             .UseSnakeCaseNamingConvention());
+        builder.Services.AddAllCyvitixDataServices();
         builder.Services.AddHttpContextAccessor();
         builder.Services.Configure<SecurityOptions>(builder.Configuration.GetSection(SecurityOptions.SectionName));
         return builder;

@@ -5,7 +5,6 @@ using CYVITIX.Service.Datastore.Postgres.Services.Aggregation;
 using CYVITIX.Service.Datastore.Postgres.Services.Aggregation.Models.Requests;
 using CYVITIX.Service.Datastore.Postgres.Services.Aggregation.Models.Responses;
 using Microsoft.EntityFrameworkCore;
-using Microsoft.Extensions.DependencyInjection;
 
 namespace Datastore.Tests;
 
@@ -13,12 +12,7 @@ public class AggregationTests : IClassFixture<AggregationTests.Database>
 {
     public sealed class Database : IDisposable
     {
-        // The aggregation line of ServiceCollectionExtensions.AddAllCyvitixDataServices (not yet in the build).
-        public TestHost Host { get; } = new TestHost(services: services =>
-        {
-            TestHost.AddRepositories(services);
-            services.AddScoped<IAggregationService, AggregationService>();
-        }).EnsureCreated();
+        public TestHost Host { get; } = new TestHost().EnsureCreated();
         public void Dispose() => Host.Dispose();
     }
 

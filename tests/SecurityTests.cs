@@ -10,8 +10,7 @@ public class SecurityTests : IDisposable
 
     public void Dispose() => _host.Dispose();
 
-    private IFieldEncryptor Encryptor(IServiceScope scope) =>
-        ActivatorUtilities.CreateInstance<AesGcmFieldEncryptor>(scope.ServiceProvider);
+    private IFieldEncryptor Encryptor(IServiceScope scope) => _host.Get<IFieldEncryptor>(scope);
 
     [Fact]
     public async Task EncryptThenDecrypt_RoundTripsUnderTheConfiguredKey()
