@@ -2,7 +2,9 @@ using Microsoft.Extensions.DependencyInjection;
 using CYVITIX.Service.Datastore.Postgres.Repositories;
 using CYVITIX.Service.Datastore.Postgres.Services;
 using CYVITIX.Service.Datastore.Postgres.Services.Aggregation;
+using CYVITIX.Service.Datastore.Postgres.Services.AuditLogs;
 using CYVITIX.Service.Datastore.Postgres.Services.BookmarkFlow;
+using CYVITIX.Service.Datastore.Postgres.Services.Cache;
 using CYVITIX.Service.Datastore.Postgres.Services.CallLog;
 using CYVITIX.Service.Datastore.Postgres.Services.Security;
 
@@ -56,6 +58,31 @@ namespace CYVITIX.Service.Datastore.Postgres.Extensions
         }
 
         /// <summary>
+        /// Registers the Redis caches; the host provides the IRedisDatabase and the
+        /// RedisTimeToLiveConfiguration options they take.
+        /// </summary>
+        public static IServiceCollection AddCacheServices(this IServiceCollection services)
+        {
+            // CategoryCache is both the category cache and the generic IRedisCacheService
+            services.AddScoped<ICategoryCache, CategoryCache>();
+            services.AddScoped<IRedisCacheService, CategoryCache>();
+            services.AddScoped<IEntityCache, Services.Cache.EntityCache>();
+            services.AddScoped<IRedisCacheServiceV2, RedisCacheServiceV2>();
+            services.AddScoped<IClientCacheService, ClientCacheService>();
+            services.AddScoped<IUserCacheService, UserCacheService>();
+            services.AddScoped<IUserRedisCacheService, UserRedisCacheService>();
+            services.AddScoped<ITeamsCacheService, TeamsCacheService>();
+            services.AddScoped<ITeamsRedisCacheService, TeamsRedisCacheService>();
+            services.AddScoped<ITenantCacheService, TenantCacheService>();
+            services.AddScoped<ITenantSettingsRedisCacheService, TenantSettingsRedisCacheService>();
+            services.AddScoped<ITenantBusinessHourCacheService, TenantBusinessHourCacheService>();
+            services.AddScoped<ILicenseCacheService, LicenseCacheService>();
+            services.AddScoped<IPromptCacheService, PromptCacheService>();
+            services.AddScoped<ICallActivityCacheService, CallActivityCacheService>();
+            return services;
+        }
+
+        /// <summary>
         /// Registers all CYVITIX data services and the v2 repositories.
         /// </summary>
         public static IServiceCollection AddAllCyvitixDataServices(this IServiceCollection services)
@@ -67,8 +94,11 @@ namespace CYVITIX.Service.Datastore.Postgres.Extensions
             AddCallActivityServices(services);
             // Register BookmarkFlow services
             AddBookmarkFlowServices(services);
+            // Register the Redis caches
+            AddCacheServices(services);
             // Register aggregation, platform details and field encryption services
             services.AddScoped<IAggregationService, AggregationService>();
+            services.AddScoped<IUserPlatformService, UserPlatformService>();
             services.AddScoped<IFieldEncryptor, AesGcmFieldEncryptor>();
 
             return services;
