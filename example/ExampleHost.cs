@@ -1,6 +1,7 @@
 using CYVITIX.Service.Base.Models;
 using CYVITIX.Service.Datastore.Postgres;
 using CYVITIX.Service.Datastore.Postgres.Extensions;
+using CYVITIX.Service.Datastore.Postgres.Services.Security;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -34,6 +35,8 @@ public static class ExampleHost
         builder.Services.AddSingleton(sp => sp.GetRequiredService<IRedisClientFactory>().GetDefaultRedisDatabase());
         builder.Services.Configure<RedisTimeToLiveConfiguration>(builder.Configuration.GetSection(nameof(RedisTimeToLiveConfiguration)));
         builder.Services.AddAllCyvitixDataServices();
+        builder.Services.AddHttpContextAccessor();
+        builder.Services.Configure<SecurityOptions>(builder.Configuration.GetSection(SecurityOptions.SectionName));
         return builder;
     }
 }
