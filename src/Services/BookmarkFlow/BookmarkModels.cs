@@ -24,22 +24,3 @@ public record CreateActionRequest
     public string? TranscriptQuote { get; init; }
 }
 
-/// <summary>
-/// Statistics for action completion within a flow
-/// </summary>
-public record ActionCompletionStats
-{
-    /// <summary>
-    /// Another record in the Responses namespace has this same name and shape; the using directives
-    /// decide which one a file binds to.
-    /// </summary>
-    public int TotalActions { get; init; }
-    public int PendingCount { get; init; }
-    public int ReadyCount { get; init; }
-    public int InProgressCount { get; init; }
-    public int CompletedCount { get; init; }
-    public int FailedCount { get; init; }
-    public int SkippedCount { get; init; }
-    public double CompletionRate { get; init; }
-    public TimeSpan? AverageCompletionTime { get; init; }
-}

@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using CYVITIX.Service.Datastore.Postgres.DomainModels;
 using CYVITIX.Service.Datastore.Postgres.Enums;
+using CYVITIX.Service.Datastore.Postgres.Services.BookmarkFlow.Models.Responses;
 
 namespace CYVITIX.Service.Datastore.Postgres.Services.BookmarkFlow;
 

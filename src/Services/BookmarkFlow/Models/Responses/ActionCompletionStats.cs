@@ -5,10 +5,6 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.BookmarkFlow.Models.Respon
 /// </summary>
 public record ActionCompletionStats
 {
-    /// <summary>
-    /// This is a different type from the same-named record in the BookmarkFlow namespace, so
-    /// converting between them means copying each property.
-    /// </summary>
     public int TotalActions { get; init; }
     public int PendingCount { get; init; }
     public int ReadyCount { get; init; }
