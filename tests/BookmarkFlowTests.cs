@@ -2,6 +2,7 @@ using CYVITIX.Service.Datastore.Postgres.DomainModels;
 using CYVITIX.Service.Datastore.Postgres.Enums;
 using CYVITIX.Service.Datastore.Postgres.Repositories;
 using CYVITIX.Service.Datastore.Postgres.Services.BookmarkFlow;
+using CYVITIX.Service.Datastore.Postgres.Services.BookmarkFlow.Models.Responses;
 using CYVITIX.Service.Datastore.Postgres.Services.CallLog;
 
 namespace Datastore.Tests;
