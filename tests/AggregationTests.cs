@@ -77,8 +77,10 @@ public class AggregationTests : IClassFixture<AggregationTests.Database>
                 tenantUsage.ActionsCompleted, tenantUsage.DomesticCalls));
 
             var users = await service.GetAllUsersUsageAsync(tenant, Day);
-            Assert.Equal(2, users.Single(u => u.UserId == tenant + "-u1").TotalCalls);
-            Assert.Equal(1, users.Single(u => u.UserId == tenant + "-u2").SuccessfulCalls);
+            var user1 = users.Single(u => u.UserId == tenant + "-u1");
+            Assert.Equal((2, 1, 1), (user1.TotalCalls, user1.ActionsAssigned, user1.ActionsCompleted));
+            var user2 = users.Single(u => u.UserId == tenant + "-u2");
+            Assert.Equal((1, 1, 0), (user2.SuccessfulCalls, user2.ActionsAssigned, user2.ActionsCompleted));
             var team = await service.GetTeamUsageAsync(tenant, tenant + "-team", Day);
             Assert.Equal((3, 2), (team.TotalCalls, team.ActiveUsers));
 

@@ -191,10 +191,11 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Aggregation
                 var userId = userGroup.Key;
                 var calls = userGroup.ToList();
 
-                // This query has no UserId filter, so every user's row receives the same
-                // tenant-wide action counts. It also runs once per user, not once overall.
+                // The user's actions are those on the user's calls of the day. The query runs once
+                // per user, not once overall.
+                var callIds = calls.Select(c => c.Id).ToList();
                 var userActions = await dbContext.BookmarkEventActions
-                    .Where(a => a.TenantCode == tenantCode && !a.IsDeleted &&
+                    .Where(a => a.TenantCode == tenantCode && !a.IsDeleted && callIds.Contains(a.CallId) &&
                                a.CreatedDate >= date && a.CreatedDate < nextDate)
                     .ToListAsync(cancellationToken);
 
