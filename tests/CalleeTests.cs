@@ -30,10 +30,11 @@ public class CalleeTests : IClassFixture<CalleeTests.Database>
         var lead = new Contact { TenantCode = Tenant, FirstName = "Ann", LastName = "Lee", ContactType = ContactType.Lead, AccountId = account.Id, AccountName = "Acme", RemoteId = "00QL" };
         var user = new User { TenantCode = Tenant, FirstName = "Bo", LastName = "Ray", AuthInfo = new AuthInfo { ProviderUserId = "005U" } };
         var team = new Team { TenantCode = Tenant, Name = "Sales" };
+        var teamNumber = new TenantPhoneNumber { TenantCode = Tenant, PhoneNumber = "+442070000001", UsedByType = PhoneNumberUsageType.Team, UsedById = team.Id };
         await using (var scope = _host.Scope())
         {
             var context = _host.Get<CyvitixDbContext>(scope);
-            context.AddRange(account, lead, user, team);
+            context.AddRange(account, lead, user, team, teamNumber);
             await context.SaveChangesAsync();
         }
 
@@ -48,7 +49,8 @@ public class CalleeTests : IClassFixture<CalleeTests.Database>
 
             var userCallee = CalleeDetails.GetCalleeDetailsFromCalee(await new TenantPhoneNumber { UsedByType = PhoneNumberUsageType.User, UsedById = user.Id }.GetCaleeEntityAsync(context));
             Assert.Equal(("005U", CalleeType.User, "Bo Ray"), (userCallee.RemoteId, userCallee.CalleeType, userCallee.Name));
-            var teamCallee = CalleeDetails.GetCalleeDetailsFromCalee(await new TenantPhoneNumber { UsedByType = PhoneNumberUsageType.Team, UsedById = team.Id }.GetCaleeEntityAsync(context));
+            var numberWithCallee = await _host.Get<IEntityRepository<TenantPhoneNumber>>(scope).GetTenantPhoneNumberWithCalee(teamNumber.PhoneNumber);
+            var teamCallee = CalleeDetails.GetCalleeDetailsFromCalee(numberWithCallee.Callee);
             Assert.Equal((CalleeType.Team, "Sales"), (teamCallee.CalleeType, teamCallee.Name));
             Assert.Null(await new TenantPhoneNumber { UsedByType = PhoneNumberUsageType.Ivr, UsedById = user.Id }.GetCaleeEntityAsync(context));
         }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using CYVITIX.Service.Datastore.Postgres.BaseEntities;
 using CYVITIX.Service.Datastore.Postgres.Constants;
 using CYVITIX.Service.Datastore.Postgres.Models.Tenant;
@@ -17,4 +18,10 @@ public class TenantPhoneNumber : Entity
     public string UsedById { get; set; }
     public string RouteDestinationId { get; set; }
     public PbxSyncInfo PbxSyncInfo { get; set; }
+
+    /// <summary>
+    /// The loaded user or team that uses the number; not stored.
+    /// </summary>
+    [NotMapped]
+    public object Callee { get; set; }
 }

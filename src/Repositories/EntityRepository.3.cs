@@ -31,7 +31,10 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
             }
             catch (Exception e)
             {
-                // Failures are logged and reported as 0 rows saved rather than thrown.
+                // Failures are logged and reported as 0 rows saved rather than thrown; the entities
+                // are detached so a later save does not retry them.
+                foreach (var entity in entities)
+                    Context.Entry(entity).State = EntityState.Detached;
                 _logger.LogError(e, "Failed to add range entity of type '{entityType}' and tenant code '{tenantCode}'.", typeof(TEntity).Name, tenantCode);
                 return 0;
             }

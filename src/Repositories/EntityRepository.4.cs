@@ -127,7 +127,7 @@ public partial class EntityRepository<TEntity> : IEntityRepository<TEntity> wher
                 entry.Property(property).IsModified = true;
             }
 
-            await Context.SaveChangesAsync().ConfigureAwait(false);
+            await Context.SaveChangesAsync(cancellationToken).ConfigureAwait(false);
             transaction.Commit();
         }
         catch (Exception)

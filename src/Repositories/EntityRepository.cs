@@ -422,14 +422,19 @@ public partial class EntityRepository<TEntity> : IEntityRepository<TEntity>
 
     // --- Extended ---
 
-    public Task<DomainModels.TenantPhoneNumber> GetTenantPhoneNumberWithCalee(string phoneNumber, CancellationToken cancellationToken = default)
+    public async Task<DomainModels.TenantPhoneNumber> GetTenantPhoneNumberWithCalee(string phoneNumber, CancellationToken cancellationToken = default)
     {
-        // Looked up by number across tenants. TenantPhoneNumber has no member to hold the callee,
-        // so the number comes back alone; its UsedByType and UsedById name the callee.
-        return Context.Set<DomainModels.TenantPhoneNumber>()
+        // Looked up by number across tenants; the callee is loaded only when a number matched.
+        var entity = await Context.Set<DomainModels.TenantPhoneNumber>()
             .TagWith($"-- {typeof(TEntity).Name}: Get TenantPhoneNumber by PhoneNumber --")
             .AsNoTracking()
-            .FirstOrDefaultAsync(t => t.PhoneNumber == phoneNumber && t.IsDeleted == false, cancellationToken);
+            .FirstOrDefaultAsync(t => t.PhoneNumber == phoneNumber && t.IsDeleted == false, cancellationToken)
+            .ConfigureAwait(false);
+
+        if (entity != null)
+            entity.Callee = await entity.GetCaleeEntityAsync(Context).ConfigureAwait(false);
+
+        return entity;
     }
 
     // --- Raw SQL ---

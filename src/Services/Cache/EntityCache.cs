@@ -119,6 +119,10 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Cache
                 _logger.LogInformation("Cache entity of type '{type}' for tenant '{tenantCode}'. Key: {key}", type,
                     tenantCode, item.Item1);
 
+            // An empty list writes nothing: AddAllAsync with a TTL throws on no items.
+            if (input.Length == 0)
+                return Task.FromResult(false);
+
             if (timeToLive.HasValue)
                 return _redisDatabase.AddAllAsync(input, timeToLive.Value);
 

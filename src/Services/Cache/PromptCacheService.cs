@@ -46,7 +46,7 @@ public class PromptCacheService : IPromptCacheService
         var prefix = tenantCode + "." + nameof(Embeddings) + ":";
         var cacheList = await _redisCacheService.GetAllItemsByPrefixAsync<Embeddings>(prefix).ConfigureAwait(false);
         // A tenant with no cached embeddings reloads the full set from the database; an empty
-        // database result is cached as empty and fetched again on the next call.
+        // database result caches nothing and is fetched again on the next call.
         if (cacheList == null || !cacheList.Any())
         {
             _logger.LogInformation($"Embeddings not found in cache. {tenantCode}");
