@@ -12,6 +12,7 @@ public class MigrationTests
     private const string SchemaSql = """
         SELECT 'column ' || c.table_name || '.' || c.column_name || ' ' || c.udt_name
                || coalesce('(' || c.character_maximum_length || ')', '') || ' ' || c.is_nullable
+               || ' identity:' || c.is_identity || coalesce(' ' || c.numeric_precision || ',' || c.numeric_scale, '')
         FROM information_schema.columns c
         JOIN information_schema.tables t ON t.table_schema = c.table_schema AND t.table_name = c.table_name
         WHERE c.table_schema = 'public' AND t.table_type = 'BASE TABLE'
@@ -39,6 +40,7 @@ public class MigrationTests
             Assert.Empty(await context.Database.GetPendingMigrationsAsync());
             Assert.NotEmpty(await context.Database.GetAppliedMigrationsAsync());
             context.MigrateDb();
+            Assert.Empty(await context.Database.GetPendingMigrationsAsync());
             await context.Database.ExecuteSqlRawAsync("SELECT count(*) FROM v_call_facts");
         }
 
