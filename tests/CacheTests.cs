@@ -33,12 +33,7 @@ public class CacheTests : IClassFixture<CacheTests.Database>
 
         public void Dispose()
         {
-            var redis = Host.Host.Services.GetRequiredService<IRedisDatabase>();
-            foreach (var tenant in Tenants)
-            {
-                var keys = redis.SearchKeysAsync("*" + tenant + "*").GetAwaiter().GetResult().ToArray();
-                if (keys.Length > 0) redis.RemoveAllAsync(keys).GetAwaiter().GetResult();
-            }
+            Host.RemoveRedisKeys(Tenants);
             Host.Dispose();
         }
     }

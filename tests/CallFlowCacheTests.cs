@@ -25,12 +25,7 @@ public class CallFlowCacheTests : IClassFixture<CallFlowCacheTests.Database>
 
         public void Dispose()
         {
-            var redis = Host.Host.Services.GetRequiredService<IRedisDatabase>();
-            foreach (var tenant in Tenants)
-            {
-                var keys = redis.SearchKeysAsync("*" + tenant + "*").GetAwaiter().GetResult().ToArray();
-                if (keys.Length > 0) redis.RemoveAllAsync(keys).GetAwaiter().GetResult();
-            }
+            Host.RemoveRedisKeys(Tenants);
             Host.Dispose();
         }
     }

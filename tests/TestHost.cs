@@ -5,6 +5,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Npgsql;
+using StackExchange.Redis.Extensions.Core.Abstractions;
 
 namespace Datastore.Tests;
 
@@ -51,6 +52,17 @@ public sealed class TestHost : IDisposable
         using var scope = Host.Services.CreateScope();
         scope.ServiceProvider.GetRequiredService<CyvitixDbContext>().Database.EnsureCreated();
         return this;
+    }
+
+    /// <summary>Removes the Redis keys that carry any of the given tenant codes.</summary>
+    public void RemoveRedisKeys(IEnumerable<string> tenants)
+    {
+        var redis = Host.Services.GetRequiredService<IRedisDatabase>();
+        foreach (var tenant in tenants)
+        {
+            var keys = redis.SearchKeysAsync("*" + tenant + "*").GetAwaiter().GetResult().ToArray();
+            if (keys.Length > 0) redis.RemoveAllAsync(keys).GetAwaiter().GetResult();
+        }
     }
 
     public void Dispose()
