@@ -65,11 +65,15 @@ public sealed class TestHost : IDisposable
         }
     }
 
+    /// <summary>Drops the database with FORCE, so a connection still open elsewhere cannot fail the drop.</summary>
     public void Dispose()
     {
-        NpgsqlConnection.ClearAllPools();
-        using (var scope = Host.Services.CreateScope())
-            scope.ServiceProvider.GetRequiredService<CyvitixDbContext>().Database.EnsureDeleted();
         Host.Dispose();
+        NpgsqlConnection.ClearAllPools();
+        using var connection = new NpgsqlConnection(ServerConnectionString);
+        connection.Open();
+        var database = new NpgsqlConnectionStringBuilder(ConnectionString).Database;
+        using var drop = new NpgsqlCommand($"DROP DATABASE IF EXISTS \"{database}\" WITH (FORCE)", connection);
+        drop.ExecuteNonQuery();
     }
 }
