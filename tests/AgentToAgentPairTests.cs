@@ -8,17 +8,11 @@ using Microsoft.EntityFrameworkCore;
 
 namespace Datastore.Tests;
 
-public class AgentToAgentPairTests : IClassFixture<AgentToAgentPairTests.Database>
+public class AgentToAgentPairTests : IClassFixture<DatabaseFixture>
 {
-    public sealed class Database : IDisposable
-    {
-        public TestHost Host { get; } = new TestHost().EnsureCreated();
-        public void Dispose() => Host.Dispose();
-    }
-
     private readonly TestHost _host;
 
-    public AgentToAgentPairTests(Database database) => _host = database.Host;
+    public AgentToAgentPairTests(DatabaseFixture database) => _host = database.Host;
 
     private static string Tenant() => "t" + Guid.NewGuid().ToString("N")[..10];
 

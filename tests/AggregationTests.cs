@@ -8,18 +8,12 @@ using Microsoft.EntityFrameworkCore;
 
 namespace Datastore.Tests;
 
-public class AggregationTests : IClassFixture<AggregationTests.Database>
+public class AggregationTests : IClassFixture<DatabaseFixture>
 {
-    public sealed class Database : IDisposable
-    {
-        public TestHost Host { get; } = new TestHost().EnsureCreated();
-        public void Dispose() => Host.Dispose();
-    }
-
     private static readonly DateTime Day = new(2024, 3, 5, 0, 0, 0, DateTimeKind.Utc);
     private readonly TestHost _host;
 
-    public AggregationTests(Database database) => _host = database.Host;
+    public AggregationTests(DatabaseFixture database) => _host = database.Host;
 
     private static CallLog Call(string tenant, string userId, CallType direction, DateTime startedAt, bool answered, int seconds = 60) => new()
     {

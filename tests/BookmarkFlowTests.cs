@@ -7,18 +7,12 @@ using CYVITIX.Service.Datastore.Postgres.Services.CallLog;
 
 namespace Datastore.Tests;
 
-public class BookmarkFlowTests : IClassFixture<BookmarkFlowTests.Database>
+public class BookmarkFlowTests : IClassFixture<DatabaseFixture>
 {
-    public sealed class Database : IDisposable
-    {
-        public TestHost Host { get; } = new TestHost().EnsureCreated();
-        public void Dispose() => Host.Dispose();
-    }
-
     private readonly TestHost _host;
     private readonly string _tenant = "bf-" + Guid.NewGuid().ToString("N")[..8];
 
-    public BookmarkFlowTests(Database database) => _host = database.Host;
+    public BookmarkFlowTests(DatabaseFixture database) => _host = database.Host;
 
     private async Task<Guid> NewCallAsync()
     {

@@ -9,17 +9,11 @@ using CYVITIX.Service.Datastore.Postgres.Repositories;
 
 namespace Datastore.Tests;
 
-public class CalleeTests : IClassFixture<CalleeTests.Database>
+public class CalleeTests : IClassFixture<DatabaseFixture>
 {
-    public sealed class Database : IDisposable
-    {
-        public TestHost Host { get; } = new TestHost().EnsureCreated();
-        public void Dispose() => Host.Dispose();
-    }
-
     private readonly TestHost _host;
 
-    public CalleeTests(Database database) => _host = database.Host;
+    public CalleeTests(DatabaseFixture database) => _host = database.Host;
 
     private static readonly string Tenant = "t" + Guid.NewGuid().ToString("N")[..8];
 

@@ -4,17 +4,11 @@ using CYVITIX.Service.Datastore.Postgres.Services;
 
 namespace Datastore.Tests;
 
-public class MediaAssetTests : IClassFixture<MediaAssetTests.Database>
+public class MediaAssetTests : IClassFixture<DatabaseFixture>
 {
-    public sealed class Database : IDisposable
-    {
-        public TestHost Host { get; } = new TestHost().EnsureCreated();
-        public void Dispose() => Host.Dispose();
-    }
-
     private readonly TestHost _host;
 
-    public MediaAssetTests(Database database) => _host = database.Host;
+    public MediaAssetTests(DatabaseFixture database) => _host = database.Host;
 
     private static string Tenant() => "t" + Guid.NewGuid().ToString("N")[..10];
 

@@ -7,17 +7,11 @@ using Npgsql;
 
 namespace Datastore.Tests;
 
-public class ModelTests : IClassFixture<ModelTests.Database>
+public class ModelTests : IClassFixture<DatabaseFixture>
 {
-    public sealed class Database : IDisposable
-    {
-        public TestHost Host { get; } = new TestHost().EnsureCreated();
-        public void Dispose() => Host.Dispose();
-    }
-
     private readonly TestHost _host;
 
-    public ModelTests(Database database) => _host = database.Host;
+    public ModelTests(DatabaseFixture database) => _host = database.Host;
 
     [Fact]
     public async Task EnsureCreated_CreatesATableForEveryDbSet()

@@ -7,17 +7,11 @@ using Microsoft.EntityFrameworkCore;
 
 namespace Datastore.Tests;
 
-public class RepositoryTests : IClassFixture<RepositoryTests.Database>
+public class RepositoryTests : IClassFixture<DatabaseFixture>
 {
-    public sealed class Database : IDisposable
-    {
-        public TestHost Host { get; } = new TestHost().EnsureCreated();
-        public void Dispose() => Host.Dispose();
-    }
-
     private readonly TestHost _host;
 
-    public RepositoryTests(Database database) => _host = database.Host;
+    public RepositoryTests(DatabaseFixture database) => _host = database.Host;
 
     private static string Tenant() => "t" + Guid.NewGuid().ToString("N")[..10];
 

@@ -77,3 +77,10 @@ public sealed class TestHost : IDisposable
         drop.ExecuteNonQuery();
     }
 }
+
+/// <summary>A class fixture: one host on a database created from the model, for one test class.</summary>
+public sealed class DatabaseFixture : IDisposable
+{
+    public TestHost Host { get; } = new TestHost().EnsureCreated();
+    public void Dispose() => Host.Dispose();
+}
