@@ -141,8 +141,8 @@ public class CacheTests : IClassFixture<CacheTests.Database>
         Assert.True(await cache.SetItemsAsync(key, new[] { monday, friday }));
         Assert.True(await cache.UpdateItemAsync(key, new Timeslot { DayOfTheWeek = "Monday", StartTime = "10:00" }, t => t.DayOfTheWeek == "Monday"));
         Assert.Equal("10:00", (await cache.GetItemAsync<Timeslot>(key, t => t.DayOfTheWeek == "Monday")).StartTime);
-        // The removal is sent fire-and-forget, so only its result is checked here.
         Assert.True(await cache.DeleteItemByIdAsync<Timeslot>(key, t => t.DayOfTheWeek == "Friday"));
+        Assert.Single(await cache.GetAllItemsAsync<Timeslot>(key));
         Assert.True(await cache.RemoveAllAsync<Timeslot>(key));
         Assert.Empty(await cache.GetAllItemsAsync<Timeslot>(key));
 
@@ -308,6 +308,20 @@ public class CacheTests : IClassFixture<CacheTests.Database>
         Assert.Null((MemberDto[])await cache.GetHuntGroupMembersByHuntGroupId(tenant, "unknown", huntGroup.Id));
     }
 
+    [Fact]
+    public async Task TeamsRedisCache_UpdateHuntGroupReplacesItInItsTeam()
+    {
+        var tenant = NewTenant();
+        var team = new Team { TenantCode = tenant, Name = "Sales" };
+        var huntGroup = new TeamHuntGroup { TenantCode = tenant, TeamId = team.Id, Name = "Front" };
+        await Seed(team, huntGroup);
+        await using var scope = _host.Scope();
+        var cache = (TeamsRedisCacheService)_host.Get<ITeamsRedisCacheService>(scope);
+
+        Assert.True(await cache.UpdateHuntGroup(tenant, new HuntGroupDto { Id = huntGroup.Id, TeamId = team.Id, Name = "Back" }));
+        Assert.Equal("Back", Assert.Single((await cache.GetHuntGroupsByTeamId(tenant, team.Id))!).Name);
+    }
+
     // Tenant settings, business hours, licences, prompts and call activity
 
     [Fact]
@@ -326,7 +340,7 @@ public class CacheTests : IClassFixture<CacheTests.Database>
     }
 
     [Fact]
-    public async Task TenantSettingsRedisCache_ReplacesOneTenantsSettingsUnderTheSharedKey()
+    public async Task TenantSettingsRedisCache_ReplacesAndRemovesOneTenantsSettingsUnderTheSharedKey()
     {
         var tenant = NewTenant();
         var other = NewTenant();
@@ -341,6 +355,24 @@ public class CacheTests : IClassFixture<CacheTests.Database>
         Assert.Equal("other", (await cache.GetTenantSettingsByCode(other)).SmsHeader);
         Assert.True(await cache.RemoveTenantSettings(tenant));
         Assert.Null(await cache.GetTenantSettingsByCode(tenant));
+        Assert.Equal("other", (await cache.GetTenantSettingsByCode(other)).SmsHeader);
+        Assert.True(await cache.RemoveTenantSettings(other));
+    }
+
+    [Fact]
+    public async Task TenantSettingsRedisCache_SettingsSetAgainReadBack()
+    {
+        var tenant = NewTenant();
+        var settings = new TenantSettings { TenantCode = tenant, SmsHeader = "Acme" };
+        await using var scope = _host.Scope();
+        var cache = _host.Get<ITenantSettingsRedisCacheService>(scope);
+
+        for (var round = 0; round < 20; round++)
+        {
+            Assert.True(await cache.SetTenantSettingsAsync(settings));
+            Assert.Equal("Acme", (await cache.GetTenantSettingsByCode(tenant))?.SmsHeader);
+        }
+        Assert.True(await cache.RemoveTenantSettings(tenant));
     }
 
     [Fact]

@@ -100,6 +100,20 @@ public class CalleeTests : IClassFixture<DatabaseFixture>
     }
 
     [Fact]
+    public async Task PhoneNumber_SavedWithoutIsUsed_ValidatesAsFree()
+    {
+        var number = new TenantPhoneNumber { TenantCode = Tenant, PhoneNumber = "+442070000009", AllocationType = "Twilio" };
+        await using var scope = _host.Scope();
+        var repository = _host.Get<IEntityRepository<TenantPhoneNumber>>(scope);
+        await repository.AddAsync(Tenant, number);
+
+        var saved = await repository.GetAsync(Tenant, p => p.PhoneNumber == number.PhoneNumber);
+        var (valid, usage) = saved.ValidatePhoneNumber(new User(), number.PhoneNumber, PhoneNumberUsageType.User);
+        Assert.True(valid);
+        Assert.False(usage.IsUsed);
+    }
+
+    [Fact]
     public void PhoneNumbers_OfUserAndTeam_AndTheirValidation()
     {
         var user = new User

@@ -9,7 +9,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Mappers
             return new PhoneNumberUsage()
             {
                 AllocationType = tenantPhoneNumber.AllocationType,
-                IsUsed = tenantPhoneNumber.IsUsed.Value,
+                IsUsed = tenantPhoneNumber.IsUsed ?? false,
                 PhoneNumber = tenantPhoneNumber.PhoneNumber,
                 UsedById = tenantPhoneNumber.UsedById,
                 UsedByType = tenantPhoneNumber.UsedByType.ToString(),

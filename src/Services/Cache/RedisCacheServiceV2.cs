@@ -73,10 +73,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Cache
                         bool predicateStatus = predicate(item);
                         if (predicateStatus)
                         {
-                            // Sent fire-and-forget, so the server's reply is not awaited and a
-                            // removal that fails on the server is not reported here; true can be
-                            // returned without the member having gone.
-                            await _redisDatabase.SetRemoveAsync<T>(cacheKey, item, CommandFlags.FireAndForget)
+                            await _redisDatabase.SetRemoveAsync<T>(cacheKey, item)
                           .ConfigureAwait(false);
                             _logger.LogInformation($"[SetRemove] removedItem : {item.GetType()} {item.ToString()}");
                             retVal = true;

@@ -231,8 +231,10 @@ public class TeamsRedisCacheService : ITeamsRedisCacheService
         var team = teams.FirstOrDefault(td => td.Id == huntGroup.TeamId);
 
         var groupToRemove = team.HuntGroups.FirstOrDefault(h => h.Id == huntGroup.Id);
-        team.HuntGroups.ToList().Remove(groupToRemove);
-        team.HuntGroups.ToList().Add(huntGroup);
+        var huntGroups = team.HuntGroups.ToList();
+        huntGroups.Remove(groupToRemove);
+        huntGroups.Add(huntGroup);
+        team.HuntGroups = huntGroups.ToArray();
 
         return await SetTeamsInCache(tenantCode, teams).ConfigureAwait(false);
     }

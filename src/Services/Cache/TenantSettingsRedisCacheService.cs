@@ -76,7 +76,7 @@ public class TenantSettingsRedisCacheService : ITenantSettingsRedisCacheService
     public async Task<bool> RemoveTenantSettings(string tenantCode)
     {
         _logger.LogInformation("REMOVE Tenant settings from cache. TenantCode: {tenantCode}", tenantCode);
-        var result = await _redisCacheV2.RemoveAsync<TenantSettings>(TenantSettingsKeyGenerator()).ConfigureAwait(false);
+        var result = await _redisCacheV2.DeleteItemByIdAsync<TenantSettings>(TenantSettingsKeyGenerator(), ts => ts.TenantCode == tenantCode).ConfigureAwait(false);
         _logger.LogInformation("REMOVE Tenant settings from cache result. TenantCode: {tenantCode}. Result: {result}.", tenantCode, result);
         return result;
     }
