@@ -37,6 +37,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Extensions
                     catch(Exception e)
                     {
                         logger.LogError(e, "An error occurred while migrating the database");
+                        throw;
                     }
                 }
                 else
