@@ -29,13 +29,13 @@ namespace CYVITIX.Service.Datastore.Postgres.Extensions
             if (method == null) return;
 
             var types = assembly?.GetTypes()
-                .Where(t => t.GetInterfaces()
+                .Where(t => !t.IsAbstract && !t.ContainsGenericParameters && t.GetInterfaces()
                     .Any(i => i.IsConstructedGenericType && i.GetGenericTypeDefinition() == configurationType));
 
             foreach (var type in types ?? Enumerable.Empty<Type>())
             {
                 var interfaceType = Array.Find(type.GetInterfaces(),
-                    i => i.GetGenericTypeDefinition() == configurationType);
+                    i => i.IsConstructedGenericType && i.GetGenericTypeDefinition() == configurationType);
 
                 if (interfaceType != null)
                 {
