@@ -7,6 +7,8 @@ using CYVITIX.Service.Datastore.Postgres;
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
     /// <inheritdoc />
+    [DbContext(typeof(CyvitixDbContext))]
+    [Migration("20261111123424_AddCallAIInsightCallOutcome")]
     public partial class AddCallAIInsightCallOutcome : Migration
     {
     }

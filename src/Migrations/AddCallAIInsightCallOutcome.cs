@@ -7,8 +7,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
-    [DbContext(typeof(CyvitixDbContext))]
-    [Migration("20261111123424_AddCallAIInsightCallOutcome")]
     public partial class AddCallAIInsightCallOutcome : Migration
     {
         /// <inheritdoc />
