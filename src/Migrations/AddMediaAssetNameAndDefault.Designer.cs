@@ -8,6 +8,8 @@ using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
+    [DbContext(typeof(CyvitixDbContext))]
+    [Migration("20261109194245_AddMediaAssetNameAndDefault")]
     public partial class AddMediaAssetNameAndDefault : Migration
     {
     }

@@ -6,8 +6,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(CyvitixDbContext))]
-    [Migration("20261109194245_AddMediaAssetNameAndDefault")]
     public partial class AddMediaAssetNameAndDefault : Migration
     {
         /// <inheritdoc />
