@@ -764,9 +764,9 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
         /// </summary>
         public async Task<TEntity> UpdatePartialAsync(TEntity entity, CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[] properties)
         {
-            // Synchronous begin. This throws if the context already has an open transaction, for
-            // example inside RunInTransactionAsync.
-            var result = Context.Database.BeginTransaction();
+            // Synchronous begin, unless the context already has an open transaction, for example
+            // inside RunInTransactionAsync.
+            var result = Context.Database.CurrentTransaction is null ? Context.Database.BeginTransaction() : null;
 
             try
             {
@@ -792,16 +792,17 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
                     // Does not pass cancellationToken, so the save cannot be cancelled.
                     await Context.SaveChangesAsync().ConfigureAwait(false);
 
-                    result.Commit();
+                    result?.Commit();
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-                    // On failure the transaction is rolled back and the exception is not rethrown.
-                    // The entity is still returned, so the caller cannot distinguish success from
-                    // failure by the result.
-                    _logger.LogError($"Partial Update failed for entity id: {entity.Id}");
+                    // On failure the transaction is rolled back, the entity is detached and the
+                    // exception is not rethrown. The caller gets null as the result.
+                    _logger.LogError(ex, $"Partial Update failed for entity id: {entity.Id}");
 
-                    result.Rollback();
+                    result?.Rollback();
+                    DetachAfterFailedSave(new[] { entity });
+                    return default;
                 }
                 return entry?.Entity;
             }
@@ -862,12 +863,13 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
                 entity.TenantCode = tenantCode;
             }
 
+            TEntity existing = null;
             try
             {
                 // This query is tracked so that SetValues can copy onto the loaded instance. It
                 // does not filter on IsDeleted, so a soft-deleted row with the same Id is updated,
                 // and it is restored if entity.IsDeleted is false.
-                var existing = await Context.Set<TEntity>()
+                existing = await Context.Set<TEntity>()
                     .FirstOrDefaultAsync(e => e.Id == entity.Id && e.TenantCode == tenantCode, cancellationToken)
                     .ConfigureAwait(false);
 
@@ -890,7 +892,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
             catch (Exception ex)
             {
                 // Rollback the state of the entity since it failed to save
-                DetachAfterFailedSave(new[] { entity });
+                DetachAfterFailedSave(new[] { entity, existing });
 
                 _logger.LogError(ex, "Failed to upsert entity of type '{entityType}' with Id '{entityId}'", typeof(TEntity).Name, entity.Id);
                 return default;
