@@ -773,8 +773,8 @@ public class EntityV2Repository<TEntity>
     public async Task<TEntity?> UpdatePartialAsync(TEntity entity, CancellationToken cancellationToken = default,
         params Expression<Func<TEntity, object> >[] properties)
     {
-        // Start EF transaction
-        using var tx = Context.Database.BeginTransaction();
+        // Start EF transaction, unless one is already open on this context
+        using var tx = Context.Database.CurrentTransaction is null ? Context.Database.BeginTransaction() : null;
         EntityEntry<TEntity>? entry = null;
         try
         {
@@ -806,15 +806,16 @@ public class EntityV2Repository<TEntity>
                          .ConfigureAwait(false);
 
             // 4. Commit EF transaction if successful
-            tx.Commit();
+            tx?.Commit();
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            // The exception is not rethrown. After a rollback the method still returns the entry's
-            // entity, or null if the failure came before Entry, so callers cannot use the return
-            // value to tell success from failure.
-            _logger.LogError($"Partial Update failed for entity id: {entity.Id}");
-            tx.Rollback();
+            // The exception is not rethrown. After a rollback the entity is detached so its
+            // modified flags do not reach a later SaveChanges, and null is returned.
+            _logger.LogError(ex, $"Partial Update failed for entity id: {entity.Id}");
+            tx?.Rollback();
+            DetachAfterFailedSave(new[] { entity });
+            return default;
         }
 
         return entry?.Entity;
@@ -877,6 +878,7 @@ public class EntityV2Repository<TEntity>
             entity.TenantCode = tenantCode;
         }
 
+        TEntity? existingEntity = null;
         try
         {
             var ctx = Context.Set<TEntity>();
@@ -884,7 +886,7 @@ public class EntityV2Repository<TEntity>
             // tracked instance to detect changed columns. Soft-deleted rows match too, and since
             // SetValues copies IsDeleted from the incoming entity, an upsert can bring a deleted
             // row back.
-            var existingEntity = await ctx
+            existingEntity = await ctx
                 .FirstOrDefaultAsync(e => e.Id == entity.Id && e.TenantCode == tenantCode, cancellationToken).ConfigureAwait(false);
 
             if (existingEntity is null)
@@ -904,9 +906,9 @@ public class EntityV2Repository<TEntity>
         }
         catch (Exception ex)
         {
-            // On the update path the caller's entity was never tracked, so this detach finds
-            // nothing. The tracked existing instance stays Modified.
-            DetachAfterFailedSave(new[] { entity });
+            // On the update path the caller's entity was never tracked, so the tracked existing
+            // instance is detached as well.
+            DetachAfterFailedSave(new[] { entity, existingEntity! });
             _logger.LogError(ex, "Failed to upsert entity of type '{entityType}' with Id '{entityId}'", typeof(TEntity).Name, entity.Id);
             return default;
         }
