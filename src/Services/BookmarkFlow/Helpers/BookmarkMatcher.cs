@@ -35,7 +35,7 @@ public static class BookmarkMatcher {
             if(keyword.StartsWith('/') && keyword.EndsWith('/') && keyword.Length > 2) {
                 var regexPattern = keyword[1..^1];
                 try {
-                    if(Regex.IsMatch(text, regexPattern, RegexOptions.IgnoreCase)) return true;
+                    if(Regex.IsMatch(text, regexPattern, RegexOptions.IgnoreCase, TimeSpan.FromSeconds(1))) return true;
                     // A valid pattern that does not match must not fall through to the substring
                     // check below.
                     continue;
@@ -43,6 +43,8 @@ public static class BookmarkMatcher {
                     // If the pattern does not parse, the full keyword, slashes included, is tried
                     // as literal text.
                     if(text.Contains(keyword, StringComparison.OrdinalIgnoreCase)) return true;
+                    continue;
+                } catch(RegexMatchTimeoutException) {
                     continue;
                 }
             }
@@ -71,9 +73,9 @@ public static class BookmarkMatcher {
             if(keyword.StartsWith('/') && keyword.EndsWith('/') && keyword.Length > 2) {
                 var regexPattern = keyword[1..^1];
                 try {
-                    var match = Regex.Match(text, regexPattern, RegexOptions.IgnoreCase);
+                    var match = Regex.Match(text, regexPattern, RegexOptions.IgnoreCase, TimeSpan.FromSeconds(1));
                     if(match.Success) return match.Value;
-                } catch(RegexParseException) { }
+                } catch(RegexParseException) { } catch(RegexMatchTimeoutException) { }
             }
 
             var index = text.IndexOf(keyword, StringComparison.OrdinalIgnoreCase);
@@ -102,12 +104,12 @@ public static class BookmarkMatcher {
             if(keyword.StartsWith('/') && keyword.EndsWith('/') && keyword.Length > 2) {
                 var regexPattern = keyword[1..^1];
                 try {
-                    var match = Regex.Match(text, regexPattern, RegexOptions.IgnoreCase);
+                    var match = Regex.Match(text, regexPattern, RegexOptions.IgnoreCase, TimeSpan.FromSeconds(1));
                     if(match.Success) {
                         matchStart = match.Index;
                         matchLength = match.Length;
                     }
-                } catch(RegexParseException) { }
+                } catch(RegexParseException) { } catch(RegexMatchTimeoutException) { }
             }
 
             // When the regex misses or cannot be parsed, the raw keyword is searched literally.
@@ -154,13 +156,13 @@ public static class BookmarkMatcher {
             if(keyword.StartsWith('/') && keyword.EndsWith('/') && keyword.Length > 2) {
                 var regexPattern = keyword[1..^1];
                 try {
-                    var match = Regex.Match(text, regexPattern, RegexOptions.IgnoreCase);
+                    var match = Regex.Match(text, regexPattern, RegexOptions.IgnoreCase, TimeSpan.FromSeconds(1));
                     if(match.Success) {
                         score = 0.85;
                         if(match.Length > 20) score += 0.05;
                         if(match.Length > 50) score += 0.05;
                     }
-                } catch(RegexParseException) { }
+                } catch(RegexParseException) { } catch(RegexMatchTimeoutException) { }
             } else if(text.Contains(keyword, StringComparison.OrdinalIgnoreCase)) {
                 score = 0.90;
 
@@ -228,9 +230,9 @@ public static class BookmarkMatcher {
             if(keyword.StartsWith('/') && keyword.EndsWith('/') && keyword.Length > 2) {
                 var regexPattern = keyword[1..^1];
                 try {
-                    var matches = Regex.Matches(text, regexPattern, RegexOptions.IgnoreCase);
+                    var matches = Regex.Matches(text, regexPattern, RegexOptions.IgnoreCase, TimeSpan.FromSeconds(1));
                     foreach(Match match in matches) positions.Add((match.Index, match.Length));
-                } catch(RegexParseException) { }
+                } catch(RegexParseException) { } catch(RegexMatchTimeoutException) { }
 
                 // Regex keywords never fall back to a literal search here, even when the pattern
                 // does not parse.
