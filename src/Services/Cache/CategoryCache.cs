@@ -142,10 +142,10 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Cache
         /// </summary>
         public async Task<List<T>> GetAllItemsAsync<T>() where T : Entity, IEntity
         {
-            // This prefix is only the type name, so it matches "Foo:acme" per-tenant entries of
-            // every tenant, and any other key starting with "Foo" such as "FooBar:…". Keys of the
+            // This prefix is the type name with its separator, so it matches "Foo:acme" per-tenant
+            // entries of every tenant, but not other types such as "FooBar:…". Keys of the
             // "acme.Foo:42" shape start with the tenant and are not matched.
-            var prefix = typeof(T).Name ?? "";
+            var prefix = (typeof(T).Name ?? "") + ":";
 
             return await GetAllItemsByPrefixAsync<T>(prefix).ConfigureAwait(false);
         }
@@ -156,9 +156,9 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Cache
         /// <param name="tenantCode">The Tenant that refers to the data owner.</param>
         public async Task<List<T>> GetAllItemsAsync<T>(string tenantCode) where T : Entity, IEntity
         {
-            // Matches "acme.Foo:…" per-entity keys, but also any type whose name starts with Foo,
-            // e.g. "acme.FooBar:…", which are then read as T.
-            var prefix = tenantCode + "." + typeof(T).Name;
+            // Matches "acme.Foo:…" per-entity keys; the ':' separator keeps out types whose name
+            // starts with Foo, e.g. "acme.FooBar:…".
+            var prefix = tenantCode + "." + typeof(T).Name + ":";
             
             return await GetAllItemsByPrefixAsync<T>(prefix).ConfigureAwait(false);
         }
@@ -225,7 +225,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Cache
         /// <param name="predicate">The predicate to filter on.</param>
         public async Task<List<T>> GetItemsAsync<T>(string tenantCode, Func<T, bool> predicate) where T : Entity, IEntity
         {
-            var prefix = tenantCode + "." + typeof(T).Name;
+            var prefix = tenantCode + "." + typeof(T).Name + ":";
             
             var allItems = await GetAllItemsByPrefixAsync<T>(prefix).ConfigureAwait(false);
 
