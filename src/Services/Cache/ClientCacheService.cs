@@ -85,7 +85,8 @@ public class ClientCacheService : IClientCacheService
         if (!string.IsNullOrEmpty(cachedTenantCode))
         {
             var cachedClient = await GetClientAsync(cachedTenantCode!).ConfigureAwait(false);
-            if (cachedClient != null && MatchesTenantCode(cachedClient, tenantCode))
+            if (cachedClient != null && MatchesTenantCode(cachedClient, tenantCode) &&
+                string.Equals(cachedClient.CRMDetails?.RemoteId, crmRemoteId, StringComparison.Ordinal))
             {
                 return cachedClient;
             }
@@ -128,7 +129,7 @@ public class ClientCacheService : IClientCacheService
             var cachedClient = await GetClientAsync(cachedTenantCode!).ConfigureAwait(false);
             if (cachedClient != null && MatchesTenantCode(cachedClient, tenantCode))
             {
-                // Unlike the CRM remote id path, this confirms the client still carries the
+                // Like the CRM remote id path, this confirms the client still carries the
                 // requested id, so an index left behind after the id changed is not trusted.
                 if (string.Equals(cachedClient.CRMDetails?.ZitadelSfClientId, zitadelSfClientId, StringComparison.Ordinal))
                 {
