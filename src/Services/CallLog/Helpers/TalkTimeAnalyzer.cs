@@ -197,9 +197,10 @@ public static class TalkTimeAnalyzer
         // speaker; time before the first or after the last is not.
         if (transcriptList.Count < 2) yield break;
 
+        var currentEnd = int.MinValue;
         for (int i = 0; i < transcriptList.Count - 1; i++)
         {
-            var currentEnd = transcriptList[i].EndTimeMs!.Value;
+            currentEnd = Math.Max(currentEnd, transcriptList[i].EndTimeMs!.Value);
             var nextStart = transcriptList[i + 1].StartTimeMs!.Value;
             // Negative when utterances overlap, so such pairs never pass a non-negative threshold.
             var gapMs = nextStart - currentEnd;
