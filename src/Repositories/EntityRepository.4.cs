@@ -130,14 +130,16 @@ public partial class EntityRepository<TEntity> : IEntityRepository<TEntity> wher
             await Context.SaveChangesAsync(cancellationToken).ConfigureAwait(false);
             transaction.Commit();
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            _logger.LogError("Partial Update failed for entity id:  " + entity.Id);
+            // On failure the entity is detached, so its modified flags do not reach a later save,
+            // and null is returned.
+            _logger.LogError(ex, "Partial Update failed for entity id:  " + entity.Id);
             transaction.Rollback();
+            Context.Entry(entity).State = EntityState.Detached;
+            return null;
         }
 
-        // On failure this still returns the caller's entity with its unsaved values, not a null,
-        // so callers cannot tell success from rollback by the result.
         return entry.Entity;
     }
 
@@ -183,11 +185,12 @@ public partial class EntityRepository<TEntity> : IEntityRepository<TEntity> wher
             entity.TenantCode = tenantCode;
         }
 
+        TEntity? existingEntity = null;
         try
         {
             // The lookup uses the tenantCode argument, not entity.TenantCode, which may differ
             // when the entity already carried its own value.
-            var existingEntity = await Context.Set<TEntity>()
+            existingEntity = await Context.Set<TEntity>()
                 .FirstOrDefaultAsync(e => e.Id == entity.Id && e.TenantCode == tenantCode, cancellationToken)
                 .ConfigureAwait(false);
 
@@ -207,6 +210,11 @@ public partial class EntityRepository<TEntity> : IEntityRepository<TEntity> wher
         }
         catch (Exception ex)
         {
+            // Both the added entity and the tracked existing row are detached, so a later save
+            // does not write the rejected values.
+            Context.Entry(entity).State = EntityState.Detached;
+            if (existingEntity != null)
+                Context.Entry(existingEntity).State = EntityState.Detached;
             _logger.LogError(
                 ex,
                 "Failed to upsert entity of type '{entityType}' with Id '{entityId}'",
