@@ -82,6 +82,7 @@ public class CacheTests : IClassFixture<CacheTests.Database>
         var cache = _host.Get<IRedisCacheService>(scope);
 
         Assert.True(await cache.CacheAsync(new[] { ann, bob }, TimeSpan.FromMinutes(5)));
+        Assert.True(await cache.CacheAsync(new UserNotification { TenantCode = tenant }, TimeSpan.FromMinutes(5)));
 
         Assert.Equal("Ann", (await cache.TryGetAsync<User>(tenant, ann.Id))!.DisplayName);
         Assert.Equal(bob.Id, Assert.Single(await cache.GetItemsAsync<User>(tenant, u => u.DisplayName == "Bob")).Id);
@@ -181,6 +182,9 @@ public class CacheTests : IClassFixture<CacheTests.Database>
         client.Name = "Acme Ltd";
         Assert.True(await cache.UpsertClientAsync(client));
         Assert.Equal("Acme Ltd", (await cache.GetClientAsync(tenant))!.Name);
+        client.CRMDetails.RemoteId = "crm2-" + tenant;
+        Assert.True(await cache.UpsertClientAsync(client));
+        Assert.Null(await cache.GetClientByCrmRemoteIdAsync("crm-" + tenant));
     }
 
     [Fact]

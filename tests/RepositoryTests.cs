@@ -87,6 +87,47 @@ public class RepositoryTests : IClassFixture<DatabaseFixture>
     }
 
     [Fact]
+    public async Task FailedPartialUpdatesAndUpserts_ReturnNullAndLeaveNothingForTheNextSave_PartialUpdatesJoinATransaction()
+    {
+        string t = Tenant();
+        var elsewhere = await Accounts(r => r.AddAsync(Tenant(), new Account { Name = "another tenant's" }));
+        var party = await Parties(r => r.AddAsync(t, new Party { DisplayName = "Jo" }));
+        var job = await Jobs(r => r.AddAsync(t, Job("waiting")));
+        var neverSaved = Job("never saved");
+        neverSaved.Id = long.MaxValue;
+
+        await using (var scope = _host.Scope())
+        {
+            var accounts = _host.Get<IEntityRepository<Account>>(scope);
+            Assert.Null(await accounts.UpdatePartialAsync(new Account { TenantCode = t, Phone = "1" }, default, a => a.Phone));
+            Assert.NotNull(await accounts.AddAsync(t, new Account { Name = "next" }));
+            Assert.Null(await accounts.UpsertAsync(t, new Account { Id = elsewhere.Id }));
+            Assert.NotNull(await accounts.AddAsync(t, new Account { Name = "next" }));
+        }
+        await using (var scope = _host.Scope())
+        {
+            var parties = _host.Get<IEntityV2Repository<Party>>(scope);
+            Assert.Null(await parties.UpdatePartialAsync(new Party { TenantCode = t }, default, p => p.DisplayName));
+            Assert.NotNull(await parties.AddAsync(t, new Party { DisplayName = "next" }));
+            Assert.Null(await parties.UpsertAsync(t, new Party { Id = party.Id, DisplayName = new string('x', 256) }));
+            Assert.NotNull(await parties.AddAsync(t, new Party { DisplayName = "next" }));
+            party.DisplayName = "Jo 2";
+            await parties.RunInTransactionAsync(ct => parties.UpdatePartialAsync(party, ct, p => p.DisplayName));
+        }
+        await using (var scope = _host.Scope())
+        {
+            var jobs = _host.Get<IEntityIdentityRepository<CallEngagementJob>>(scope);
+            Assert.Null(await jobs.UpdatePartialAsync(neverSaved, default, j => j.Status));
+            Assert.NotNull(await jobs.AddAsync(t, Job("next")));
+            job.Status = "scored";
+            await jobs.RunInTransactionAsync(ct => jobs.UpdatePartialAsync(job, ct, j => j.Status));
+        }
+
+        Assert.Equal("Jo 2", (await Parties(r => r.GetAsync(t, party.Id))).DisplayName);
+        Assert.Equal("scored", (await Jobs(r => r.GetAsync(t, job.Id))).Status);
+    }
+
+    [Fact]
     public async Task GetPagedAsync_SortsBySanitizedColumn_FallsBackOnUnknown_AndCountsAll()
     {
         string t = Tenant(), other = Tenant();
