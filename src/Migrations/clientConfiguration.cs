@@ -1,5 +1,7 @@
+#pragma warning disable 1591
 using Microsoft.EntityFrameworkCore.Migrations;
 using CYVITIX.Service.Datastore.Postgres;
+using NpgsqlTypes;
 
 #nullable disable
 

@@ -6,6 +6,8 @@ using CYVITIX.Service.Datastore.Postgres;
 
 #nullable disable
 
+#pragma warning disable CA1814 // Prefer jagged arrays over multidimensional
+
 namespace CYVITIX.Service.Datastore.Postgres.Migrations
 {
 	/// <inheritdoc />
