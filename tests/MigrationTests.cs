@@ -55,7 +55,7 @@ public class MigrationTests
     }
 
     [Fact]
-    public void MigrateCyvitixDbContext_SkipsTheDatabaseUnlessEnableMigrationIsExactlyTrue()
+    public void MigrateCyvitixDbContext_SkipsTheDatabaseUnlessEnableMigrationIsExactlyTrue_AndStopsTheStartWhenMigrationFails()
     {
         using var host = new TestHost(settings => settings["ConnectionStrings:EnableMigration"] = "true");
 
@@ -63,6 +63,10 @@ public class MigrationTests
 
         using var scope = host.Host.Services.CreateScope();
         Assert.False(host.Get<CyvitixDbContext>(scope).Database.CanConnect());
+
+        // Tables made without the migrations' history: the first migration cannot create them again.
+        using var created = new TestHost().EnsureCreated();
+        Assert.ThrowsAny<Exception>(() => created.Host.MigrateCyvitixDbContext());
     }
 
     private static async Task<List<string>> SchemaOf(string connectionString)
