@@ -54,16 +54,16 @@ namespace CYVITIX.Service.Datastore.Postgres.Extensions
         {
 
             // A relative or malformed url returns null before any cache or database work.
-            if (!Uri.TryCreate(url, UriKind.Absolute, out Uri appUrlUniqueId))
+            if (!Uri.TryCreate(url, UriKind.Absolute, out Uri appUri))
             {
                 // unable to parse the url
                 return null;
             }
 
             // special case - if the url contains port 3000, replace the host portion with the dev url.
-            if (appUrlUniqueId.Port == 3000)
+            if (appUri.Port == 3000)
             {
-                var host = appUrlUniqueId.Host;
+                var host = appUri.Host;
 
                 if (!string.IsNullOrEmpty(env))
                 {
@@ -75,11 +75,11 @@ namespace CYVITIX.Service.Datastore.Postgres.Extensions
 
                 if (DebugUrls.TryGetValue(host, out var debugUrl))
                 {
-                    appUrlUniqueId = new Uri(debugUrl);
+                    appUri = new Uri(debugUrl);
                 }
             }
 
-            var appUrl = $"{appUrlUniqueId.Scheme}://{appUrlUniqueId.Host}";
+            var appUrl = $"{appUri.Scheme}://{appUri.Host}";
 
 
             // All clients share one key built from the type only, and single items within it are

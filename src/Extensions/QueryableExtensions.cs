@@ -49,7 +49,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Extensions
             }
 
             var parameter = Expression.Parameter(typeof(T), "x");
-            var property2 = Expression.Property(parameter, name);
+            var propertyAccess = Expression.Property(parameter, name);
 
             LambdaExpression lambda;
             if (isStringColumn)
@@ -58,19 +58,19 @@ namespace CYVITIX.Service.Datastore.Postgres.Extensions
                 // throws in memory, though a database provider may translate the call.
                 MethodInfo? toLowerMethod = typeof(string).GetMethod("ToLower", Type.EmptyTypes);
 
-                MethodCallExpression lowered = Expression.Call(property2, toLowerMethod!);
+                MethodCallExpression lowered = Expression.Call(propertyAccess, toLowerMethod!);
                 lambda = Expression.Lambda(lowered, parameter);
             }
             else
             {
-                lambda = Expression.Lambda(property2, parameter);
+                lambda = Expression.Lambda(propertyAccess, parameter);
             }
 
             // Only "asc" in any case sorts ascending; null or any other text sorts descending.
             var methodCall = Expression.Call(
                 typeof(Queryable),
                 string.Equals(direction, "asc", StringComparison.OrdinalIgnoreCase) ? "OrderBy" : "OrderByDescending",
-                new[] { typeof(T), property2.Type },
+                new[] { typeof(T), propertyAccess.Type },
                 source.Expression, lambda);
 
             return (IOrderedQueryable<T>)source.Provider.CreateQuery<T>(methodCall);

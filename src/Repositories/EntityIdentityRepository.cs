@@ -168,9 +168,9 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
                 var entry = Context.Add(entity);
                 // The count from SaveChanges also includes related entities that were added
                 // through navigation properties.
-                var sucess = await Context.SaveChangesAsync(cancellationToken).ConfigureAwait(false);
+                var affectedRows = await Context.SaveChangesAsync(cancellationToken).ConfigureAwait(false);
 
-                if (sucess > 0)
+                if (affectedRows > 0)
                 {
                     return entry.Entity;
                 }
@@ -766,7 +766,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
         {
             // Synchronous begin, unless the context already has an open transaction, for example
             // inside RunInTransactionAsync.
-            var result = Context.Database.CurrentTransaction is null ? Context.Database.BeginTransaction() : null;
+            var transaction = Context.Database.CurrentTransaction is null ? Context.Database.BeginTransaction() : null;
 
             try
             {
@@ -792,7 +792,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
                     // Does not pass cancellationToken, so the save cannot be cancelled.
                     await Context.SaveChangesAsync().ConfigureAwait(false);
 
-                    result?.Commit();
+                    transaction?.Commit();
                 }
                 catch (Exception ex)
                 {
@@ -800,7 +800,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
                     // exception is not rethrown. The caller gets null as the result.
                     _logger.LogError(ex, $"Partial Update failed for entity id: {entity.Id}");
 
-                    result?.Rollback();
+                    transaction?.Rollback();
                     DetachAfterFailedSave(new[] { entity });
                     return default;
                 }
@@ -808,7 +808,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
             }
             finally
             {
-                result?.Dispose();
+                transaction?.Dispose();
             }
         }
 

@@ -47,7 +47,7 @@ public class MediaAssetService : IMediaAssetService
         string ownerId,
         CancellationToken cancellationToken = default)
     {
-        var actives = await _mediaAssets.GetAsync(
+        var voicemails = await _mediaAssets.GetAsync(
             tenantCode,
             a => a.OwnerType == ownerType
                  && a.OwnerId == ownerId
@@ -57,7 +57,7 @@ public class MediaAssetService : IMediaAssetService
 
         // Only rows still flagged active or default are rewritten, so greetings that are already
         // inactive get no update or new ModifiedDate.
-        foreach (var existing in actives.Where(a => a.IsActive || a.IsDefault))
+        foreach (var existing in voicemails.Where(a => a.IsActive || a.IsDefault))
         {
             existing.IsActive = false;
             existing.IsDefault = false;

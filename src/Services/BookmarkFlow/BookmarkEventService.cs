@@ -509,8 +509,8 @@ public class BookmarkEventService : IBookmarkEventService
         if (completedWithTimes.Any())
         {
             // For example, actions finishing 30 s and 90 s after creation give an average of 60 s.
-            var totalSeconds = completedWithTimes.Average(a => (a.CompletedAt!.Value - a.CreatedDate!.Value).TotalSeconds);
-            avgTime = TimeSpan.FromSeconds(totalSeconds);
+            var averageSeconds = completedWithTimes.Average(a => (a.CompletedAt!.Value - a.CreatedDate!.Value).TotalSeconds);
+            avgTime = TimeSpan.FromSeconds(averageSeconds);
         }
 
         return new ActionCompletionStats

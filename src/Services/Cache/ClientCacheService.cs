@@ -18,7 +18,7 @@ public class ClientCacheService : IClientCacheService
 {
     private const string ClientKeyPrefix = "Client";
     private const string ClientIndexPrefix = "ClientIdx";
-    private readonly IRedisCacheService _redisCacheV2;
+    private readonly IRedisCacheService _redisCacheService;
     private readonly RedisTimeToLiveConfiguration _redisTtlConfig;
     private readonly ILogger<ClientCacheService> _logger;
     private readonly IEntityRepository<Client> _clientDbOperations;
@@ -28,7 +28,7 @@ public class ClientCacheService : IClientCacheService
         ILogger<ClientCacheService> logger,
         IEntityRepository<Client> clientDbOperations)
     {
-        _redisCacheV2 = cacheService;
+        _redisCacheService = cacheService;
         _redisTtlConfig = redisTtlConfig.Value;
         _logger = logger;
         _clientDbOperations = clientDbOperations;
@@ -41,7 +41,7 @@ public class ClientCacheService : IClientCacheService
             throw new ArgumentNullException(nameof(tenantCode), "Tenant Code cannot be null.");
         }
 
-        var client = await _redisCacheV2.TryGetAsync<Client>(tenantCode).ConfigureAwait(false);
+        var client = await _redisCacheService.TryGetAsync<Client>(tenantCode).ConfigureAwait(false);
         // A cached client with no organization id counts as stale and is reloaded, so records
         // cached before that field was filled get refreshed on first read.
         if (client == null || string.IsNullOrEmpty(client.ZitadelOrganizationId))
@@ -79,7 +79,7 @@ public class ClientCacheService : IClientCacheService
         }
 
         var indexKey = BuildCrmRemoteIdIndexKey(crmRemoteId);
-        var cachedTenantCode = await _redisCacheV2.TryGetWithKeyAsync<string>(indexKey).ConfigureAwait(false);
+        var cachedTenantCode = await _redisCacheService.TryGetWithKeyAsync<string>(indexKey).ConfigureAwait(false);
         // An index entry can outlive or disagree with the client it points to, so the resolved
         // client is checked before use and a mismatch drops to the scan.
         if (!string.IsNullOrEmpty(cachedTenantCode))
@@ -123,7 +123,7 @@ public class ClientCacheService : IClientCacheService
         }
 
         var indexKey = BuildZitadelSfClientIdIndexKey(zitadelSfClientId);
-        var cachedTenantCode = await _redisCacheV2.TryGetWithKeyAsync<string>(indexKey).ConfigureAwait(false);
+        var cachedTenantCode = await _redisCacheService.TryGetWithKeyAsync<string>(indexKey).ConfigureAwait(false);
         if (!string.IsNullOrEmpty(cachedTenantCode))
         {
             var cachedClient = await GetClientAsync(cachedTenantCode!).ConfigureAwait(false);
@@ -181,7 +181,7 @@ public class ClientCacheService : IClientCacheService
 
         // Stored without the id, one entry per tenant under "Client:{tenant}", where GetClientAsync
         // reads it and the "Client:" scan finds it; the index keys below are written here.
-        var result = await _redisCacheV2.CacheAsync(client, includeIdInKey: false).ConfigureAwait(false);
+        var result = await _redisCacheService.CacheAsync(client, includeIdInKey: false).ConfigureAwait(false);
 
         // Index values are tenant codes, so a client without one gets no index entries; an empty
         // id is skipped too, keeping keys like "ClientIdx:CrmRemoteId:" from being written.
@@ -190,7 +190,7 @@ public class ClientCacheService : IClientCacheService
             var crmRemoteId = client.CRMDetails?.RemoteId;
             if (!string.IsNullOrEmpty(crmRemoteId))
             {
-                await _redisCacheV2.CacheWithKeyAsync(BuildCrmRemoteIdIndexKey(crmRemoteId), client.TenantCode).ConfigureAwait(false);
+                await _redisCacheService.CacheWithKeyAsync(BuildCrmRemoteIdIndexKey(crmRemoteId), client.TenantCode).ConfigureAwait(false);
             }
         }
 
@@ -199,7 +199,7 @@ public class ClientCacheService : IClientCacheService
             var zitadelSfClientId = client.CRMDetails?.ZitadelSfClientId;
             if (!string.IsNullOrEmpty(zitadelSfClientId))
             {
-                await _redisCacheV2.CacheWithKeyAsync(BuildZitadelSfClientIdIndexKey(zitadelSfClientId), client.TenantCode)
+                await _redisCacheService.CacheWithKeyAsync(BuildZitadelSfClientIdIndexKey(zitadelSfClientId), client.TenantCode)
                     .ConfigureAwait(false);
             }
         }
@@ -213,7 +213,7 @@ public class ClientCacheService : IClientCacheService
     /// </summary>
     private async Task<Client?> ScanClientCacheAsync(Func<Client, bool> predicate)
     {
-        return await _redisCacheV2.TryGetWithKeyPrefixAsync(
+        return await _redisCacheService.TryGetWithKeyPrefixAsync(
             ClientKeyPrefix + ":", predicate).ConfigureAwait(false);
     }
 

@@ -41,7 +41,7 @@ public class PromptCacheService : IPromptCacheService
         return await _redisCacheService.CacheWithKeyAsync(cachekey, cacheObj, ttl).ConfigureAwait(false);
     }
 
-    public async Task<Embeddings[]> GetAllEmbeddingsFromCache(string tenantCode, TimeSpan tll)
+    public async Task<Embeddings[]> GetAllEmbeddingsFromCache(string tenantCode, TimeSpan ttl)
     {
         var prefix = tenantCode + "." + nameof(Embeddings) + ":";
         var cacheList = await _redisCacheService.GetAllItemsByPrefixAsync<Embeddings>(prefix).ConfigureAwait(false);
@@ -53,7 +53,7 @@ public class PromptCacheService : IPromptCacheService
             var embeddings = await _embeddingsRepository.GetAllForTenantCodeAsync(tenantCode).ConfigureAwait(false);
             // The third argument asks the cache to index the items, presumably under keys matching
             // the prefix read above; without that the next read would miss and reload.
-            await _redisCacheService.CacheAsync(embeddings, tll, true).ConfigureAwait(false);
+            await _redisCacheService.CacheAsync(embeddings, ttl, true).ConfigureAwait(false);
             return embeddings;
         }
         _logger.LogInformation($"Embeddings caching done");

@@ -124,7 +124,7 @@ public class TeamsCacheService : ITeamsCacheService
     /// Evicts only if a TeamsData entry is found under the tenant code. It returns true in every
     /// case.
     /// </summary>
-    private async Task<bool> RemoveTeamsCacheByTenentCode(string tenantCode)
+    private async Task<bool> RemoveTeamsCacheByTenantCode(string tenantCode)
     {
         var teamsData = await _cacheService.TryGetAsync<TeamsData>(tenantCode).ConfigureAwait(false);
         if (teamsData != null)
@@ -214,8 +214,8 @@ public class TeamsCacheService : ITeamsCacheService
         var cachedTeamsData = await GetTeamsByTenantCode(tenantCode).ConfigureAwait(false);
         // The team is looked up by the hunt group's own TeamId, not by a separate argument.
         var team = cachedTeamsData.FirstOrDefault(td => td.Id == huntGroup.TeamId);
-        var update = team.HuntGroups.FirstOrDefault(h => h.Id == huntGroup.Id);
-        var index = Array.IndexOf(team.HuntGroups, update);
+        var existingHuntGroup = team.HuntGroups.FirstOrDefault(h => h.Id == huntGroup.Id);
+        var index = Array.IndexOf(team.HuntGroups, existingHuntGroup);
         if (index >= 0)
         {
             // The cached array is changed in place and then the whole tenant set is written back.

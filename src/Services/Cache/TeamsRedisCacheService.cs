@@ -113,7 +113,7 @@ public class TeamsRedisCacheService : ITeamsRedisCacheService
         _logger.LogInformation("Preparing to SET teams in cache for : {key}", tenantCode);
         // Any existing entry is evicted first. The write below is stored without an id, one entry
         // per tenant, which is where TryGetAsync<TeamsData>(tenantCode) reads it.
-        await RemoveTeamsCacheByTenentCode(tenantCode).ConfigureAwait(false);
+        await RemoveTeamsCacheByTenantCode(tenantCode).ConfigureAwait(false);
         return await _cacheService.CacheAsync(tenantCode, teamsData, GetTeamsTimeToLive(), includeIdInKey: false).ConfigureAwait(false);
     }
 
@@ -139,7 +139,7 @@ public class TeamsRedisCacheService : ITeamsRedisCacheService
         return false;
     }
 
-    private async Task<bool> RemoveTeamsCacheByTenentCode(string tenantCode)
+    private async Task<bool> RemoveTeamsCacheByTenantCode(string tenantCode)
     {
         // The entry is evicted only when one is present. The method returns true either way.
         var redisValues = await _cacheService.TryGetAsync<TeamsData>(tenantCode).ConfigureAwait(false);

@@ -177,12 +177,12 @@ public class CallActivityService(
             SpeakerChannel channel;
             // Source is trimmed and compared case-insensitively, so " MIC " maps to Agent. A null,
             // empty or unrecognised source becomes Unknown.
-            var sourceLower = chunk.Source?.Trim() ?? string.Empty;
-            if (sourceLower.Equals("mic", StringComparison.OrdinalIgnoreCase) || 
-                sourceLower.Equals("agent", StringComparison.OrdinalIgnoreCase))
+            var source = chunk.Source?.Trim() ?? string.Empty;
+            if (source.Equals("mic", StringComparison.OrdinalIgnoreCase) || 
+                source.Equals("agent", StringComparison.OrdinalIgnoreCase))
                 channel = SpeakerChannel.Agent;
-            else if (sourceLower.Equals("phone", StringComparison.OrdinalIgnoreCase) || 
-                     sourceLower.Equals("customer", StringComparison.OrdinalIgnoreCase))
+            else if (source.Equals("phone", StringComparison.OrdinalIgnoreCase) || 
+                     source.Equals("customer", StringComparison.OrdinalIgnoreCase))
                 channel = SpeakerChannel.Customer;
             else
                 channel = SpeakerChannel.Unknown;
