@@ -22,7 +22,7 @@ public static class SFSyncPayloadBuilder
     /// </summary>
     public static SFSyncPayload BuildFromCallRecord(CallRecord callRecord, User? agent = null, Client? client = null)
     {
-        var payload = new SFSyncPayload
+        return new SFSyncPayload
         {
             // Primary identifier
             CallRemoteId = callRecord.RemoteId ?? string.Empty,
@@ -75,8 +75,6 @@ public static class SFSyncPayloadBuilder
             // Agent-to-Agent flag
             IsAgentToAgent = CalleeDetails.IsAgentToAgentCalleeType(callRecord.CalleeType)
         };
-
-        return payload;
     }
 
     /// <summary>
@@ -84,7 +82,7 @@ public static class SFSyncPayloadBuilder
     /// </summary>
     public static SFSyncPayload BuildForCallCompleted(CallRecord callRecord, User? agent = null, Client? client = null)
     {
-        var payload = new SFSyncPayload
+        return new SFSyncPayload
         {
             // Primary identifier
             CallRemoteId = callRecord.RemoteId ?? string.Empty,
@@ -137,8 +135,6 @@ public static class SFSyncPayloadBuilder
             // Existing Salesforce activity when the call was already synced
             ExistingTaskRemoteId = callRecord.CrmLinkData?.CallTaskRemoteId ?? string.Empty
         };
-
-        return payload;
     }
 
 
@@ -147,12 +143,10 @@ public static class SFSyncPayloadBuilder
     /// </summary>
     public static SFSyncPayload BuildForRecordingCompleted(CallRecord callRecord)
     {
-        var payload = new SFSyncPayload
+        return new SFSyncPayload
         {
             RecordingUrl = callRecord.RecordingDetails?.RecordingUrl ?? string.Empty
         };
-
-        return payload;
     }
 
     /// <summary>
@@ -160,15 +154,13 @@ public static class SFSyncPayloadBuilder
     /// </summary>
     public static SFSyncPayload BuildForAiSummaryCompleted(CallRecord callRecord)
     {
-        var payload = new SFSyncPayload
+        return new SFSyncPayload
         {
             ConversationSummary = ExtractSummaryText(callRecord.OpenAICallSummary),
             Sentiment = ExtractSentiment(callRecord.OpenAICallSummary),
             CoachingTips = FormatCoachingTips(callRecord.CoachingTips),
             LeadingTopics = ExtractLeadingTopics(callRecord.OpenAICallSummary)
         };
-
-        return payload;
     }
 
     /// <summary>
@@ -176,12 +168,10 @@ public static class SFSyncPayloadBuilder
     /// </summary>
     public static SFSyncPayload BuildForBookmarksCompleted(CallRecord callRecord)
     {
-        var payload = new SFSyncPayload
+        return new SFSyncPayload
         {
             Bookmarks = BuildBookmarks(callRecord.Bookmarks, callRecord.ActionItems)
         };
-
-        return payload;
     }
 
     /// <summary>
@@ -208,7 +198,7 @@ public static class SFSyncPayloadBuilder
     }
     public static SFSyncPayload BuildFromCallLog(CallLog callLog, User? agent = null, Client? client = null, ICollection<BookmarkEvent>? bookmarkEvents = null, string? crmCallResultSource = null)
     {
-        var payload = new SFSyncPayload
+        return new SFSyncPayload
         {
             // Primary identifier
             CallRemoteId = callLog.RemoteId ?? string.Empty,
@@ -257,8 +247,6 @@ public static class SFSyncPayloadBuilder
             // Bookmarks
             Bookmarks = BuildBookmarksFromBookmarkEvents(bookmarkEvents)
         };
-
-        return payload;
     }
 
     /// <summary>
@@ -266,7 +254,7 @@ public static class SFSyncPayloadBuilder
     /// </summary>
     public static SFSyncPayload BuildForCallCompleted(CallLog callLog, User? agent = null, Client? client = null, string? crmCallResultSource = null)
     {
-        var payload = new SFSyncPayload
+        return new SFSyncPayload
         {
             // Primary identifier
             CallRemoteId = callLog.RemoteId ?? string.Empty,
@@ -311,8 +299,6 @@ public static class SFSyncPayloadBuilder
 
             ExistingTaskRemoteId = callLog.CRMObjectId ?? string.Empty
         };
-
-        return payload;
     }
 
     /// <summary>
@@ -320,12 +306,10 @@ public static class SFSyncPayloadBuilder
     /// </summary>
     public static SFSyncPayload BuildForRecordingCompleted(CallLog callLog)
     {
-        var payload = new SFSyncPayload
+        return new SFSyncPayload
         {
             RecordingUrl = callLog.Recording?.RecordingUrl ?? string.Empty
         };
-
-        return payload;
     }
 
     /// <summary>
@@ -333,7 +317,7 @@ public static class SFSyncPayloadBuilder
     /// </summary>
     public static SFSyncPayload BuildForAiSummaryCompleted(CallLog callLog, string? crmCallResultSource = null)
     {
-        var payload = new SFSyncPayload
+        return new SFSyncPayload
         {
             ConversationSummary = callLog.AIInsight?.SummaryDetailed ?? callLog.AIInsight?.SummaryShort ?? string.Empty,
             Sentiment = callLog.AIInsight?.OverallSentiment.ToString() ?? string.Empty,
@@ -343,8 +327,6 @@ public static class SFSyncPayloadBuilder
             CallOutcome = ResolveCrmCallResult(callLog, crmCallResultSource),
             ExistingTaskRemoteId = callLog.CRMObjectId ?? string.Empty
         };
-
-        return payload;
     }
 
     /// <summary>
@@ -352,13 +334,11 @@ public static class SFSyncPayloadBuilder
     /// </summary>
     public static SFSyncPayload BuildForBookmarksCompleted(CallLog callLog, ICollection<BookmarkEvent>? bookmarkEvents = null)
     {
-        var payload = new SFSyncPayload
+        return new SFSyncPayload
         {
             Bookmarks = BuildBookmarksFromBookmarkEvents(bookmarkEvents),
             ExistingTaskRemoteId = callLog.CRMObjectId ?? string.Empty
         };
-
-        return payload;
     }
 
     /// <summary>
@@ -371,7 +351,7 @@ public static class SFSyncPayloadBuilder
         // call's activity messages.
         var note = !string.IsNullOrWhiteSpace(notePlainText) ? notePlainText!.Trim() : GetNoteFromActivityMessages(callLog.ActivityMessages);
 
-        var payload = new SFSyncPayload
+        return new SFSyncPayload
         {
             // Note
             Note = note,
@@ -384,8 +364,6 @@ public static class SFSyncPayloadBuilder
 
             ExistingTaskRemoteId = callLog.CRMObjectId ?? string.Empty
         };
-
-        return payload;
     }
 
     /// <summary>

@@ -103,9 +103,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Extensions
 
             // The model lookup goes through the repository's context, so the context must already
             // have a model containing T.
-            var entityType = repository.GetContext().Model.FindEntityType(typeof(T)) ?? throw new NullReferenceException($"entityType");
-
-            return entityType;
+            return repository.GetContext().Model.FindEntityType(typeof(T)) ?? throw new NullReferenceException($"entityType");
         }
     }
 }

@@ -220,8 +220,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
                 // All entities are saved in one SaveChanges call, so they succeed or fail
                 // together. The return value is the number of rows affected, which can be larger
                 // than the array length when related rows are inserted as well.
-                var entries = await Context.SaveChangesAsync(cancellationToken).ConfigureAwait(false);
-                return entries;
+                return await Context.SaveChangesAsync(cancellationToken).ConfigureAwait(false);
             }
             catch (DbUpdateException ex)
             {
@@ -253,25 +252,21 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
         /// </summary>
         public async Task<TEntity> GetAsync(long id, CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[]? includes)
         {            
-            var entity = await Context.Set<TEntity>()
+            return await Context.Set<TEntity>()
                 .AsSplitQuery()
                 .TagWith($"-- {typeof(TEntity).Name}: Get by Id with Include --")
                 .ResolveIncludes(includes)
                 .AsNoTracking()
                 .FirstOrDefaultAsync(t => t.Id == id && !t.IsDeleted, cancellationToken);
-
-            return entity;
         }
 
         public async Task<TEntity> GetAsync(string tenantCode, long id, CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[]? includes)
         {            
-            var entity = await Context.Set<TEntity>()                
+            return await Context.Set<TEntity>()                
                 .ResolveIncludes(includes)
                 .TagWith($"-- {typeof(TEntity).Name}: Get by TenantCode & Id with Include --")
                 .AsNoTracking()
                 .FirstOrDefaultAsync(e => e.TenantCode == tenantCode && e.Id == id && !e.IsDeleted, cancellationToken);
-
-            return entity;
         }
 
         public async Task<TEntity[]> GetAsync(string tenantCode, long[] ids, CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[]? includes)
@@ -344,8 +339,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
 
             // Includes are applied after Skip and Take, so only the rows on the requested page are
             // loaded with their related data.
-            var entities = await query.ThenBy(e => e.Id).Skip(skip).AsNoTracking().Take(limit).AsNoTracking().ResolveIncludes(includes).ToArrayAsync(cancellationToken);
-            return entities;
+            return await query.ThenBy(e => e.Id).Skip(skip).AsNoTracking().Take(limit).AsNoTracking().ResolveIncludes(includes).ToArrayAsync(cancellationToken);
         }
 
         public async Task<TEntity[]> GetAsync(Expression<Func<TEntity, bool>> predicate, int skip, int limit, string orderBy, string orderDirection, CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[]? includes)
@@ -357,8 +351,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
                 .Where(predicate)
                 .OrderBy(orderBy, orderDirection);
 
-            var entities = await query.ThenBy(e => e.Id).Skip(skip).AsNoTracking().Take(limit).AsNoTracking().ResolveIncludes(includes).ToArrayAsync(cancellationToken);
-            return entities;
+            return await query.ThenBy(e => e.Id).Skip(skip).AsNoTracking().Take(limit).AsNoTracking().ResolveIncludes(includes).ToArrayAsync(cancellationToken);
         }
 
         /// <summary>
@@ -433,8 +426,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
                 .AsNoTracking()
                 .Where(p => p.TenantCode == tenantCode && !p.IsDeleted);
 
-            var entity = await query.Where(predicate).AsNoTracking().FirstOrDefaultAsync(cancellationToken);
-            return entity;
+            return await query.Where(predicate).AsNoTracking().FirstOrDefaultAsync(cancellationToken);
         }
 
         public async Task<TEntity> GetFirstOrDefaultAsync(Expression<Func<TEntity, bool>> predicate, CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[]? includes)
@@ -445,8 +437,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
                 .AsNoTracking()
                 .Where(p => !p.IsDeleted);
 
-            var entity = await query.Where(predicate).AsNoTracking().FirstOrDefaultAsync(cancellationToken);
-            return entity;
+            return await query.Where(predicate).AsNoTracking().FirstOrDefaultAsync(cancellationToken);
         }
 
         public async Task<TEntity> GetFirstOrDefaultByTenantCodeAsync(string tenantCode, CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[]? includes)
@@ -457,18 +448,15 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
                 .AsNoTracking()
                 .Where(p => p.TenantCode == tenantCode && !p.IsDeleted);
 
-            var entity = await query.AsNoTracking().FirstOrDefaultAsync(cancellationToken);
-            return entity;
+            return await query.AsNoTracking().FirstOrDefaultAsync(cancellationToken);
         }
 
         public async Task<TEntity> GetFirstOrDefaultByIdAsync(long id, CancellationToken cancellationToken = default)
         {            
-            var entity = await Context.Set<TEntity>()
+            return await Context.Set<TEntity>()
                 .TagWith($"-- {typeof(TEntity).Name}: Get FirstOrDefault by Id --")
                 .AsNoTracking()
                 .FirstOrDefaultAsync(t => t.Id == id && !t.IsDeleted, cancellationToken);
-            
-            return entity;
         }
 
         /// <summary>
@@ -497,7 +485,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
                 throw new ArgumentNullException(nameof(tenantCode), "Tenant code is required");
             }
 
-            var entities = await Context.Set<TEntity>()
+            return await Context.Set<TEntity>()
                 .TagWith($"-- {typeof(TEntity).Name}: Get All by TenantCode with Skip, Limit, OrderBy & OrderDirection --")                
                 .AsNoTracking()
                 .Where(p => p.TenantCode == tenantCode && !p.IsDeleted)
@@ -506,8 +494,6 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
                 .Skip(skip).AsNoTracking()
                 .Take(limit).AsNoTracking()
                 .ToArrayAsync(cancellationToken);
-
-            return entities;
         }
 
         public async Task<TEntity[]> GetAllForTenantCodeAsync(string tenantCode, CancellationToken cancellationToken = default, params Expression<Func<TEntity, object>>[]? includes)
@@ -517,14 +503,12 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
                 throw new ArgumentNullException(nameof(tenantCode), "Tenant code is required");
             }
 
-            var entities = await Context.Set<TEntity>()
+            return await Context.Set<TEntity>()
                 .TagWith($"-- {typeof(TEntity).Name}: Get All by TenantCode with Include --")
                 .ResolveIncludes(includes)
                 .AsNoTracking()
                 .Where(p => p.TenantCode == tenantCode && !p.IsDeleted)
                 .ToArrayAsync(cancellationToken);
-
-            return entities;
         }
 
         public async Task<TResult[]> GetAllForTenantCodeAsync<TResult>(string tenantCode, Expression<Func<TEntity, TResult>> selector, CancellationToken cancellationToken = default)
@@ -602,7 +586,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
                 // Update attaches the entity as Modified, so every mapped column is written, not
                 // only the two delete fields.
                 Context.Update(entity);
-                var changed = await Context.SaveChangesAsync(cancellationToken).ConfigureAwait(false);
+                await Context.SaveChangesAsync(cancellationToken).ConfigureAwait(false);
                 return true;
             }
             catch (DbUpdateException ex)
@@ -736,8 +720,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
             try
             {
                 Context.UpdateRange(entities);
-                var result = await Context.SaveChangesAsync(cancellationToken).ConfigureAwait(false);
-                return result;
+                return await Context.SaveChangesAsync(cancellationToken).ConfigureAwait(false);
             }
             catch (DbUpdateException dbEx)
             {
@@ -980,8 +963,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
 
             // Rows with equal CreatedDate have no defined order, so which one counts as latest can
             // vary between calls.
-            var entity = await query.OrderByDescending(p => p.CreatedDate).FirstOrDefaultAsync(cancellationToken).ConfigureAwait(false);
-            return entity;
+            return await query.OrderByDescending(p => p.CreatedDate).FirstOrDefaultAsync(cancellationToken).ConfigureAwait(false);
         }
 
         /// <inheritdoc/>
@@ -1001,12 +983,10 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
         {
             // TResult must be mappable from the result columns. Column names must match the
             // TResult properties or the scalar value.
-            var results = await Context.Database
+            return await Context.Database
                 .SqlQueryRaw<TResult>(sql, parameters ?? Array.Empty<object>())
                 .ToArrayAsync(cancellationToken)
                 .ConfigureAwait(false);
-
-            return results;
         }
 
         /// <inheritdoc/>

@@ -706,8 +706,7 @@ public class EntityV2Repository<TEntity>
         try
         {
             Context.UpdateRange(entityList);
-            var result = await Context.SaveChangesAsync(cancellationToken).ConfigureAwait(false);
-            return result;
+            return await Context.SaveChangesAsync(cancellationToken).ConfigureAwait(false);
         }
         catch (DbUpdateException e)
         {

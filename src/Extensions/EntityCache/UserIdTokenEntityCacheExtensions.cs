@@ -27,9 +27,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Extensions.EntityCache
             logger.LogInformation("Caching User Id Token for tenant code '" + tenantCode + "'");
 
             // The id token string is the item key inside the tenant; a miss returns null.
-            var userToken = await entityCache.TryGetAsync<UserIdToken>(tenantCode, idToken).ConfigureAwait(false);
-
-            return userToken;
+            return await entityCache.TryGetAsync<UserIdToken>(tenantCode, idToken).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -69,9 +67,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Extensions.EntityCache
             logger.LogInformation("Caching user Id token for user with Id '" + userToken.UserId + "'");
 
             // The token's Id (the id token) is the item key, the same one reads and evictions use.
-            var result = await entityCache.CacheAsync(tenantCode, userToken, userToken.Id,timeToLiveInMinutes).ConfigureAwait(false);
-
-            return result;
+            return await entityCache.CacheAsync(tenantCode, userToken, userToken.Id,timeToLiveInMinutes).ConfigureAwait(false);
         }
     }
 }

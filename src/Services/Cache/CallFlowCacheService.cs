@@ -51,10 +51,8 @@ public class CallFlowCacheService : ICallFlowCacheService
         try
         {
             var cacheKey = GetCallFlowCacheKey(tenantCode, callId);
-            var callFlow = await _redisCacheService.TryGetWithKeyAsync<Base.Models.CallFlow.CallFlow>(cacheKey)
+            return await _redisCacheService.TryGetWithKeyAsync<Base.Models.CallFlow.CallFlow>(cacheKey)
                 .ConfigureAwait(false);
-
-            return callFlow;
         }
         catch (Exception exception)
         {

@@ -28,8 +28,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Cache
         public string BuildKeyByTenantAndType<T>(string tenantCode)
         {
             var type = typeof(T)?.Name;
-            var cacheKey = $"{tenantCode}_{type}s";
-            return cacheKey;
+            return $"{tenantCode}_{type}s";
         }
 
         /// <summary>
@@ -38,8 +37,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Cache
         public string BuildKeyByTypeOnly<T>()
         {
             var type = typeof(T)?.Name;
-            var cacheKey = $"{type}s";
-            return cacheKey;
+            return $"{type}s";
         }
 
         /// <summary>
@@ -49,8 +47,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Services.Cache
         public string BuildKeyByTenantTypeAndId<T>(string tenantCode, string entityId)
         {
             var type = typeof(T)?.Name;
-            var cacheKey = $"{tenantCode}_{type}s_{entityId}";
-            return cacheKey;
+            return $"{tenantCode}_{type}s_{entityId}";
         }
 
         /// <summary>

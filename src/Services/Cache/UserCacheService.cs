@@ -146,27 +146,21 @@ public class UserCacheService : IUserCacheService
     {
         var userKey = $"{tenantCode}.{nameof(UserOnlineStatus)}:{userId}";
 
-        var user = await _redisCacheService.TryGetWithKeyAsync<UserOnlineStatus>(userKey).ConfigureAwait(false);
-
-        return user;
+        return await _redisCacheService.TryGetWithKeyAsync<UserOnlineStatus>(userKey).ConfigureAwait(false);
     }
 
     public async Task<bool> SetUserConnectionInCache(string tenantCode, UserOnlineStatus userOnlineStatus)
     {
         var userKey = $"{tenantCode}.{nameof(UserOnlineStatus)}:{userOnlineStatus.Id}";
 
-        var isCached = await _redisCacheService.CacheWithKeyAsync(userKey, userOnlineStatus).ConfigureAwait(false);
-
-        return isCached;
+        return await _redisCacheService.CacheWithKeyAsync(userKey, userOnlineStatus).ConfigureAwait(false);
     }
 
     public async Task<bool> RemoveUserConnectionFromCache(string tenantCode, string userId)
     {
         var userKey = $"{tenantCode}.{nameof(UserOnlineStatus)}:{userId}";
 
-        var isEvited = await _redisCacheService.CacheEvictWithKeyAsync<UserOnlineStatus>(userKey).ConfigureAwait(false);
-
-        return isEvited;
+        return await _redisCacheService.CacheEvictWithKeyAsync<UserOnlineStatus>(userKey).ConfigureAwait(false);
     }
 
     public async Task<bool> UpdateUserConnectionInCache(string tenantCode, UserOnlineStatus userOnlineStatus)
