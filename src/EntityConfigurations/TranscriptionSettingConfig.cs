@@ -22,11 +22,11 @@ public class TranscriptionSettingConfig : IEntityTypeConfiguration<Transcription
         // of the unique scope key.
         builder.Property(t => t.ScopeType).HasEnumConversion<TranscriptionSettingScope>(55);
         // ScopeId is required because it is part of the unique scope.
-        builder.Property(t => t.ScopeId).HasMaxLength(128).IsRequired();
-        builder.Property(t => t.RealtimeProvider).HasMaxLength(55);
-        builder.Property(t => t.RealtimeModel).HasMaxLength(128);
-        builder.Property(t => t.BatchProvider).HasMaxLength(55);
-        builder.Property(t => t.BatchModel).HasMaxLength(128);
+        builder.Property(t => t.ScopeId).HasMaxLength(TranscriptionSetting.ScopeIdMaxLength).IsRequired();
+        builder.Property(t => t.RealtimeProvider).HasMaxLength(TranscriptionSetting.ProviderMaxLength);
+        builder.Property(t => t.RealtimeModel).HasMaxLength(TranscriptionSetting.ModelMaxLength);
+        builder.Property(t => t.BatchProvider).HasMaxLength(TranscriptionSetting.ProviderMaxLength);
+        builder.Property(t => t.BatchModel).HasMaxLength(TranscriptionSetting.ModelMaxLength);
         // Redact and Keyterms are each stored as a jsonb array of strings.
         builder.Property(t => t.Redact).HasJsonbClassConversion<List<string>>();
         builder.Property(t => t.Keyterms).HasJsonbClassConversion<List<string>>();
