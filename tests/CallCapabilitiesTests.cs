@@ -68,7 +68,7 @@ public class CallCapabilitiesTests
                 .Where(p => (bool)p.GetValue(capabilities)!)
                 .Select(p => p.Name);
             Assert.Empty(granted);
-            Assert.Equal((50, (string)null, true, 10, false),
+            Assert.Equal((50, null, true, 10, false),
                 (capabilities.RemainingAllowedBookmark, capabilities.LanguageCode, capabilities.RecordAndTranscriptCallsEnable,
                  capabilities.SkipCallDurationValue, capabilities.PauseRecordingAndTranscriptForCallsOnHold));
         }
