@@ -59,6 +59,11 @@ public class AgentToAgentPairTests : IClassFixture<DatabaseFixture>
             var pairId = callee.AgentToAgentPairId;
             await AgentToAgentPairHelper.EnsureCallRecordPairIdAsync(repository, callee);
             Assert.Equal(pairId, callee.AgentToAgentPairId);
+
+            // The next call's outgoing leg, processed before its own incoming leg exists, starts a new pair.
+            var nextCall = new CallRecord { TenantCode = tenant, CallDirection = "OutgoingCall", CalleeType = CalleeType.User, CalledVia = "+300", CustomerPhone = "+100" };
+            await AgentToAgentPairHelper.EnsureCallRecordPairIdAsync(repository, nextCall);
+            Assert.NotEqual(pairId, nextCall.AgentToAgentPairId);
         }
     }
 
@@ -87,6 +92,10 @@ public class AgentToAgentPairTests : IClassFixture<DatabaseFixture>
             Assert.Equal(callee.AgentToAgentPairId, savedOwner.AgentToAgentPairId);
             Assert.Equal(callee.Id, (await AgentToAgentPairHelper.FindCounterpartIncomingCallLogAsync(repository, savedOwner)).Id);
             Assert.Null(await AgentToAgentPairHelper.FindCounterpartIncomingCallLogAsync(repository, new CallLog { TenantCode = tenant, AgentPhone = "+999" }));
+
+            var nextCall = new CallLog { TenantCode = tenant, CallDirection = CallType.OutgoingCall, AgentPhone = "+100", CustomerPhone = "+300" };
+            await AgentToAgentPairHelper.EnsureCallLogPairIdAsync(repository, nextCall, isAgentToAgent: true);
+            Assert.NotEqual(callee.AgentToAgentPairId, nextCall.AgentToAgentPairId);
         }
     }
 }

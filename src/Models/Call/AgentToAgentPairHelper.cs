@@ -59,6 +59,15 @@ public static class AgentToAgentPairHelper
                 .ConfigureAwait(false);
         }
 
+        // A counterpart whose pair ID another record already holds is a leg of an earlier,
+        // completed pair, so this record starts a pair of its own.
+        if (!string.IsNullOrEmpty(counterpart?.AgentToAgentPairId) &&
+            await callRecordRepository.AnyAsync(counterpart.TenantCode, cr => cr.AgentToAgentPairId == counterpart.AgentToAgentPairId && cr.Id != counterpart.Id, cancellationToken)
+                .ConfigureAwait(false))
+        {
+            counterpart = null;
+        }
+
         // Determine the pair ID to use
         string pairId;
         // Reusing the counterpart's ID keeps both legs in one pair when the counterpart was linked
@@ -120,6 +129,13 @@ public static class AgentToAgentPairHelper
         {
             counterpart = await FindCounterpartOutgoingCallLogByPhoneAsync(callLogRepository, callLog, cancellationToken)
                 .ConfigureAwait(false);
+        }
+
+        if (!string.IsNullOrEmpty(counterpart?.AgentToAgentPairId) &&
+            await callLogRepository.AnyAsync(counterpart.TenantCode, cl => cl.AgentToAgentPairId == counterpart.AgentToAgentPairId && cl.Id != counterpart.Id, cancellationToken)
+                .ConfigureAwait(false))
+        {
+            counterpart = null;
         }
 
         string pairId;
