@@ -44,54 +44,33 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
                 name: "fk_trending_bookmarks_bookmark_templates_bookmark_id",
                 table: "trending_bookmarks");
 
-            // The table comes back empty. Rows removed by Up are not restored.
+            // The table comes back as analytical-models made it, empty. Rows removed by Up are not
+            // restored.
             migrationBuilder.CreateTable(
                 name: "bookmarks",
                 columns: table => new
                 {
                     id = table.Column<string>(type: "text", nullable: false),
-                    bookmark_port_1_primitive_type_id = table.Column<string>(type: "text", nullable: false),
-                    flow_id = table.Column<string>(type: "text", nullable: false),
-                    rebuild_parameters_id = table.Column<string>(type: "text", nullable: false),
-                    tenant_code = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
-                    timestamp = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
-                    last_used_timestamp = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
-                    hash = table.Column<string>(type: "text", nullable: false),
-                    enable_pipe_filter = table.Column<bool>(type: "boolean", nullable: false),
-                    enable_python_filter = table.Column<bool>(type: "boolean", nullable: false),
-                    is_template = table.Column<bool>(type: "boolean", nullable: false),
-                    deleted_timestamp = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
-                    parent_bookmark_tenant_code = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
-                    parent_bookmark_timestamp = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
-                    image = table.Column<string>(type: "text", nullable: false),
-                    path = table.Column<string>(type: "text", nullable: false)
+                    tenant_code = table.Column<string>(type: "text", nullable: false),
+                    name = table.Column<string>(type: "text", nullable: true),
+                    colour = table.Column<string>(type: "text", nullable: true),
+                    icon = table.Column<string>(type: "text", nullable: true),
+                    bookmark_type = table.Column<string>(type: "text", nullable: false),
+                    is_system_defined = table.Column<bool>(type: "boolean", nullable: false),
+                    is_archived = table.Column<bool>(type: "boolean", nullable: false),
+                    is_deleted = table.Column<bool>(type: "boolean", nullable: false),
+                    triggered_by = table.Column<string>(type: "text", nullable: false),
+                    created_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: false),
+                    last_modified_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    created_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    modified_date = table.Column<DateTime>(type: "timestamp with time zone", nullable: true),
+                    modified_by = table.Column<string>(type: "character varying(55)", maxLength: 55, nullable: true),
+                    deleted_date_time = table.Column<DateTime>(type: "timestamp with time zone", nullable: true)
                 },
                 constraints: table =>
                 {
                     // Ids are unique per tenant, not across all tenants.
                     table.PrimaryKey("pk_bookmarks", x => new { x.id, x.tenant_code });
-                    table.ForeignKey(
-                        name: "fk_bookmarks_primitive_type_bookmark_port1_primitive_type_id",
-                        column: x => x.bookmark_port_1_primitive_type_id,
-                        principalTable: "primitive_type",
-                        principalColumn: "id",
-                        onDelete: ReferentialAction.Cascade);
-                    // The bookmarks table and trending_bookmarks reference each other in both
-                    // directions, each with cascade delete. This link needs a unique key on
-                    // trending_bookmarks.bookmark_id.
-                    table.ForeignKey(
-                        name: "fk_bookmarks_trending_bookmarks_trending_bookmark_id",
-                        column: x => x.id,
-                        principalTable: "trending_bookmarks",
-                        principalColumn: "bookmark_id",
-                        onDelete: ReferentialAction.Cascade);
-                    // This needs a unique key on trending_bookmarks (bookmark_id, tenant_code).
-                    table.ForeignKey(
-                        name: "fk_bookmarks_trending_bookmarks_trending_bookmark_id1",
-                        columns: x => new { x.id, x.tenant_code },
-                        principalTable: "trending_bookmarks",
-                        principalColumns: new[] { "bookmark_id", "tenant_code" },
-                        onDelete: ReferentialAction.Cascade);
                 });
 
             // This runs after CreateTable because it needs the table to exist. The new bookmarks
