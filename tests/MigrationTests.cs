@@ -1,6 +1,8 @@
 using CYVITIX.Service.Datastore.Postgres;
 using CYVITIX.Service.Datastore.Postgres.Extensions;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
 using Microsoft.Extensions.DependencyInjection;
 using Npgsql;
 
@@ -67,6 +69,23 @@ public class MigrationTests
         // Tables made without the migrations' history: the first migration cannot create them again.
         using var created = new TestHost().EnsureCreated();
         Assert.ThrowsAny<Exception>(() => created.Host.MigrateCyvitixDbContext());
+    }
+
+    [Theory]
+    [InlineData("20231123073218_analytical-models", "20231124125205_analytic-bookmark-remove")]
+    [InlineData("20260807120000_AddUserFeaturesAndVoipDetails", "20260813200000_DropLegacyTenantCatalogJsonAndUnusedClientFields")]
+    public async Task RollingAMigrationBack_RestoresTheSchemaOfTheStepBefore(string before, string migration)
+    {
+        using var host = new TestHost();
+        await using var scope = host.Scope();
+        var migrator = host.Get<CyvitixDbContext>(scope).GetService<IMigrator>();
+
+        await migrator.MigrateAsync(before);
+        var expected = await SchemaOf(host.ConnectionString);
+        await migrator.MigrateAsync(migration);
+        await migrator.MigrateAsync(before);
+
+        Assert.Equal(expected, await SchemaOf(host.ConnectionString));
     }
 
     private static async Task<List<string>> SchemaOf(string connectionString)

@@ -259,6 +259,19 @@ namespace CYVITIX.Service.Datastore.Postgres.Migrations
                 table: "team_voicemails",
                 column: "team_id");
 
+            // Empty as well, keyed as analytical-models made it.
+            migrationBuilder.CreateTable(
+                name: "user_statuses",
+                columns: table => new
+                {
+                    id = table.Column<int>(type: "integer", nullable: false),
+                    tenant_code = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_user_statuses", x => new { x.id, x.tenant_code });
+                });
+
             migrationBuilder.DropTable(
                 name: "tenant_user_statuses");
 
