@@ -312,18 +312,22 @@ public class CacheTests : IClassFixture<CacheTests.Database>
         Assert.Null((MemberDto[])await cache.GetHuntGroupMembersByHuntGroupId(tenant, "unknown", huntGroup.Id));
     }
 
-    [Fact]
-    public async Task TeamsRedisCache_UpdateHuntGroupReplacesItInItsTeam()
+    [Theory]
+    [InlineData(typeof(ITeamsCacheService))]
+    [InlineData(typeof(ITeamsRedisCacheService))]
+    public async Task TeamsCache_UpdateHuntGroupReplacesItInItsTeam_AndRefusesAnUnknownTeam(Type service)
     {
         var tenant = NewTenant();
         var team = new Team { TenantCode = tenant, Name = "Sales" };
         var huntGroup = new TeamHuntGroup { TenantCode = tenant, TeamId = team.Id, Name = "Front" };
         await Seed(team, huntGroup);
         await using var scope = _host.Scope();
-        var cache = (TeamsRedisCacheService)_host.Get<ITeamsRedisCacheService>(scope);
+        dynamic cache = scope.ServiceProvider.GetRequiredService(service);
 
         Assert.True(await cache.UpdateHuntGroup(tenant, new HuntGroupDto { Id = huntGroup.Id, TeamId = team.Id, Name = "Back" }));
-        Assert.Equal("Back", Assert.Single((await cache.GetHuntGroupsByTeamId(tenant, team.Id))!).Name);
+        Assert.Equal("Back", Assert.Single((HuntGroupDto[])await cache.GetHuntGroupsByTeamId(tenant, team.Id)).Name);
+        Assert.False(await cache.UpdateHuntGroup(tenant, new HuntGroupDto { Id = huntGroup.Id, TeamId = "unknown" }));
+        Assert.False(await cache.UpdateHuntGroup(NewTenant(), new HuntGroupDto { Id = huntGroup.Id, TeamId = team.Id }));
     }
 
     // Tenant settings, business hours, licences, prompts and call activity

@@ -214,6 +214,10 @@ public class TeamsCacheService : ITeamsCacheService
         var cachedTeamsData = await GetTeamsByTenantCode(tenantCode).ConfigureAwait(false);
         // The team is looked up by the hunt group's own TeamId, not by a separate argument.
         var team = cachedTeamsData.FirstOrDefault(td => td.Id == huntGroup.TeamId);
+        if (team == null)
+        {
+            return false;
+        }
         var existingHuntGroup = team.HuntGroups.FirstOrDefault(h => h.Id == huntGroup.Id);
         var index = Array.IndexOf(team.HuntGroups, existingHuntGroup);
         if (index >= 0)

@@ -228,7 +228,11 @@ public class TeamsRedisCacheService : ITeamsRedisCacheService
     public async Task<bool> UpdateHuntGroup(string tenantCode, HuntGroupDto huntGroup)
     {
         var teams = await GetTeamsByTenantCode(tenantCode).ConfigureAwait(false);
-        var team = teams.FirstOrDefault(td => td.Id == huntGroup.TeamId);
+        var team = teams?.FirstOrDefault(td => td.Id == huntGroup.TeamId);
+        if (team == null)
+        {
+            return false;
+        }
 
         var groupToRemove = team.HuntGroups.FirstOrDefault(h => h.Id == huntGroup.Id);
         var huntGroups = team.HuntGroups.ToList();
