@@ -145,6 +145,8 @@ public class RepositoryTests : IClassFixture<DatabaseFixture>
         var names = await Accounts(r => r.GetPagedAsync(t, a => true, a => a.Name, 2, 10, byName, dir));
         Assert.Equal(new[] { "c" }, names.Items);
         Assert.Equal(3, names.TotalCount);
+        var entities = await Accounts(r => ((EntityRepository<Account>)r).GetPagedAsync<Account>(t, orderBy: byName, limit: 2));
+        Assert.Equal(new[] { "a", "b" }, entities.Items.Select(a => a.Name));
 
         var parties = await Parties(r => { var (o, d) = r.SanitizeOrderBy("displayname", "desc"); return r.GetPagedAsync(t, p => true, 0, 2, o, d); });
         Assert.Equal(new[] { "c", "b" }, parties.Items.Select(p => p.DisplayName));

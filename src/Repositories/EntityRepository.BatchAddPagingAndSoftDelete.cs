@@ -49,7 +49,8 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
         }
 
         // Paging with defaults for the optional arguments; the IEntityRepository overloads do the
-        // work, so TotalCount is the total across all pages and Id breaks ties in the order.
+        // work, so TotalCount is the total across all pages and Id breaks ties in the order. Without
+        // a selector the projection pages the entities themselves.
         public Task<(TEntity[] Items, int TotalCount)> GetPagedAsync(
             string tenantCode,
             Expression<Func<TEntity, bool>>? predicate = null,
@@ -70,7 +71,7 @@ namespace CYVITIX.Service.Datastore.Postgres.Repositories
             int skip = 0,
             int limit = 50,
             Expression<Func<TEntity, TResult>>? selector = null)
-            => GetPagedAsync(tenantCode, predicate ?? (p => true), selector!, skip, limit, orderBy, orderDirection, cancellationToken);
+            => GetPagedAsync(tenantCode, predicate ?? (p => true), selector ?? (p => (TResult)(object)p), skip, limit, orderBy, orderDirection, cancellationToken);
 
         public async Task<bool> SoftDeleteAsync(string tenantCode, string id, CancellationToken cancellationToken = default)
         {
