@@ -22,11 +22,12 @@ namespace CYVITIX.Service.Datastore.Postgres.EntityConfigurations
             builder.Property(t => t.Category).HasEnumConversion(55);
             builder.Property(t => t.Source).HasEnumConversion(55);
 
-            // Relationship: event references a rule
+            // Relationship: event references a rule; deleting the rule deletes its events, as
+            // BookmarkRuleConfig configures the same relationship
             builder.HasOne(t => t.BookmarkRule)
                    .WithMany(r => r.BookmarkEvents)
                    .HasForeignKey(t => t.RuleId)
-                   .OnDelete(DeleteBehavior.SetNull);
+                   .OnDelete(DeleteBehavior.Cascade);
 
             // Relationship to CallLog (nullable)
             builder.HasOne(t => t.CallLog)
